@@ -286,8 +286,8 @@ namespace CommonData
         /// </summary>
         public OpenTK.Vector2 Convert(Vector3 pos, Matrix4 viewMatrix, Matrix4 projectionMatrix, int screenWidth, int screenHeight)
         {
-            pos = Vector3.Transform(pos, viewMatrix);
-            pos = Vector3.Transform(pos, projectionMatrix);
+            pos = Vector3.TransformPosition(pos, viewMatrix);
+            pos = Vector3.TransformPosition(pos, projectionMatrix);
             pos.X = pos.X / pos.Z;
             pos.Y = pos.Y / pos.Z;
 

@@ -747,6 +747,47 @@ namespace Helper
 
             return bmp;
         }
+
+        private static int frameBuffer;
+        private static int colorBuffer;
+        private static int depthBuffer;
+
+        /// <summary>
+        /// Creates an off-screen render target of width x height and binds it, so that drawing and
+        /// TakeScreenNew use it until DeleteFrameBuffer.
+        /// </summary>
+        public static void CreateFrameBuffer(int width, int height)
+        {
+            frameBuffer = OpenTK.Graphics.OpenGL.GL.Ext.GenFramebuffer();
+            OpenTK.Graphics.OpenGL.GL.Ext.BindFramebuffer(OpenTK.Graphics.OpenGL.FramebufferTarget.FramebufferExt, frameBuffer);
+            colorBuffer = OpenTK.Graphics.OpenGL.GL.Ext.GenRenderbuffer();
+            OpenTK.Graphics.OpenGL.GL.Ext.BindRenderbuffer(OpenTK.Graphics.OpenGL.RenderbufferTarget.RenderbufferExt, colorBuffer);
+            OpenTK.Graphics.OpenGL.GL.Ext.RenderbufferStorage(OpenTK.Graphics.OpenGL.RenderbufferTarget.RenderbufferExt, OpenTK.Graphics.OpenGL.RenderbufferStorage.Rgba8, width, height);
+            OpenTK.Graphics.OpenGL.GL.Ext.FramebufferRenderbuffer(OpenTK.Graphics.OpenGL.FramebufferTarget.FramebufferExt, OpenTK.Graphics.OpenGL.FramebufferAttachment.ColorAttachment0Ext, OpenTK.Graphics.OpenGL.RenderbufferTarget.RenderbufferExt, colorBuffer);
+            depthBuffer = OpenTK.Graphics.OpenGL.GL.Ext.GenRenderbuffer();
+            OpenTK.Graphics.OpenGL.GL.Ext.BindRenderbuffer(OpenTK.Graphics.OpenGL.RenderbufferTarget.RenderbufferExt, depthBuffer);
+            OpenTK.Graphics.OpenGL.GL.Ext.RenderbufferStorage(OpenTK.Graphics.OpenGL.RenderbufferTarget.RenderbufferExt, OpenTK.Graphics.OpenGL.RenderbufferStorage.DepthComponent24, width, height);
+            OpenTK.Graphics.OpenGL.GL.Ext.FramebufferRenderbuffer(OpenTK.Graphics.OpenGL.FramebufferTarget.FramebufferExt, OpenTK.Graphics.OpenGL.FramebufferAttachment.DepthAttachmentExt, OpenTK.Graphics.OpenGL.RenderbufferTarget.RenderbufferExt, depthBuffer);
+        }
+
+        /// <summary>
+        /// Reads the bound render target, as TakeScreenOldGL reads the window.
+        /// </summary>
+        public static System.Drawing.Bitmap TakeScreenNew(int width, int height, Boolean save, string path, string filename)
+        {
+            return TakeScreenOldGL(width, height, save, path, filename);
+        }
+
+        /// <summary>
+        /// Releases the render target of CreateFrameBuffer and draws to the window again.
+        /// </summary>
+        public static void DeleteFrameBuffer(int width, int height)
+        {
+            OpenTK.Graphics.OpenGL.GL.Ext.BindFramebuffer(OpenTK.Graphics.OpenGL.FramebufferTarget.FramebufferExt, 0);
+            OpenTK.Graphics.OpenGL.GL.Ext.DeleteRenderbuffer(depthBuffer);
+            OpenTK.Graphics.OpenGL.GL.Ext.DeleteRenderbuffer(colorBuffer);
+            OpenTK.Graphics.OpenGL.GL.Ext.DeleteFramebuffer(frameBuffer);
+        }
     }
 
 
