@@ -120,7 +120,7 @@ namespace PELMEREX.Data
                 value = infos.Where(x => x.languageID == 1).FirstOrDefault().translation;
 
                 //get the translation for the selected Language
-                int langID = Helper.Helper.REBselectedLanguage.ID;
+                int langID = Helper.Helper.selectedLanguage.ID;
                 Drilling_method_info langValue = infos.Where(x => x.languageID == langID).FirstOrDefault();
                 // An empty translation counts as missing, so the English text is kept.
                 if (langValue != null && langValue.translation.Length > 0)

@@ -129,7 +129,7 @@ namespace PELMEREX.Data
 
             //choose the field which is filled out based on the language ID of the last selected language
             //else english will be choosen
-            int langID = Helper.Helper.getSelectedLanguage();
+            int langID = Helper.Helper.selectedLanguage.ID;
             // Where several rows share a language, only the first one returned counts.
             FamilyInformation langValue = family_infos.Where(x => x.LanguageID == langID).FirstOrDefault();
             if (langValue != null && langValue.Anchor.Length > 0)
@@ -150,7 +150,7 @@ namespace PELMEREX.Data
 
             //choose the field which is filled out based on the language ID of the last selected language
             //else english will be choosen
-            int langID = Helper.Helper.getSelectedLanguage();
+            int langID = Helper.Helper.selectedLanguage.ID;
             FamilyInformation langValue = family_infos.Where(x => x.LanguageID == langID).FirstOrDefault();
             if (langValue != null && langValue.Approval.Length > 0)
             {
@@ -170,7 +170,7 @@ namespace PELMEREX.Data
 
             //choose the field which is filled out based on the language ID of the last selected language
             //else english will be choosen
-            int langID = Helper.Helper.getSelectedLanguage();
+            int langID = Helper.Helper.selectedLanguage.ID;
             FamilyInformation langValue = family_infos.Where(x => x.LanguageID == langID).FirstOrDefault();
             if (langValue != null && langValue.Type.Length > 0)
             {
@@ -190,7 +190,7 @@ namespace PELMEREX.Data
 
             //choose the field which is filled out based on the language ID of the last selected language
             //else english will be choosen
-            int langID = Helper.Helper.getSelectedLanguage();
+            int langID = Helper.Helper.selectedLanguage.ID;
             FamilyInformation langValue = family_infos.Where(x => x.LanguageID == langID).FirstOrDefault();
             if (langValue != null && langValue.Text.Length > 0)
             {
@@ -211,7 +211,7 @@ namespace PELMEREX.Data
 
             //choose the field which is filled out based on the language ID of the last selected language
             //else english will be choosen
-            int langID = Helper.Helper.getSelectedLanguage();
+            int langID = Helper.Helper.selectedLanguage.ID;
             FamilyInformation langValue = family_infos.Where(x => x.LanguageID == langID).FirstOrDefault();
             // Zero is the "unset" marker here, in place of an empty string.
             if (langValue != null && langValue.PdfID !=0)
@@ -232,7 +232,7 @@ namespace PELMEREX.Data
 
             //choose the field which is filled out based on the language ID of the last selected language
             //else english will be choosen
-            int langID = Helper.Helper.getSelectedLanguage();
+            int langID = Helper.Helper.selectedLanguage.ID;
             FamilyInformation langValue = family_infos.Where(x => x.LanguageID == langID).FirstOrDefault();
             if (langValue != null && langValue.PdfApprovalID != 0)
             {
