@@ -1,5 +1,4 @@
 using System.Windows;
-using Helper = Helper.Helper;
 
 namespace PELMEREX
 {

@@ -913,7 +913,7 @@ namespace PELMEREX
 
     private static void EvaluateTensionDistribution(Input.Base projectData, Output.Calculate calculate)
     {
-      calculate.evaluationData.verificationTypeUpper = calculate.evaluationData.verificationTypeBottom = VerificationType.Nothing;
+      calculate.evaluationData.verificationTypeUpper = calculate.evaluationData.verificationTypeBottom = VerificationType.NONE;
       var vSd = projectData.loads.shearForce;
       var mSd = projectData.loads.moment;
       var nSd = projectData.loads.normalForce;
@@ -952,7 +952,7 @@ namespace PELMEREX
     private static void EvaluateShearOnlyTension(Input.Base projectData, Output.Calculate calculate)
     {
       // Shear is transmitted only when both new layers are active. Otherwise both verification
-      // types stay Nothing.
+      // types stay NONE.
       if (!((Input.Layer) projectData.newStructure.upper).active
           || !((Input.Layer) projectData.newStructure.bottom).active) return;
 
@@ -963,18 +963,18 @@ namespace PELMEREX
       if (((Input.Layer) projectData.existingStructure.upper).active)
       {
         EvaluateTensionTransmission(true, false, rebarsES, rebarsNS);
-        if (!Equals(projectData.applicationType, Input.ApplicationType.Adeguamento) && projectData.existingStructure.verificationRequired)
+        if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
         {
-          calculate.evaluationData.verificationTypeUpper = VerificationType.Simple;
+          calculate.evaluationData.verificationTypeUpper = VerificationType.SPLICE;
         }
         else
         {
-          calculate.evaluationData.verificationTypeUpper = VerificationType.Increase;
+          calculate.evaluationData.verificationTypeUpper = VerificationType.ANCHORAGE;
         }
       }
       else
       {
-        calculate.evaluationData.verificationTypeUpper = VerificationType.Increase;
+        calculate.evaluationData.verificationTypeUpper = VerificationType.ANCHORAGE;
       }
 
       rebarsES = ((ExistingStructure) calculate.evaluationData.existingStructure).bottomLayer.longitudinal.rebars;
@@ -983,18 +983,18 @@ namespace PELMEREX
       if (((Input.Layer) projectData.existingStructure.bottom).active)
       {
         EvaluateTensionTransmission(true, false, rebarsES, rebarsNS);
-        if (!Equals(projectData.applicationType, Input.ApplicationType.Adeguamento) && projectData.existingStructure.verificationRequired)
+        if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
         {
-          calculate.evaluationData.verificationTypeBottom = VerificationType.Simple;
+          calculate.evaluationData.verificationTypeBottom = VerificationType.SPLICE;
         }
         else
         {
-          calculate.evaluationData.verificationTypeBottom = VerificationType.Increase;
+          calculate.evaluationData.verificationTypeBottom = VerificationType.ANCHORAGE;
         }
       }
       else
       {
-        calculate.evaluationData.verificationTypeBottom = VerificationType.Increase;
+        calculate.evaluationData.verificationTypeBottom = VerificationType.ANCHORAGE;
       }
     }
 
@@ -1012,22 +1012,22 @@ namespace PELMEREX
         if (((Input.Layer) projectData.existingStructure.upper).active)
         {
           EvaluateTensionTransmission(false, true, rebarsES, rebarsNS);
-          if (!Equals(projectData.applicationType, Input.ApplicationType.Adeguamento) && projectData.existingStructure.verificationRequired)
+          if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
           {
-            calculate.evaluationData.verificationTypeUpper = VerificationType.Simple;
+            calculate.evaluationData.verificationTypeUpper = VerificationType.SPLICE;
           }
-          else if (Equals(projectData.applicationType, Input.ApplicationType.Adeguamento) && projectData.existingStructure.verificationRequired)
+          else if ((projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
           {
             tensionWarning = true;
           }
           else
           {
-            calculate.evaluationData.verificationTypeUpper = VerificationType.Increase;
+            calculate.evaluationData.verificationTypeUpper = VerificationType.ANCHORAGE;
           }
         }
         else if (rebarsNS[0].tensacp > 0 && projectData.existingStructure.verificationRequired)
         {
-          if (!Equals(projectData.applicationType, Input.ApplicationType.Adeguamento))
+          if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION))
           {
             var msg = Helper.Helper.getWords("1034");
             OutputManager.OutputManager.AddMessage(Level.Error, msg);
@@ -1039,7 +1039,7 @@ namespace PELMEREX
         }
         else
         {
-          calculate.evaluationData.verificationTypeUpper = VerificationType.Increase;
+          calculate.evaluationData.verificationTypeUpper = VerificationType.ANCHORAGE;
         }
       }
 
@@ -1051,22 +1051,22 @@ namespace PELMEREX
         if (((Input.Layer) projectData.existingStructure.bottom).active)
         {
           EvaluateTensionTransmission(false, true, rebarsES, rebarsNS);
-          if (!Equals(projectData.applicationType, Input.ApplicationType.Adeguamento) && projectData.existingStructure.verificationRequired)
+          if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
           {
-            calculate.evaluationData.verificationTypeBottom = VerificationType.Simple;
+            calculate.evaluationData.verificationTypeBottom = VerificationType.SPLICE;
           }
-          else if (Equals(projectData.applicationType, Input.ApplicationType.Adeguamento) && projectData.existingStructure.verificationRequired)
+          else if ((projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
           {
             tensionWarning = true;
           }
           else
           {
-            calculate.evaluationData.verificationTypeBottom = VerificationType.Increase;
+            calculate.evaluationData.verificationTypeBottom = VerificationType.ANCHORAGE;
           }
         }
         else if (rebarsNS[0].tensacp > 0 && projectData.existingStructure.verificationRequired)
         {
-          if (!Equals(projectData.applicationType, Input.ApplicationType.Adeguamento))
+          if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION))
           {
             var msg = Helper.Helper.getWords("1034");
             OutputManager.OutputManager.AddMessage(Level.Error, msg);
@@ -1078,7 +1078,7 @@ namespace PELMEREX
         }
         else
         {
-          calculate.evaluationData.verificationTypeBottom = VerificationType.Increase;
+          calculate.evaluationData.verificationTypeBottom = VerificationType.ANCHORAGE;
         }
       }
       if (tensionWarning)
@@ -1101,22 +1101,22 @@ namespace PELMEREX
         if (((Input.Layer) projectData.existingStructure.upper).active)
         {
           EvaluateTensionTransmission(true, true, rebarsES, rebarsNS);
-          if (!Equals(projectData.applicationType, Input.ApplicationType.Adeguamento) && projectData.existingStructure.verificationRequired)
+          if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
           {
-            calculate.evaluationData.verificationTypeUpper = VerificationType.Simple;
+            calculate.evaluationData.verificationTypeUpper = VerificationType.SPLICE;
           }
-          else if (Equals(projectData.applicationType, Input.ApplicationType.Adeguamento) && projectData.existingStructure.verificationRequired)
+          else if ((projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
           {
             tensionWarning = true;
           }
           else
           {
-            calculate.evaluationData.verificationTypeUpper = VerificationType.Increase;
+            calculate.evaluationData.verificationTypeUpper = VerificationType.ANCHORAGE;
           }
         }
         else if (rebarsNS[0].tenstot > 0 && projectData.existingStructure.verificationRequired)
         {
-          if (!Equals(projectData.applicationType, Input.ApplicationType.Adeguamento))
+          if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION))
           {
             var msg = Helper.Helper.getWords("1034");
             OutputManager.OutputManager.AddMessage(Level.Error, msg);
@@ -1128,7 +1128,7 @@ namespace PELMEREX
         }
         else
         {
-          calculate.evaluationData.verificationTypeUpper = VerificationType.Increase;
+          calculate.evaluationData.verificationTypeUpper = VerificationType.ANCHORAGE;
         }
       }
       {
@@ -1138,22 +1138,22 @@ namespace PELMEREX
         if (((Input.Layer) projectData.existingStructure.bottom).active)
         {
           EvaluateTensionTransmission(true, true, rebarsES, rebarsNS);
-          if (!Equals(projectData.applicationType, Input.ApplicationType.Adeguamento) && projectData.existingStructure.verificationRequired)
+          if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
           {
-            calculate.evaluationData.verificationTypeBottom = VerificationType.Simple;
+            calculate.evaluationData.verificationTypeBottom = VerificationType.SPLICE;
           }
-          else if (Equals(projectData.applicationType, Input.ApplicationType.Adeguamento) && projectData.existingStructure.verificationRequired)
+          else if ((projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
           {
             tensionWarning = true;
           }
           else
           {
-            calculate.evaluationData.verificationTypeBottom = VerificationType.Increase;
+            calculate.evaluationData.verificationTypeBottom = VerificationType.ANCHORAGE;
           }
         }
         else if (rebarsNS[0].tenstot > 0 && projectData.existingStructure.verificationRequired)
         {
-          if (!Equals(projectData.applicationType, Input.ApplicationType.Adeguamento))
+          if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION))
           {
             var msg = Helper.Helper.getWords("1034");
             OutputManager.OutputManager.AddMessage(Level.Error, msg);
@@ -1165,7 +1165,7 @@ namespace PELMEREX
         }
         else
         {
-          calculate.evaluationData.verificationTypeBottom = VerificationType.Increase;
+          calculate.evaluationData.verificationTypeBottom = VerificationType.ANCHORAGE;
         }
       }
       if (tensionWarning)
@@ -1177,9 +1177,9 @@ namespace PELMEREX
 
     private static void EvaluateSpecialCaseTension(Input.Base projectData, Output.Calculate calculate)
     {
-      calculate.evaluationData.verificationTypeUpper = ((Input.Layer) projectData.newStructure.upper).active ? VerificationType.Increase : VerificationType.Nothing;
+      calculate.evaluationData.verificationTypeUpper = ((Input.Layer) projectData.newStructure.upper).active ? VerificationType.ANCHORAGE : VerificationType.NONE;
 
-      calculate.evaluationData.verificationTypeBottom = ((Input.Layer) projectData.newStructure.bottom).active ? VerificationType.Increase : VerificationType.Nothing;
+      calculate.evaluationData.verificationTypeBottom = ((Input.Layer) projectData.newStructure.bottom).active ? VerificationType.ANCHORAGE : VerificationType.NONE;
     }
 
     private static void EvaluateTensionTransmission(bool vsd, bool msdOrNsd, Output.Rebar[] rebarsES, Output.Rebar[] rebarsNS)
@@ -1263,7 +1263,7 @@ namespace PELMEREX
         // For positive shear in these application types the upper layer gets no shear force.
         // Otherwise each bar takes 0.5*|V|*1000*cot(theta)/n. For V = 100, theta = 45 and n = 5
         // that is 10000.
-        tensionForceVsd = projectData.loads.shearForce > 0 && (projectData.applicationType == Input.ApplicationType.Fondazione || projectData.applicationType == Input.ApplicationType.Adeguamento || projectData.applicationType == Input.ApplicationType.CalcolaFerro) ? 0.0 : 0.5*Math.Abs(projectData.loads.shearForce)*1000*(1.0/Math.Tan(Helper.Helper.DegreeToRadian(projectData.newStructure.shearReinforcement.strutAngle)))/reinforcementData.n;
+        tensionForceVsd = projectData.loads.shearForce > 0 && (projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) ? 0.0 : 0.5*Math.Abs(projectData.loads.shearForce)*1000*(1.0/Math.Tan(Helper.Helper.DegreeToRadian(projectData.newStructure.shearReinforcement.strutAngle)))/reinforcementData.n;
         foreach (var rebar in evaluationData.rebars)
         {
           rebar.tensvsd = tensionForceVsd;
@@ -1279,7 +1279,7 @@ namespace PELMEREX
         reinforcementData = ((Input.Layer)projectData.newStructure.bottom).longitudinal;
         evaluationData = ((NewStructure) calculate.evaluationData.newStructure).bottomLayer.longitudinal;
         // This mirrors the upper layer, but the bottom layer is zeroed for negative shear.
-        tensionForceVsd = projectData.loads.shearForce < 0 && (projectData.applicationType == Input.ApplicationType.Fondazione || projectData.applicationType == Input.ApplicationType.Adeguamento || projectData.applicationType == Input.ApplicationType.CalcolaFerro) ? 0.0 : 0.5*Math.Abs(projectData.loads.shearForce)*1000*(1.0/Math.Tan(Helper.Helper.DegreeToRadian(projectData.newStructure.shearReinforcement.strutAngle)))/reinforcementData.n;
+        tensionForceVsd = projectData.loads.shearForce < 0 && (projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) ? 0.0 : 0.5*Math.Abs(projectData.loads.shearForce)*1000*(1.0/Math.Tan(Helper.Helper.DegreeToRadian(projectData.newStructure.shearReinforcement.strutAngle)))/reinforcementData.n;
         foreach (var rebar in evaluationData.rebars)
         {
           rebar.tensvsd = tensionForceVsd;
@@ -1320,10 +1320,10 @@ namespace PELMEREX
     {
       switch (designMethod)
       {
-        case Input.DesignMethod.VerificaTensioni:
+        case Input.DesignMethod.STANDARD:
           return rebar.tensacp + rebar.tensvsd;
-        case Input.DesignMethod.SLU:
-          // Under SLU each bar is set to its design yield force fyk/1.15 times the bar area. Both
+        case Input.DesignMethod.YIELD:
+          // Under YIELD each bar is set to its design yield force fyk/1.15 times the bar area. Both
           // components are overwritten with this same value, and tenstot is that value, not their
           // sum.
           var tensacpSLU = fyk/1.15*Math.PI*Math.Pow(reinforcementData.diameter, 2)/4;

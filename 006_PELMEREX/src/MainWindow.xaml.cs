@@ -15,7 +15,6 @@ using CommonData;
 using CommonData.Langs;
 using CommonData.ProjectRevision;
 using Settings;
-using Dbg = OutputManager.DebugOutput;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
 using OpenTK.Graphics.OpenGL;

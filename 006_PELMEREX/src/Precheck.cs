@@ -26,12 +26,12 @@ namespace PELMEREX
             var newStructure = (Calculate.NewStructure)evaluationData.newStructure;
             var existingStructure = (Calculate.ExistingStructure)evaluationData.existingStructure;
 
-            if (evaluationData.verificationTypeUpper == Calculate.VerificationType.ultimateLimitState)
+            if (evaluationData.verificationTypeUpper == Calculate.VerificationType.SPLICE)
             {
                 CheckVerticalDistanceBetweenOverlappingBars(newStructure.upperLayer, existingStructure.upperLayer, projectData.newStructure.upper.longitudinal.diameter, projectData.existingStructure.upper.longitudinal.diameter);
             }
 
-            if (evaluationData.verificationTypeBottom == Calculate.VerificationType.ultimateLimitState)
+            if (evaluationData.verificationTypeBottom == Calculate.VerificationType.SPLICE)
             {
                 CheckVerticalDistanceBetweenOverlappingBars(newStructure.bottomLayer, existingStructure.bottomLayer, projectData.newStructure.bottom.longitudinal.diameter, projectData.existingStructure.bottom.longitudinal.diameter);
             }
@@ -89,9 +89,9 @@ namespace PELMEREX
             }
 
             // Check NS within ES
-            if (projectData.applicationType == ApplicationType.intersectingSlab || projectData.applicationType == ApplicationType.endSupportSlab)
+            if (projectData.applicationType == ApplicationType.FUNDATION || projectData.applicationType == ApplicationType.SLAB_TO_WALL)
             {
-                // For these slab types the new member's height is checked against the existing
+                // For these two cases the new member's height is checked against the existing
                 // length, not its thickness.
                 if (projectData.newStructure.dimensions.width / 2 + Math.Abs(projectData.newStructure.displacement.yDirection) > projectData.existingStructure.dimensions.width / 2 ||
                 projectData.newStructure.dimensions.thickness / 2 + Math.Abs(projectData.newStructure.displacement.zDirection) > projectData.existingStructure.dimensions.length / 2)
@@ -108,7 +108,7 @@ namespace PELMEREX
                 }
             }
 
-            if (projectData.applicationType == ApplicationType.wallCorner)
+            if (projectData.applicationType == ApplicationType.SLAB_TO_SLAB_SUPPORT)
             {
                 // Check NS within ES supportwidth
                 if (projectData.newStructure.displacement.yDirection < 0 &&
@@ -360,9 +360,9 @@ namespace PELMEREX
             {
                 // ES
                 var es = projectData.existingStructure;
-                // For intersecting slabs the existing member's length takes the place of its
+                // For a foundation the existing member's length takes the place of its
                 // thickness.
-                if (projectData.applicationType != ApplicationType.intersectingSlab)
+                if (projectData.applicationType != ApplicationType.FUNDATION)
                 {
                     if (es.upper.active && es.upper.longitudinal.active && es.upper.longitudinal.ConcreteCover > es.dimensions.thickness / 2 - es.upper.longitudinal.diameter)
                     {

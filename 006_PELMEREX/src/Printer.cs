@@ -321,12 +321,12 @@ namespace PELMEREX
             var printBetaValues = false;
             // A verification type other than Anchorage or Splice, such as None, prints neither a
             // verification block nor beta values for that layer.
-            if (evaluationData.verificationTypeUpper.Equals(Calculate.VerificationType.Anchorage))
+            if (evaluationData.verificationTypeUpper.Equals(Calculate.VerificationType.ANCHORAGE))
             {
                 PrintAnchorageVerification(newStructure.upperLayer.anchorageVerification, "Anchorage verification upper");
                 printBetaValues = true;
             }
-            else if (evaluationData.verificationTypeUpper.Equals(Calculate.VerificationType.Splice))
+            else if (evaluationData.verificationTypeUpper.Equals(Calculate.VerificationType.SPLICE))
             {
                 PrintSpliceVerification(newStructure.upperLayer.spliceVerification, existingStructure.upperLayer.spliceVerification, "Splice verification upper");
                 printBetaValues = true;
@@ -341,12 +341,12 @@ namespace PELMEREX
                 PrintBetaValues(newStructure.upperLayer.betaValues, existingStructure.upperLayer.betas, "Beta variables upper");
             }
 
-            if (evaluationData.verificationTypeBottom.Equals(Calculate.VerificationType.Anchorage))
+            if (evaluationData.verificationTypeBottom.Equals(Calculate.VerificationType.ANCHORAGE))
             {
                 PrintAnchorageVerification(newStructure.bottomLayer.anchorageVerification, "Anchorage verification bottom");
                 printBetaValues = true;
             }
-            else if (evaluationData.verificationTypeBottom.Equals(Calculate.VerificationType.Splice))
+            else if (evaluationData.verificationTypeBottom.Equals(Calculate.VerificationType.SPLICE))
             {
                 PrintSpliceVerification(newStructure.bottomLayer.spliceVerification, existingStructure.bottomLayer.spliceVerification, "Splice verification bottom");
                 printBetaValues = true;
@@ -494,45 +494,42 @@ namespace PELMEREX
             var newStructure = (Calculate.NewStructure)evaluationData.newStructure;
             var existingStructure = (Calculate.ExistingStructure)evaluationData.existingStructure;
             // An exact comparison with zero. Any non-zero shear force, including a negative one,
-            // triggers the βᵥₛ line.
-            if (projectData.loads.shearForce != 0)
+            // triggers the βᵥₛ line when the shear check ran (only with shear reinforcement).
+            if (projectData.loads.shearForce != 0 && newStructure.additionalShearVerification != null)
             {
-                // Reads additionalShearVerification whenever the shear force is non-zero. This
-                // assumes the calculation created that object in exactly that case;
-                // PrintCalcDataTxtDebug checks it for null instead.
                 OutputManager.OutputManager.AddMessage(Level.Result, "\t" + "βᵥₛ : " + Math.Round(newStructure.additionalShearVerification.betavs, 1) + "%");
             }
-            if (!evaluationData.verificationTypeBottom.Equals(Calculate.VerificationType.None))
+            if (!evaluationData.verificationTypeBottom.Equals(Calculate.VerificationType.NONE))
             {
                 PrintNSLayerData(evaluationData.verificationTypeBottom, newStructure.bottomLayer, projectData.newStructure.bottom.installationLengthActive, Helper.Helper.getWords("983"));
             }
-            if (!evaluationData.verificationTypeUpper.Equals(Calculate.VerificationType.None))
+            if (!evaluationData.verificationTypeUpper.Equals(Calculate.VerificationType.NONE))
             {
                 PrintNSLayerData(evaluationData.verificationTypeUpper, newStructure.upperLayer, projectData.newStructure.upper.installationLengthActive, Helper.Helper.getWords("982"));
             }
             // The shared line is written once if at least one layer has a verification. When both
             // layers are None, nothing is printed from here on except the splice block, which also
             // needs a non-None type.
-            if (!(evaluationData.verificationTypeUpper.Equals(Calculate.VerificationType.None) && evaluationData.verificationTypeBottom.Equals(Calculate.VerificationType.None)))
+            if (!(evaluationData.verificationTypeUpper.Equals(Calculate.VerificationType.NONE) && evaluationData.verificationTypeBottom.Equals(Calculate.VerificationType.NONE)))
             {
                 OutputManager.OutputManager.AddMessage(Level.Result, Helper.Helper.getWords("928"));
             }
             // For splices, the existing-structure utilisation is listed for each layer after the
             // new-structure lines. Bottom comes before upper here, matching the order of the
             // new-structure lines above.
-            if (evaluationData.verificationTypeBottom.Equals(Calculate.VerificationType.Splice))
+            if (evaluationData.verificationTypeBottom.Equals(Calculate.VerificationType.SPLICE))
             {
                 OutputManager.OutputManager.AddMessage(Level.Result, "\t\t" + "βₐₛ : " + Math.Round(existingStructure.bottomLayer.betas, 1) + "%");
                 OutputManager.OutputManager.AddMessage(Level.Result, "\t" + Helper.Helper.getWords("983"));
             }
-            if (evaluationData.verificationTypeUpper.Equals(Calculate.VerificationType.Splice))
+            if (evaluationData.verificationTypeUpper.Equals(Calculate.VerificationType.SPLICE))
             {
                 OutputManager.OutputManager.AddMessage(Level.Result, "\t\t" + "βₐₛ : " + Math.Round(existingStructure.upperLayer.betas, 1) + "%");
                 OutputManager.OutputManager.AddMessage(Level.Result, "\t" + Helper.Helper.getWords("982"));
             }
             // The closing line for splices is printed once, even when both layers are spliced.
-            if (evaluationData.verificationTypeUpper.Equals(Calculate.VerificationType.Splice) ||
-                evaluationData.verificationTypeBottom.Equals(Calculate.VerificationType.Splice))
+            if (evaluationData.verificationTypeUpper.Equals(Calculate.VerificationType.SPLICE) ||
+                evaluationData.verificationTypeBottom.Equals(Calculate.VerificationType.SPLICE))
             {
                 OutputManager.OutputManager.AddMessage(Level.Result, Helper.Helper.getWords("927"));
             }
@@ -543,7 +540,7 @@ namespace PELMEREX
             // The installation length comes from the splice result for Splice and from the
             // anchorage result otherwise. Callers only reach this method when the type is not
             // None, so the anchorage branch here means Anchorage.
-            var linst = verificationType.Equals(Calculate.VerificationType.Splice)
+            var linst = verificationType.Equals(Calculate.VerificationType.SPLICE)
                 ? nsLayer.spliceVerification.linst
                 : nsLayer.anchorageVerification.linst;
             // Rounded to whole millimetres; for example, 312.6 is shown as 313 mm.

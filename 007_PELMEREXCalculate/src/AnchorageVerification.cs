@@ -41,8 +41,8 @@ namespace PELMEREX.Calculate {
         }
 
         public void InstallationLengthLinstAnchorageEnvelope(double cf, double w, double b, double z, double structangle) {
-            // z / tan(strut angle); the angle goes straight to Math.Tan, so it must be in radians.
-            double i = z * (1 / Math.Tan(structangle));
+            // z / tan(strut angle), the angle given in degrees like the project's strutAngle.
+            double i = z * (1 / Math.Tan(Helper.Helper.DegreeToRadian(structangle)));
             linst = Math.Max(b + lbmin, lbd + Math.Max(Math.Max(cf, w/2), i));
         }
 

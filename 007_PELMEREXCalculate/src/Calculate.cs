@@ -46,13 +46,13 @@ namespace PELMEREX.Calculate
             NewStructure ns = (NewStructure) evaluationData.newStructure;
             ExistingStructure es = (ExistingStructure) evaluationData.existingStructure;
 
-            // supportHeight stays 0 unless the application is a connecting profile, so w/2 then
+            // supportHeight stays 0 unless the application is a slab on a support, so w/2 then
             // adds nothing to linst.
             double supportHeight = 0;
             // bondFactor is passed as z to the envelope formula, so its strut term is 1 /
             // tan(strutAngle).
             double bondFactor = 1;
-            if (projectData.applicationType == ApplicationType.CONNECTING_PROFILE) {
+            if (projectData.applicationType == ApplicationType.SLAB_TO_SLAB_SUPPORT) {
                 supportHeight = projectData.existingStructure.dimensions.supportHeight;
             }
             if (evaluationData.verificationTypeUpper.Equals(VerificationType.ANCHORAGE)) {
@@ -100,14 +100,12 @@ namespace PELMEREX.Calculate
             ver.astmin = SetAstMin();
             ver._as = SetAs(d);
             ver.lambda = SetLambda(ver.ast, ver.astmin, ver._as);
-            if (projectData.applicationType != ApplicationType.CONTINOUS_ANCHORAGE_ON_BRICK) {
-                // The upper-layer rule of SetK is always chosen, even when this is the bottom
-                // layer.
-                ver.k = SetK(layer.longitudinal.rebars[0].coordinates.Z,  exLayer.transverse.rebars[0].coordinates.Z, true, projectData);
+            if (projectData.applicationType != ApplicationType.SLAB_TO_WALL) {
+                ver.k = SetK(layer.longitudinal.rebars[0].coordinates.Z,  exLayer.transverse.rebars[0].coordinates.Z, projectLayer == projectData.newStructure.upper, projectData);
             } else {
-                // On brick the highest transverse bar position is compared instead of the first
+                // Into a wall the highest transverse bar position is compared instead of the first
                 // transverse bar.
-                ver.k = SetK(layer.longitudinal.rebars[0].coordinates.Z, exLayer.transverse.GetMaxZ(), true, projectData);
+                ver.k = SetK(layer.longitudinal.rebars[0].coordinates.Z, exLayer.transverse.GetMaxZ(), projectLayer == projectData.newStructure.upper, projectData);
             }
             ver.alpha3 = SetAlpha3(tensTot, ver.k, ver.lambda);
             ver.alpha4 = SetAlpha4();
@@ -123,13 +121,13 @@ namespace PELMEREX.Calculate
             ExistingStructure es = (ExistingStructure)evaluationData.existingStructure;
             StartLinstValidation(evaluationData.verificationTypeUpper, ns.upperLayer, projectData.newStructure.upper, Helper.Helper.getWords("937"));
             StartLinstValidation(evaluationData.verificationTypeBottom, ns.bottomLayer, projectData.newStructure.bottom, Helper.Helper.getWords("938"));
-            return OutputManager.OutputManager.GetAllOfLevel(Level.ERROR, false).Count == 0;
+            return OutputManager.OutputManager.GetAllOfLevel(Level.Error, false).Count == 0;
         }
 
         /// <summary>
         /// An installation length the user entered replaces the computed one for all three checks.
         /// </summary>
-        private void StartLinstValidation(VerificationType verificationType, NSLayer layer, NewLayer projectLayer, String layerStringError) {
+        private void StartLinstValidation(VerificationType verificationType, NSLayer layer, NewLayer projectLayer, string layerStringError) {
             if (verificationType.Equals(VerificationType.NONE)) {
                 return;
             }
@@ -152,7 +150,7 @@ namespace PELMEREX.Calculate
         /// </summary>
         private void CheckListLvmax(double linst, double d) {
             if (linst > projectData.selectedProduct.instData.Find(x => x.Rebar_diam == d).Max_embed_depth) {
-                OutputManager.OutputManager.AddMessage(Level.ERROR, Helper.Helper.getWords("1137"));
+                OutputManager.OutputManager.AddMessage(Level.Error, Helper.Helper.getWords("1137"));
                 return;
             }
         }
@@ -161,7 +159,7 @@ namespace PELMEREX.Calculate
         /// Minimum cover grows with linst: max(a + b·linst, c·d), with the a, b, c set chosen by
         /// whether d is below dinter.
         /// </summary>
-        private void CheckMinimumConcreteCover(double linst, NSLayer layer,NewLayer projectLayer, String layerStringError) {
+        private void CheckMinimumConcreteCover(double linst, NSLayer layer,NewLayer projectLayer, string layerStringError) {
             double d = projectLayer.longitudinal.diameter;
             if (d < projectData.selectedProduct.dinter) {
                 // The result is stored on the layer, so it is available after the check.
@@ -173,7 +171,7 @@ namespace PELMEREX.Calculate
             // stops.
             for (int x = 0; x < layer.longitudinal.rebars.Length; x++) {
                 if (layer.longitudinal.rebars[x].tcces < layer.cmin || layer.longitudinal.rebars[x].scces < layer.cmin) {
-                    OutputManager.OutputManager.AddMessage(Level.ERROR, layerStringError + " " + Helper.Helper.getWords("1065"));
+                    OutputManager.OutputManager.AddMessage(Level.Error, layerStringError + " " + Helper.Helper.getWords("1065"));
                     return;
                 }
             }
@@ -181,18 +179,18 @@ namespace PELMEREX.Calculate
 
         /// <summary>
         /// linst plus the front-face cover must fit inside the existing member: its thickness for
-        /// the two short-support cases, otherwise its length.
+        /// slab to wall and foundation, otherwise its length.
         /// </summary>
         private void CheckInstallationLength(double linst) {
             double l;
-            if (projectData.applicationType.Equals(ApplicationType.CONTINOUS_ANCHORAGE_ON_BRICK) ||
-                        projectData.applicationType.Equals(ApplicationType.CONTINOUS_SPLICING_ON_SHORT_SUPPORT)) {
+            if (projectData.applicationType.Equals(ApplicationType.SLAB_TO_WALL) ||
+                        projectData.applicationType.Equals(ApplicationType.FUNDATION)) {
                 l = ((ShortDimensions)projectData.existingStructure.dimensions).thickness;
             } else {
                 l = projectData.existingStructure.dimensions.length;
             }
             if (linst + projectData.existingStructure.coverToFrontFace > l) {
-                OutputManager.OutputManager.AddMessage(Level.ERROR, Helper.Helper.getWords("1066"));
+                OutputManager.OutputManager.AddMessage(Level.Error, Helper.Helper.getWords("1066"));
             }
 
         }
@@ -215,10 +213,10 @@ namespace PELMEREX.Calculate
             NewStructure ns = (NewStructure)evaluationData.newStructure;
             ExistingStructure es = (ExistingStructure) evaluationData.existingStructure;
             if (!evaluationData.verificationTypeUpper.Equals(VerificationType.NONE)) {
-                CalculateBetas(ns.upperLayer, es.upperLayer, projectData.newStructure.upper.longitudinal.diameter, projectData.existingStructure.upper.longitudinal.diameter);
+                CalculateBetas(evaluationData.verificationTypeUpper, ns.upperLayer, es.upperLayer, projectData.newStructure.upper.longitudinal.diameter, projectData.existingStructure.upper.longitudinal.diameter);
             }
             if (!evaluationData.verificationTypeBottom.Equals(VerificationType.NONE)) {
-                CalculateBetas(ns.bottomLayer, es.bottomLayer, projectData.newStructure.bottom.longitudinal.diameter, projectData.existingStructure.bottom.longitudinal.diameter);
+                CalculateBetas(evaluationData.verificationTypeBottom, ns.bottomLayer, es.bottomLayer, projectData.newStructure.bottom.longitudinal.diameter, projectData.existingStructure.bottom.longitudinal.diameter);
             }
             
         }
@@ -226,13 +224,9 @@ namespace PELMEREX.Calculate
         /// <summary>
         /// Steel utilisation as |sigmasd / fyd| · 100; above 100 sets verdict to 0.
         /// </summary>
-        private void CalculateBetas(NSLayer nsLayer, ESLayer esLayer, double ns_d, double es_d) {
+        private void CalculateBetas(VerificationType layerType, NSLayer nsLayer, ESLayer esLayer, double ns_d, double es_d) {
             nsLayer.betaValues = new BetaValues();
-            // The branch follows the project's upper and bottom types, not this layer's, so the
-            // bottom layer reads spliceVerification whenever the upper layer is a splice.
-            if (evaluationData.verificationTypeUpper.Equals(VerificationType.SPLICE)) {
-                nsLayer.betaValues.betas = Math.Abs((nsLayer.spliceVerification.sigmasd / nsLayer.spliceVerification.fyd)) * 100;
-            } else if (evaluationData.verificationTypeBottom.Equals(VerificationType.SPLICE)) {
+            if (layerType.Equals(VerificationType.SPLICE)) {
                 nsLayer.betaValues.betas = Math.Abs((nsLayer.spliceVerification.sigmasd / nsLayer.spliceVerification.fyd)) * 100;
             } else {
                 nsLayer.betaValues.betas = Math.Abs((nsLayer.anchorageVerification.sigmasd / nsLayer.anchorageVerification.fyd)) * 100;
@@ -240,9 +234,9 @@ namespace PELMEREX.Calculate
             if (nsLayer.betaValues.betas > 100) {
                 verdict = 0;
             }
-            // The existing layer's value is only computed when the bottom type is a splice;
-            // otherwise betas stays 0 and cannot fail.
-            if (evaluationData.verificationTypeBottom.Equals(VerificationType.SPLICE)) {
+            // The existing layer's value is only computed for a splice; otherwise betas stays 0
+            // and cannot fail.
+            if (layerType.Equals(VerificationType.SPLICE)) {
                 esLayer.betas = Math.Abs((esLayer.spliceVerification.sigmasd / esLayer.spliceVerification.fyd)) * 100;
             }
             if (esLayer.betas > 100) {
@@ -335,7 +329,7 @@ namespace PELMEREX.Calculate
         /// checks run only when validation passed.
         /// </summary>
         public int StartCalc() {
-            OutputManager.OutputManager.AddMessage(Level.INFO, "Starting calculation...");
+            OutputManager.OutputManager.AddMessage(Level.Info, "Starting calculation...");
             // Starts as pass; later steps can only lower it.
             verdict = 1;
             
@@ -351,12 +345,12 @@ namespace PELMEREX.Calculate
             // A -1 verdict adds neither message, leaving the validation errors to explain the
             // failure.
             if (verdict == 0) {
-                OutputManager.OutputManager.AddMessage(Level.WARNING, Helper.Helper.getWords("1135"));
+                OutputManager.OutputManager.AddMessage(Level.Warning, Helper.Helper.getWords("1135"));
             } else if (verdict == 1) {
-                OutputManager.OutputManager.AddMessage(Level.SUCCESS, Helper.Helper.getWords("1136"));
+                OutputManager.OutputManager.AddMessage(Level.Success, Helper.Helper.getWords("1136"));
             }
             
-            OutputManager.OutputManager.AddMessage(Level.INFO, "Calculation finished.");
+            OutputManager.OutputManager.AddMessage(Level.Info, "Calculation finished.");
 
             return verdict;
         }
@@ -468,10 +462,10 @@ namespace PELMEREX.Calculate
             }
             // Example: lbrqd 400, spacing 200 give 0.7·400/200 + 1 = 2.4 bars.
             double number = ((0.7 * ratio * lbrqd) / spacing) + 1;
-            if (projectData.applicationType != ApplicationType.CONTINOUS_ANCHORAGE_ON_BRICK) {
+            if (projectData.applicationType != ApplicationType.SLAB_TO_WALL) {
                 ast = number * (Math.PI * ((d1 * d1) / 4));
             } else {
-                // On brick at most two bar areas count, and d2 defaults to 1.
+                // Into a wall at most two bar areas count, and d2 defaults to 1.
                 if (number == 1) {
                     ast = (Math.PI *((d1 * d1) / 4));
                 } else {
@@ -549,11 +543,11 @@ namespace PELMEREX.Calculate
             ver.astminb = SetAstMinB(d, exProjectLayer.longitudinal.fbd, ver.sigmasd);
             ver._as = SetAs(d);
             ver.lambda = SetLambda(ver.ast, ver.astminb, ver._as);
-            if (projectData.applicationType != ApplicationType.CONTINOUS_ANCHORAGE_ON_BRICK) {
+            if (projectData.applicationType != ApplicationType.SLAB_TO_WALL) {
                 // The existing layer compares against its own first transverse bar.
-                ver.k = SetK(exLayer.longitudinal.rebars[0].coordinates.Z, exLayer.transverse.rebars[0].coordinates.Z, true, projectData);
+                ver.k = SetK(exLayer.longitudinal.rebars[0].coordinates.Z, exLayer.transverse.rebars[0].coordinates.Z, exProjectLayer == projectData.existingStructure.upper, projectData);
             } else {
-                ver.k = SetK(exLayer.longitudinal.rebars[0].coordinates.Z, exLayer.transverse.GetMaxZ(), true, projectData);
+                ver.k = SetK(exLayer.longitudinal.rebars[0].coordinates.Z, exLayer.transverse.GetMaxZ(), exProjectLayer == projectData.existingStructure.upper, projectData);
             }
             ver.alpha3 = SetAlpha3(tensTot, ver.k, ver.lambda);
             ver.alpha5 = SetAlpha5(tensTot, projectData.loads.transversePressure);
@@ -572,10 +566,10 @@ namespace PELMEREX.Calculate
             ver.astminb = SetAstMinB(d, nsProjectLayer.longitudinal.fbd, ver.sigmasd);
             ver._as = SetAs(d);
             ver.lambda = SetLambda(ver.ast, ver.astminb, ver._as);
-            if (projectData.applicationType != ApplicationType.CONTINOUS_ANCHORAGE_ON_BRICK) {
-                ver.k = SetK(nsLayer.longitudinal.rebars[0].coordinates.Z, exLayer.transverse.rebars[0].coordinates.Z, true, projectData);
+            if (projectData.applicationType != ApplicationType.SLAB_TO_WALL) {
+                ver.k = SetK(nsLayer.longitudinal.rebars[0].coordinates.Z, exLayer.transverse.rebars[0].coordinates.Z, nsProjectLayer == projectData.newStructure.upper, projectData);
             } else {
-                ver.k = SetK(nsLayer.longitudinal.rebars[0].coordinates.Z, exLayer.transverse.GetMaxZ(), true, projectData);
+                ver.k = SetK(nsLayer.longitudinal.rebars[0].coordinates.Z, exLayer.transverse.GetMaxZ(), nsProjectLayer == projectData.newStructure.upper, projectData);
             }
             ver.alpha3 = SetAlpha3(tensTot, ver.k, ver.lambda);
             ver.alpha5 = SetAlpha5(tensTot, projectData.loads.transversePressure);
@@ -612,7 +606,7 @@ namespace PELMEREX.Calculate
         private void CalculateInstallationLengthLinstSplice(NSLayer nsLayer, ESLayer esLayer, double d1, double d2) {
             double d = Math.Min(d1, d2);
             double final = Math.Max(nsLayer.spliceVerification.l0, esLayer.spliceVerification.l0);
-            double supHeight = projectData.applicationType.Equals(ApplicationType.CONNECTING_PROFILE) ? projectData.existingStructure.dimensions.supportHeight/2 : 0;
+            double supHeight = projectData.applicationType.Equals(ApplicationType.SLAB_TO_SLAB_SUPPORT) ? projectData.existingStructure.dimensions.supportHeight/2 : 0;
             double l0e = Math.Max(nsLayer.spliceVerification.mindist - 4 * d, 0);
             double linst = final + l0e + Math.Max(projectData.existingStructure.coverToFrontFace, supHeight);
             nsLayer.spliceVerification.l0final = esLayer.spliceVerification.l0final = final;

@@ -40,8 +40,8 @@ namespace PELMEREX.Calculate
 
         public override void EvaluateCoordinates(PELMEREX.Project.Base projectData)
         {
-            // SW uses the X-based layout; every other application type uses the Y/Z layout.
-            if (!projectData.applicationType.Equals(ApplicationType.SW))
+            // Slab to wall uses the X-based layout; every other application type uses Y/Z.
+            if (!projectData.applicationType.Equals(ApplicationType.SLAB_TO_WALL))
             {
                 EvaluateApplicationCoordinates(projectData);
             }
@@ -56,14 +56,14 @@ namespace PELMEREX.Calculate
             //longitudinal
             PELMEREX.Project.ReinforcementData reinforce;
 
-            // For ES the roles of length and thickness are swapped, so t is always the dimension
+            // For a foundation length and thickness are swapped, so t is always the dimension
             // across which the layers sit.
             double t =
-                projectData.applicationType.Equals(ApplicationType.ES) ?
+                projectData.applicationType.Equals(ApplicationType.FUNDATION) ?
                 projectData.existingStructure.dimensions.length :
                 ((ShortDimensions)projectData.existingStructure.dimensions).thickness;
             double l =
-                projectData.applicationType.Equals(ApplicationType.ES) ?
+                projectData.applicationType.Equals(ApplicationType.FUNDATION) ?
                 ((ShortDimensions)projectData.existingStructure.dimensions).thickness :
                 projectData.existingStructure.dimensions.length;
 
@@ -196,7 +196,7 @@ namespace PELMEREX.Calculate
 
             //transversal
             ez = projectData.newStructure.displacement.zDirection;
-            // Bottom transverse bars in SW are measured from X = 0 like the upper ones, so the
+            // Bottom transverse bars into a wall are measured from X = 0 like the upper ones, so the
             // thickness offset used for longitudinal bars is dropped here.
             t = 0;
             if (
@@ -275,7 +275,7 @@ namespace PELMEREX.Calculate
             PELMEREX.Project.Base projectData)
         {
             double thickOrLength =
-                projectData.applicationType.Equals(ApplicationType.ES) ?
+                projectData.applicationType.Equals(ApplicationType.FUNDATION) ?
                 projectData.existingStructure.dimensions.length :
                 ((ShortDimensions)projectData.existingStructure.dimensions).thickness;
 
@@ -286,7 +286,7 @@ namespace PELMEREX.Calculate
             {
                 foreach (Rebar rebar in upperLayer.longitudinal.rebars)
                 {
-                    if (!projectData.applicationType.Equals(ApplicationType.SW))
+                    if (!projectData.applicationType.Equals(ApplicationType.SLAB_TO_WALL))
                     {
                         // Cover to the end face: distance from |Z| to half of thickOrLength minus
                         // the bar radius.
@@ -313,7 +313,7 @@ namespace PELMEREX.Calculate
             {
                 foreach (Rebar rebar in bottomLayer.longitudinal.rebars)
                 {
-                    if (!projectData.applicationType.Equals(ApplicationType.SW))
+                    if (!projectData.applicationType.Equals(ApplicationType.SLAB_TO_WALL))
                     {
                         rebar.tcces = EvaluateGeneralConcreteCover(
                             rebar.coordinates.Z,
@@ -323,7 +323,7 @@ namespace PELMEREX.Calculate
                     }
                     else
                     {
-                        // Bottom SW bars pass 0 as diameter, so the bar radius is not deducted
+                        // Bottom wall bars pass 0 as diameter, so the bar radius is not deducted
                         // here, unlike the upper layer.
                         rebar.tcces = EvaluateGeneralConcreteCover(
                             rebar.coordinates.X,
@@ -345,12 +345,10 @@ namespace PELMEREX.Calculate
             {
                 foreach (Rebar rebar in upperLayer.longitudinal.rebars)
                 {
-                    // Side cover uses the new structure's bar diameter with the existing member
-                    // width; both newStructure layers must be NewLayer or the cast throws.
                     rebar.scces = EvaluateGeneralConcreteCover(
                         rebar.coordinates.Y,
                         ((ShortDimensions)projectData.existingStructure.dimensions).width,
-                        ((NewLayer)projectData.newStructure.upper).longitudinal.diameter,
+                        projectData.existingStructure.upper.longitudinal.diameter,
                         0);
                 }
             }
@@ -363,7 +361,7 @@ namespace PELMEREX.Calculate
                     rebar.scces = EvaluateGeneralConcreteCover(
                         rebar.coordinates.Y,
                         ((ShortDimensions)projectData.existingStructure.dimensions).width,
-                        ((NewLayer)projectData.newStructure.bottom).longitudinal.diameter,
+                        projectData.existingStructure.bottom.longitudinal.diameter,
                         0);
                 }
             }

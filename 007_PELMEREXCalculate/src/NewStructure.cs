@@ -67,12 +67,12 @@ namespace PELMEREX.Calculate
         protected override void EvaluateTopConcreteCover(
             PELMEREX.Project.Base projectData)
         {
-            // BC, PA and AA measure top cover against the existing thickness; other types use the
+            // The in-line cases measure top cover against the existing thickness; other types use the
             // existing length.
             double thickOrLength =
-                    projectData.applicationType.Equals(ApplicationType.BC) ||
-                    projectData.applicationType.Equals(ApplicationType.PA) ||
-                    projectData.applicationType.Equals(ApplicationType.AA) ?
+                    projectData.applicationType.Equals(ApplicationType.SLAB_TO_SLAB) ||
+                    projectData.applicationType.Equals(ApplicationType.SLAB_TO_SLAB_SUPPORT) ||
+                    projectData.applicationType.Equals(ApplicationType.WALL_EXTENSION) ?
                     ((ShortDimensions)projectData.existingStructure.dimensions).thickness :
                     projectData.existingStructure.dimensions.length;
 

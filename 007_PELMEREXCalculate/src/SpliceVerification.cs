@@ -37,7 +37,7 @@ namespace PELMEREX.Calculate
             double d, double fyk)
         {
             double alphab = 1;
-            if (bondCond == BondCondition.Cattivo)
+            if (bondCond == BondCondition.POOR)
             {
                 alphab = 0.7;
             }
