@@ -45,15 +45,15 @@ namespace PELMEREX.Pdf {
             // compared with the enum member's name. Renaming an enum member keeps these branches
             // in step, because both sides come from ToString. At most one branch matches, and the
             // order of the checks does not matter.
-            if (this.projectData.applicationType.Equals(Project.ApplicationType.ShearConnection.ToString()))
+            if (this.projectData.applicationType.Equals(Project.ApplicationType.SLAB_TO_SLAB.ToString()))
                 this.pdfWords.applicationCaseValue = Helper.Helper.getWords("917");
-            if (this.projectData.applicationType.Equals(Project.ApplicationType.TensionConnection.ToString()))
+            if (this.projectData.applicationType.Equals(Project.ApplicationType.SLAB_TO_SLAB_SUPPORT.ToString()))
                 this.pdfWords.applicationCaseValue = Helper.Helper.getWords("919");
-            if (this.projectData.applicationType.Equals(Project.ApplicationType.BendingAndShearTransfer.ToString()))
+            if (this.projectData.applicationType.Equals(Project.ApplicationType.FUNDATION.ToString()))
                 this.pdfWords.applicationCaseValue = Helper.Helper.getWords("918");
-            if (this.projectData.applicationType.Equals(Project.ApplicationType.SeismicityCategoryC.ToString()))
+            if (this.projectData.applicationType.Equals(Project.ApplicationType.SLAB_TO_WALL.ToString()))
                 this.pdfWords.applicationCaseValue = Helper.Helper.getWords("920");
-            if (this.projectData.applicationType.Equals(Project.ApplicationType.SeismicityCategoryC2.ToString()))
+            if (this.projectData.applicationType.Equals(Project.ApplicationType.WALL_EXTENSION.ToString()))
                 this.pdfWords.applicationCaseValue = Helper.Helper.getWords("921");
 
             this.pdfWords.designMethod = Helper.Helper.getWords("0923");
@@ -115,21 +115,21 @@ namespace PELMEREX.Pdf {
             // empty string from its field initializer, so the report can print it without a null
             // check. Any bond condition other than Good falls into the second text.
             if (this.projectData.newStructure.upper.active) {
-                this.pdfWords.bondConditionNSUpper = this.projectData.newStructure.upper.bondCondition == Project.BondCondition.Good ? Helper.Helper.getWords("942") : Helper.Helper.getWords("943");
+                this.pdfWords.bondConditionNSUpper = this.projectData.newStructure.upper.bondCondition == Project.BondCondition.GOOD ? Helper.Helper.getWords("942") : Helper.Helper.getWords("943");
             }
 
             if (this.projectData.newStructure.bottom.active) {
-                this.pdfWords.bondConditionNSBottom = this.projectData.newStructure.bottom.bondCondition == Project.BondCondition.Good ? Helper.Helper.getWords("942") : Helper.Helper.getWords("943");
+                this.pdfWords.bondConditionNSBottom = this.projectData.newStructure.bottom.bondCondition == Project.BondCondition.GOOD ? Helper.Helper.getWords("942") : Helper.Helper.getWords("943");
             }
 
             // Same rule for the existing structure. Upper and bottom are checked on their own, so
             // any mix of active layers is allowed, including none at all.
             if (this.projectData.existingStructure.upper.active) {
-                this.pdfWords.bondConditionESUpper = this.projectData.existingStructure.upper.bondCondition == Project.BondCondition.Good ? Helper.Helper.getWords("942") : Helper.Helper.getWords("943");
+                this.pdfWords.bondConditionESUpper = this.projectData.existingStructure.upper.bondCondition == Project.BondCondition.GOOD ? Helper.Helper.getWords("942") : Helper.Helper.getWords("943");
             }
 
             if (this.projectData.existingStructure.bottom.active) {
-                this.pdfWords.bondConditionESBottom = this.projectData.existingStructure.bottom.bondCondition == Project.BondCondition.Good ? Helper.Helper.getWords("942") : Helper.Helper.getWords("943");
+                this.pdfWords.bondConditionESBottom = this.projectData.existingStructure.bottom.bondCondition == Project.BondCondition.GOOD ? Helper.Helper.getWords("942") : Helper.Helper.getWords("943");
             }
                 
             this.pdfWords.anchorageLength = Helper.Helper.getWords("997");
