@@ -717,7 +717,7 @@ namespace PELMEREX
                 RebarView rb = (RebarView)cmbNSRebarType.SelectedItem;
                 // A new Rebar is built from the view's values, so projectData holds its own
                 // instance rather than the combo item.
-                projectData.newStructure.rebarType = new Rebar(rb.id, rb.rebarName, rb.rebarFyk, rb.rebarFtk, rb.rebarEuk);
+                projectData.newStructure.rebarType = new Project.Rebar(rb.id, rb.rebarName, rb.rebarFyk, rb.rebarFtk, rb.rebarEuk);
 
                 if (!loading)
                 {
@@ -731,7 +731,7 @@ namespace PELMEREX
             if (projectData != null && cmbOSRebarType.SelectedItem != null)
             {
                 RebarView rb = (RebarView)cmbOSRebarType.SelectedItem;
-                projectData.existingStructure.rebarType = new Rebar(rb.id, rb.rebarName, rb.rebarFyk, rb.rebarFtk, rb.rebarEuk);
+                projectData.existingStructure.rebarType = new Project.Rebar(rb.id, rb.rebarName, rb.rebarFyk, rb.rebarFtk, rb.rebarEuk);
 
                 if (!loading)
                 {

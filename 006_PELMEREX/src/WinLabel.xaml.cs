@@ -19,8 +19,6 @@ using System.Xml.Serialization;
 using System.Windows.Threading;
 using OpenTK.Graphics.OpenGL;
 using Newtonsoft.Json;
-using Output_Manager;
-using WCP.Splashscreen;
 using PELMEREX.Properties;
 
 using Helper;
@@ -270,13 +268,13 @@ namespace PELMEREX
                 else
                 {
                     TextBox sender_tb = (TextBox)sender;
-                    bool res1 = Helper.Helper.IsNumber(e);
-                    bool res2 = Helper.Helper.IsComma(e);
+                    Helper.Helper.IsNumber(e);
+                    Helper.Helper.IsComma(e);
                     // With text selected, the keystroke replaces it, so the 5-character limit is
                     // not applied.
                     if (sender_tb.SelectedText.Length <= 0) // Se premo + su selectedText non devo avere il controllo sul numero massimo di caratteri
                     {
-                        bool res = Helper.Helper.CheckStringLength(e, sender_tb.Text, 5);
+                        Helper.Helper.CheckStringLength(e, sender_tb.Text, 5);
                     }
                 }
             }
