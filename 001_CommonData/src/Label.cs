@@ -61,6 +61,17 @@ namespace CommonData
         }
 
         /// <summary>
+        /// A load label: shows input (the callers pass the magnitude, the arrow shows the sense)
+        /// and takes its colour from the signed load, type 1 (blue) from zero up, type 2 (red)
+        /// below, as the arrows count zero as positive.
+        /// </summary>
+        public Label(decimal input, string name, decimal load)
+            : this(input, name)
+        {
+            type = load < 0 ? 2 : 1;
+        }
+
+        /// <summary>
         /// The caller supplies the width in character cells directly; no adjustment is made for
         /// dots or signs.
         /// </summary>

@@ -126,22 +126,22 @@ namespace PELMEREX.Graphics3D
         internal virtual void DrawElement(ApplicationType type, float startMoment, float startShear, float startNormal, double momValue, double shearValue, double normValue)
         {
             #region definition of body
-            // Normal-force arrow: at startNormal-2 for RibbedSlabDown, otherwise at startNormal+3.
-            if (type == ApplicationType.RibbedSlabDown)
+            // Normal-force arrow: at startNormal-2 for WALL_EXTENSION, otherwise at startNormal+3.
+            if (type == ApplicationType.WALL_EXTENSION)
                 normalForceOrigin = new Vector3(0, 0, startNormal - 2);
             else
                 normalForceOrigin = new Vector3(0, 0, startNormal + 3);
 
-            if (type == ApplicationType.RibbedSlabDown || type == ApplicationType.Beam)
+            if (type == ApplicationType.WALL_EXTENSION || type == ApplicationType.FUNDATION)
                 shearOrigin = new Vector3(0, startShear + 3, 0);
             else
             {
-                // Shear offset: DuplicatedDeck -6, Slab 0, other types -3. It is added to the
-                // negated startShear, so startShear 1 on a Slab gives y = -1.
+                // Shear offset: SLAB_TO_SLAB_SUPPORT -6, SLAB_TO_WALL 0, other types -3. It is added
+                // to the negated startShear, so startShear 1 on SLAB_TO_WALL gives y = -1.
                 float shearOffSet = -3;
-                if (type == ApplicationType.DuplicatedDeck)
+                if (type == ApplicationType.SLAB_TO_SLAB_SUPPORT)
                     shearOffSet = -6;
-                else if (type == ApplicationType.Slab)
+                else if (type == ApplicationType.SLAB_TO_WALL)
                     shearOffSet = 0;
 
                 shearOrigin = new Vector3(0, -startShear + shearOffSet, 0);
@@ -178,7 +178,7 @@ namespace PELMEREX.Graphics3D
                 generalGeom.DrawPyramid(new Vector3(normalForceOrigin.X, normalForceOrigin.Y, normalForceOrigin.Z - normalForceLength), arrowThick, arrowHeight, nSample, "z-", alpha, forceRperc, forceGperc, forceBperc);
 
 
-            if (type == ApplicationType.RibbedSlabDown || type == ApplicationType.Beam)
+            if (type == ApplicationType.WALL_EXTENSION || type == ApplicationType.FUNDATION)
             {
                 if (shearValue >= 0)
                     generalGeom.DrawPyramid(shearOrigin, arrowThick, arrowHeight, nSample, "y+", alpha, forceRperc, forceGperc, forceBperc);

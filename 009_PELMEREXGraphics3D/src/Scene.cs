@@ -146,7 +146,7 @@ namespace PELMEREX.Graphics3D
 			
 			Vector3 upperStart = new Vector3();
 			Vector3 upperEnd = new Vector3();
-			if (projectData.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_SLAB || projectData.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL)
+			if (projectData.applicationType == PELMEREX.Project.ApplicationType.WALL_EXTENSION || projectData.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
 			{
 				//inferior
 				upperStart.X = -(newStructure.width / 2.0f);
@@ -193,10 +193,10 @@ namespace PELMEREX.Graphics3D
 			Vector3 upperStart = new Vector3();
 			Vector3 upperEnd = new Vector3();
 			//frontal
-			if(data.applicationType != PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_SLAB)
+			if(data.applicationType != PELMEREX.Project.ApplicationType.WALL_EXTENSION)
 			{
 				upperStart.X = -existingStructure.width / 2.0f - (float)data.newStructure.displacement.yDirection / inputedScaledBy;
-				if(data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL)
+				if(data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
 				{
 					upperStart.Y = upperEnd.Y = existingStructure.height / 2.0f + existingStructure.offsetY;
 					upperStart.Z = existingStructure.depth / 2.0f - (float)data.newStructure.displacement.zDirection / inputedScaledBy;
@@ -208,7 +208,7 @@ namespace PELMEREX.Graphics3D
 				}
 
 				upperEnd.X = existingStructure.width / 2.0f - (float)data.newStructure.displacement.yDirection / inputedScaledBy;
-				if(data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL)
+				if(data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
 				{
 					upperEnd.Z = existingStructure.depth / 2.0f - (float)data.newStructure.displacement.zDirection / inputedScaledBy;
 
@@ -221,7 +221,7 @@ namespace PELMEREX.Graphics3D
                 quote.DrawQuote(upperStart, upperEnd, "y+", 0);
 
 				//lateral
-				if(data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL)
+				if(data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
 				{
 					upperStart.X = upperEnd.X = -existingStructure.width / 2.0f - (float)data.newStructure.displacement.yDirection / inputedScaledBy;
 					upperStart.Z = -existingStructure.depth + existingStructure.offsetZ - (float)data.newStructure.displacement.zDirection / inputedScaledBy;
@@ -234,7 +234,7 @@ namespace PELMEREX.Graphics3D
 					upperStart.Y = upperEnd.Y;
 				}
 
-				if(data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL)
+				if(data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
 				{
 				    quote.DrawQuote(upperStart, upperEnd, "xz", 270);
 				}
@@ -246,7 +246,7 @@ namespace PELMEREX.Graphics3D
 				//ladoD
 				upperStart.X = -existingStructure.width / 2.0f - (float)data.newStructure.displacement.yDirection / inputedScaledBy;
 				upperEnd.X = -existingStructure.width / 2.0f - (float)data.newStructure.displacement.yDirection / inputedScaledBy;
-				if(data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL)
+				if(data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
 				{
     				upperStart.Y = existingStructure.height / 2.0f + existingStructure.offsetY;
 					upperEnd.Y = -existingStructure.height / 2.0f + existingStructure.offsetY;
@@ -298,7 +298,7 @@ namespace PELMEREX.Graphics3D
         /// <param name="drawRebars">If set to <c>true</c> draw rebars.</param>
         public void DrawScene(PELMEREX.Project.Base data, PELMEREX.Calculate.EvaluationData evalData, bool drawRebars)
         {
-            if (data.applicationType != PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL && data.applicationType != PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_SLAB)
+            if (data.applicationType != PELMEREX.Project.ApplicationType.FUNDATION && data.applicationType != PELMEREX.Project.ApplicationType.WALL_EXTENSION)
             {
                 axis.DrawElement(data.applicationType, -axis.axisLenghtX, axis.axisLenghtY, axis.axisLenghtZ, data.loads.moment, data.loads.shearForce, data.loads.normalForce);
             }
@@ -306,7 +306,7 @@ namespace PELMEREX.Graphics3D
             {
                 axis.DrawElement(data.applicationType, -axis.axisLenghtX, axis.axisLenghtX, axis.axisLenghtZ, data.loads.moment, data.loads.normalForce, data.loads.shearForce);
             }
-            if (data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.EXISTING_STRUCTURE_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_EXISTING_WALL)
+            if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_WALL)
             {
                 newStructure.DrawNewStructure(0, 0, 0, 0d);
             }
@@ -315,7 +315,7 @@ namespace PELMEREX.Graphics3D
                 newStructure.DrawNewStructure(0, newStructure.height, 0, 0d);
             }
 
-			if(data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL || data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_SLAB)
+			if(data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION || data.applicationType == PELMEREX.Project.ApplicationType.WALL_EXTENSION)
 			{
 				existingStructure.DrawExistingStructure((0 - (float)data.newStructure.displacement.yDirection / inputedScaledBy), 0 , (0 - (float)data.newStructure.displacement.zDirection / inputedScaledBy), 0d);
 			} 
@@ -323,7 +323,7 @@ namespace PELMEREX.Graphics3D
 			{
             	existingStructure.DrawExistingStructure((0 - (float)data.newStructure.displacement.yDirection / inputedScaledBy), (0 - (float)data.newStructure.displacement.zDirection / inputedScaledBy), 0 , 0d);
 			}
-            if (data.applicationType == PELMEREX.Project.ApplicationType.EXISTING_STRUCTURE_SUPPORT)
+            if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT)
             {
 				Vector3 upperStart = new Vector3();
 				Vector3 upperEnd = new Vector3();
@@ -381,7 +381,7 @@ namespace PELMEREX.Graphics3D
             float x = 0;
             switch (data.applicationType)
             {
-                case PELMEREX.Project.ApplicationType.NEW_STRUCTURE_SUPPORT:
+                case PELMEREX.Project.ApplicationType.SLAB_TO_SLAB:
                     if (longitudinal)
                     {
                         x = (float)rebar.coordinates.Y / inputedScaledBy;
@@ -391,7 +391,7 @@ namespace PELMEREX.Graphics3D
                         x = ((float)rebar.coordinates.Y - (float)data.newStructure.displacement.yDirection) / inputedScaledBy + existingStructure.width / 2.0f;
                     }
                 break;
-                case PELMEREX.Project.ApplicationType.EXISTING_STRUCTURE_SUPPORT:
+                case PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT:
                     if (longitudinal)
                     {
                         x = (float)rebar.coordinates.Y / inputedScaledBy;
@@ -401,7 +401,7 @@ namespace PELMEREX.Graphics3D
                         x = (float)(rebar.coordinates.Y + ((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).width / 2.0) / inputedScaledBy;
                     }
                 break;
-                case PELMEREX.Project.ApplicationType.NEW_STRUCTURE_EXISTING_WALL:
+                case PELMEREX.Project.ApplicationType.SLAB_TO_WALL:
                     if (es)
                     {
                         if (longitudinal)
@@ -418,7 +418,7 @@ namespace PELMEREX.Graphics3D
                         x = (float)rebar.coordinates.Y / inputedScaledBy;
                     }
                 break;
-                case PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_SLAB:
+                case PELMEREX.Project.ApplicationType.WALL_EXTENSION:
                     if (longitudinal)
                     {
                         x = (float)rebar.coordinates.Y / inputedScaledBy;
@@ -428,7 +428,7 @@ namespace PELMEREX.Graphics3D
                         x = ((float)rebar.coordinates.Y) / inputedScaledBy + existingStructure.width / 2.0f - (float)data.newStructure.displacement.yDirection / inputedScaledBy;
                     }
                 break;
-                case PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL:
+                case PELMEREX.Project.ApplicationType.FUNDATION:
                     if (es)
                     {
                         if (longitudinal)
@@ -464,13 +464,13 @@ namespace PELMEREX.Graphics3D
             float y = 0;
             switch (data.applicationType)
             {
-                case PELMEREX.Project.ApplicationType.NEW_STRUCTURE_SUPPORT:
+                case PELMEREX.Project.ApplicationType.SLAB_TO_SLAB:
                     y = (float)rebar.coordinates.Z / inputedScaledBy;
                 break;
-                case PELMEREX.Project.ApplicationType.EXISTING_STRUCTURE_SUPPORT:
+                case PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT:
                     y = (float)rebar.coordinates.Z / inputedScaledBy;
                 break;
-                case PELMEREX.Project.ApplicationType.NEW_STRUCTURE_EXISTING_WALL:
+                case PELMEREX.Project.ApplicationType.SLAB_TO_WALL:
                     if (es)
                     {
                         if (longitudinal)
@@ -487,7 +487,7 @@ namespace PELMEREX.Graphics3D
                         y = (float)rebar.coordinates.Z / inputedScaledBy;
                     }
                 break;
-                case PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_SLAB:
+                case PELMEREX.Project.ApplicationType.WALL_EXTENSION:
                     if (es)
                     {
                         y = (float)rebar.coordinates.X / inputedScaledBy;
@@ -497,7 +497,7 @@ namespace PELMEREX.Graphics3D
                         y = (float)rebar.coordinates.X / inputedScaledBy + newStructure.height;
                     }
                 break;
-                case PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL:
+                case PELMEREX.Project.ApplicationType.FUNDATION:
                     if (es)
                     {
                         if (upper)
@@ -533,7 +533,7 @@ namespace PELMEREX.Graphics3D
             float z = 0;
             switch (data.applicationType)
             {
-                case PELMEREX.Project.ApplicationType.NEW_STRUCTURE_SUPPORT:
+                case PELMEREX.Project.ApplicationType.SLAB_TO_SLAB:
                     if (es)
                     {
                         z = (float)rebar.coordinates.X / inputedScaledBy;
@@ -543,7 +543,7 @@ namespace PELMEREX.Graphics3D
                         z = (float)rebar.coordinates.X / inputedScaledBy + newStructure.depth;
                     }
                 break;
-                case PELMEREX.Project.ApplicationType.EXISTING_STRUCTURE_SUPPORT:
+                case PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT:
                     if (es)
                     {
                         z = (float)rebar.coordinates.X / inputedScaledBy;
@@ -553,7 +553,7 @@ namespace PELMEREX.Graphics3D
                         z = (float)rebar.coordinates.X / inputedScaledBy + newStructure.depth;
                     }
                 break;
-                case PELMEREX.Project.ApplicationType.NEW_STRUCTURE_EXISTING_WALL:
+                case PELMEREX.Project.ApplicationType.SLAB_TO_WALL:
                     if (es)
                     {
                         if (upper)
@@ -577,7 +577,7 @@ namespace PELMEREX.Graphics3D
                         z = (float)rebar.coordinates.X / inputedScaledBy + newStructure.depth;
                     }
                 break;
-                case PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_SLAB:
+                case PELMEREX.Project.ApplicationType.WALL_EXTENSION:
                     if (es)
                     {
                         if (longitudinal)
@@ -599,7 +599,7 @@ namespace PELMEREX.Graphics3D
                         z = (float)-rebar.coordinates.Z / inputedScaledBy;
                     }
                 break;
-                case PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL:
+                case PELMEREX.Project.ApplicationType.FUNDATION:
                     if (es)
                     {
                         z = (float)-rebar.coordinates.Z / inputedScaledBy;
@@ -624,13 +624,13 @@ namespace PELMEREX.Graphics3D
             float rebarFinalCoordinate = 0.0f;
             float rebarBottomCoordinate = 0.0f;
             bool vertical = true;
-            if (data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_SLAB || data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL)
+            if (data.applicationType == PELMEREX.Project.ApplicationType.WALL_EXTENSION || data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
             {
                 vertical = false;
             }
             if (data.newStructure.upper.installationLengthActive)
             {
-                rebarFinalCoordinate = newStructure.depth + (float)data.newStructure.upper.installationLength / inputedScaledBy;
+                rebarFinalCoordinate = (vertical ? newStructure.depth : newStructure.height) + (float)data.newStructure.upper.installationLength / inputedScaledBy;
             }
             else
             {
@@ -667,7 +667,7 @@ namespace PELMEREX.Graphics3D
             }
             if(data.newStructure.bottom.installationLengthActive)
             {
-                rebarBottomCoordinate = newStructure.depth + (float)data.newStructure.bottom.installationLength / inputedScaledBy;
+                rebarBottomCoordinate = (vertical ? newStructure.depth : newStructure.height) + (float)data.newStructure.bottom.installationLength / inputedScaledBy;
             }
             else
             {
@@ -728,7 +728,7 @@ namespace PELMEREX.Graphics3D
             PELMEREX.Calculate.ExistingStructure esData = (PELMEREX.Calculate.ExistingStructure)evalData;
             bool vertical = true;
             float coordinate = existingStructure.depth;
-            if (data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_EXISTING_WALL || data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_SLAB || data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL)
+            if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_WALL || data.applicationType == PELMEREX.Project.ApplicationType.WALL_EXTENSION || data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
             {
                 vertical = false;
             }
@@ -797,7 +797,7 @@ namespace PELMEREX.Graphics3D
 
             SetExistingStructureLabels(data, ref camera);
 
-            if (data.applicationType == PELMEREX.Project.ApplicationType.EXISTING_STRUCTURE_SUPPORT)
+            if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT)
             {
                 SetSupportLabels(data, ref camera);
             }
@@ -845,7 +845,7 @@ namespace PELMEREX.Graphics3D
             lblNSwidth = new CommonData.Label((decimal)nsDimensions.width, "NSwidth");
             lblNSdepth = new CommonData.Label((decimal)nsDimensions.thickness, "NSdepth");
 
-            if (data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.EXISTING_STRUCTURE_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_EXISTING_WALL)
+            if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_WALL)
             {
                 nsLabelX = 0;
                 nsLabelY = -newStructure.height / 2.0f - labelDistance + newStructure.offsetY;
@@ -888,10 +888,10 @@ namespace PELMEREX.Graphics3D
             lblESlength = new CommonData.Label((decimal)etDimensions.length, "ESlength");
             lblESdepth = new CommonData.Label((decimal)((PELMEREX.Project.ShortDimensions)etDimensions).thickness, "ESdepth");
 
-            if (data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.EXISTING_STRUCTURE_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL)
+            if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
             {
                 esLabelX = 0 - (float)data.newStructure.displacement.yDirection / inputedScaledBy;
-                if(data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL)
+                if(data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
                 {
 					esLabelY = existingStructure.height / 2.0f + labelDistance + existingStructure.offsetY;
 					esLabelZ = existingStructure.depth / 2.0f - (float)data.newStructure.displacement.zDirection / inputedScaledBy;
@@ -902,7 +902,7 @@ namespace PELMEREX.Graphics3D
 					esLabelZ = -existingStructure.depth + existingStructure.offsetZ;
                 }
 
-            	if (data.applicationType != PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL)
+            	if (data.applicationType != PELMEREX.Project.ApplicationType.FUNDATION)
             	{
                 	esLabel2X = existingStructure.width / 2.0f - (float)data.newStructure.displacement.yDirection / inputedScaledBy;
                 	esLabel2Y = existingStructure.height / 2.0f + labelDistance + existingStructure.offsetY - (float)data.newStructure.displacement.zDirection / inputedScaledBy;
@@ -917,7 +917,7 @@ namespace PELMEREX.Graphics3D
 				}
 
                 esLabel3X = -existingStructure.width / 2.0f - labelDistance - (float)data.newStructure.displacement.yDirection / inputedScaledBy;
-				if(data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL)
+				if(data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
 				{
                 	esLabel3Y = 0 + existingStructure.offsetY;
                 	esLabel3Z = -existingStructure.depth + existingStructure.offsetZ - (float)data.newStructure.displacement.zDirection / inputedScaledBy;
@@ -928,7 +928,7 @@ namespace PELMEREX.Graphics3D
                 	esLabel3Z = -existingStructure.depth + existingStructure.offsetZ;
 				}
             }
-            else if(data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_EXISTING_WALL)
+            else if(data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_WALL)
             {
                 esLabelX = -(float)data.newStructure.displacement.yDirection / inputedScaledBy;
                 esLabelY = existingStructure.height / 2.0f + labelDistance - (float)data.newStructure.displacement.zDirection / inputedScaledBy;
@@ -976,7 +976,7 @@ namespace PELMEREX.Graphics3D
         /// <param name="camera">Camera.</param>
         void SetAxisLabels(PELMEREX.Project.ApplicationType type, ref Camera camera)
         {
-            if (type != PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL && type != PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_SLAB)
+            if (type != PELMEREX.Project.ApplicationType.FUNDATION && type != PELMEREX.Project.ApplicationType.WALL_EXTENSION)
             {
                 lblX = new CommonData.Label("Y", 2, "");
 				lblY = new CommonData.Label("Z", 2, "");
@@ -991,7 +991,7 @@ namespace PELMEREX.Graphics3D
             }
             lblX.SetLabelParameters(axis.axisLenghtX + axis.arrowHeight + labelDistance, 0f, 0f, 0f, camera.GetRadius(), 90.0f, camera.GetTheta(), camera.GetPhi());
             lblY.SetLabelParameters(0f, axis.axisLenghtY + axis.arrowHeight + labelDistance, 0f, 0f, camera.GetRadius(), 90.0f, camera.GetTheta(), camera.GetPhi());
-            if (type == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL || type == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_SLAB)
+            if (type == PELMEREX.Project.ApplicationType.FUNDATION || type == PELMEREX.Project.ApplicationType.WALL_EXTENSION)
 			{
 				lblZ.SetLabelParameters(0f, 0f, -axis.axisLenghtZ -axis.arrowHeight - labelDistance, 0f, camera.GetRadius(), 90.0f, camera.GetTheta(), camera.GetPhi());
 			}
@@ -1017,14 +1017,14 @@ namespace PELMEREX.Graphics3D
             lblShear = new CommonData.Label(Math.Abs((decimal)loads.shearForce), "shearForce", (decimal) loads.shearForce);
             lblMoment = new CommonData.Label(Math.Abs((decimal)loads.moment), "moment", (decimal) loads.moment);
 
-            if (applicationType != PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL && applicationType != PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_SLAB)
+            if (applicationType != PELMEREX.Project.ApplicationType.FUNDATION && applicationType != PELMEREX.Project.ApplicationType.WALL_EXTENSION)
             {
                 float offsetMomentY = 3;
-                if (applicationType == PELMEREX.Project.ApplicationType.EXISTING_STRUCTURE_SUPPORT)
+                if (applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT)
                 {
                     offsetMomentY = 6;
                 }
-                else if (applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_EXISTING_WALL)
+                else if (applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_WALL)
                 {
                     offsetMomentY = 0.0f;
                 }
@@ -1035,7 +1035,7 @@ namespace PELMEREX.Graphics3D
             }
             else
             {
-				if(applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_SLAB)
+				if(applicationType == PELMEREX.Project.ApplicationType.WALL_EXTENSION)
 				{
                 	lblShear.SetLabelParameters(1.0f, 0f, axis.axisLenghtZ + labelDistance - 2.0f, 0f, camera.GetRadius(), 90.0f, camera.GetTheta(), camera.GetPhi());
 				}
@@ -1073,7 +1073,7 @@ namespace PELMEREX.Graphics3D
             	axis.axisLenghtX = newStructure.width / 2.0f + 1.0f;
 			}
 
-            if (data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.EXISTING_STRUCTURE_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_EXISTING_WALL)
+            if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_WALL)
             {
 				axis.axisLenghtY = existingStructure.height / 2.0f + 1.0f;
 				if(newStructure.height > existingStructure.height)
@@ -1086,7 +1086,7 @@ namespace PELMEREX.Graphics3D
                 axis.axisLenghtY = newStructure.height + 1.0f;
             }
 
-            if (data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL)
+            if (data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
             {
                 axis.axisLenghtZ = existingStructure.depth/2.0f+1.0f;
             }
@@ -1098,7 +1098,7 @@ namespace PELMEREX.Graphics3D
             axis.arrowThick = 0.1f;
             axis.arrowHeight = 0.5f;
             bool vertical = false;
-			if(data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL || data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_SLAB)
+			if(data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION || data.applicationType == PELMEREX.Project.ApplicationType.WALL_EXTENSION)
 			{
 				vertical = true;
 			}
@@ -1117,7 +1117,7 @@ namespace PELMEREX.Graphics3D
             maxSize = Math.Max(maxSize, data.existingStructure.dimensions.length / 100.0);
             maxSize = Math.Max(maxSize, ((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).thickness / 100.0);
 
-            if (data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.EXISTING_STRUCTURE_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL)
+            if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
             {
                 existingStructure.width = (float)((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).width / inputedScaledBy;
                 existingStructure.height = (float)((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).thickness / inputedScaledBy;
@@ -1133,7 +1133,7 @@ namespace PELMEREX.Graphics3D
             maxSize = Math.Max(maxSize, data.newStructure.dimensions.width / 100.0);
             maxSize = Math.Max(maxSize, data.newStructure.dimensions.thickness / 100.0);
             
-            if (data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.EXISTING_STRUCTURE_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_EXISTING_WALL)
+            if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_WALL)
             {
                 newStructure.width = (float)data.newStructure.dimensions.width / inputedScaledBy;
                 newStructure.height = (float)data.newStructure.dimensions.thickness / inputedScaledBy;
@@ -1146,7 +1146,7 @@ namespace PELMEREX.Graphics3D
                 newStructure.depth = (float)data.newStructure.dimensions.thickness / inputedScaledBy;
             }
 
-            if (data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_WALL || data.applicationType == PELMEREX.Project.ApplicationType.NEW_STRUCTURE_ONLY_SLAB)
+            if (data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION || data.applicationType == PELMEREX.Project.ApplicationType.WALL_EXTENSION)
         	{
                 existingStructure.offsetZ = existingStructure.depth / 2.0f;
                 newStructure.offsetZ = -newStructure.depth / 2.0f;
@@ -1161,7 +1161,7 @@ namespace PELMEREX.Graphics3D
                 newStructure.offsetY = 0;
             }
 
-            if (data.applicationType == PELMEREX.Project.ApplicationType.EXISTING_STRUCTURE_SUPPORT)
+            if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT)
             {
                 maxSize = Math.Max(maxSize, data.existingStructure.dimensions.supportHeight / 100.0);
                 maxSize = Math.Max(maxSize, data.existingStructure.dimensions.supportWidth / 100.0);
@@ -1243,7 +1243,7 @@ namespace PELMEREX.Graphics3D
             GL.DeleteTexture(lblShear.id);
             GL.DeleteTexture(lblMoment.id);
 
-            if (type == PELMEREX.Project.ApplicationType.EXISTING_STRUCTURE_SUPPORT)
+            if (type == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT)
             {
                 GL.DeleteTexture(lblSupportH.id);
                 GL.DeleteTexture(lblSupportW.id);
