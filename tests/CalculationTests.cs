@@ -23,8 +23,8 @@ namespace PELMEREX.Tests
             sp.instData.Add(new InstallationData { Rebar_diam = 12, Drill_bit_diam = 16, Max_embed_depth = 1500, Brush_diameter = 18 });
             sp.instData.Add(new InstallationData { Rebar_diam = 20, Drill_bit_diam = 25, Max_embed_depth = 2000, Brush_diameter = 27 });
             p.existingStructure.strengthClass = "C25/30";
-            p.existingStructure.rebarType = new Rebar(1, "B500B", 500, 540, 5);
-            p.newStructure.rebarType = new Rebar(1, "B500B", 500, 540, 5);
+            p.existingStructure.rebarType = new Project.Rebar(1, "B500B", 500, 540, 5);
+            p.newStructure.rebarType = new Project.Rebar(1, "B500B", 500, 540, 5);
             foreach (var layer in new[] { p.newStructure.upper, p.newStructure.bottom })
             {
                 layer.longitudinal.diameter = d; layer.longitudinal.fbd = 2.7; layer.longitudinal.alphalb = 1.0;

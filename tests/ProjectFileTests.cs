@@ -20,7 +20,7 @@ namespace PELMEREX.Tests
             saved.existingStructure.upper.bondCondition = BondCondition.POOR;
             saved.existingStructure.bottom.longitudinal.diameter = 16;
             saved.existingStructure.bottom.transverse.inputType = InputType.SPACING;
-            saved.existingStructure.rebarType = new Rebar(2, "B500B", 500, 540, 5);
+            saved.existingStructure.rebarType = new Project.Rebar(2, "B500B", 500, 540, 5);
             saved.existingStructure.coverToFrontFace = 45;
             saved.newStructure.dimensions.thickness = 320;
             saved.newStructure.displacement.zDirection = 25;

@@ -312,6 +312,23 @@ namespace Helper
         }
 
         /// <summary>
+        /// Selects the language with this ID from the launcher data and loads its PELMEREX texts,
+        /// as the window's language menu does.
+        /// </summary>
+        public static void changeLanguage(int languageID)
+        {
+            UpdateLangSetting(CommonData.Language.GetAll(REBunpackDirectory).Find(x => x.ID == languageID), LanguageText.GetAll(REBunpackDirectory + "\\language.mdb", languageID.ToString(), "PELMEREX"), isDebug);
+        }
+
+        /// <summary>
+        /// Makes the selected language the default UI culture of the threads started from now on.
+        /// </summary>
+        public static void overwriteDefaultLanguage()
+        {
+            CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo(selectedLanguage.Code);
+        }
+
+        /// <summary>
         /// Method that gets translation for a specific word
         /// </summary>
         /// <param name="o"></param>

@@ -11,15 +11,9 @@ using System.Windows.Media;
 using Microsoft.Win32;
 using System.Windows.Media.Imaging;
 using Helper;
-using Graphics3DTao;
-using ReportBuilder;
 
-using FKitManager;
-using OPManager;
-using DoCalc;
 using PELMEREX.Project;
 using PELMEREX.Data;
-using PELMEREX.Top3Dlibrary;
 using OutputManager;
 
 namespace PELMEREX
@@ -220,10 +214,10 @@ namespace PELMEREX
             {
                 projectData.designMethod = (DesignMethod)cmbDesignMethod.SelectedIndex;
 
-                // Loads are only editable for INPUTREC. For every other method they are forced to
+                // Loads are only editable for STANDARD. For every other method they are forced to
                 // zero in both the model and the text boxes, so stale user loads never enter the
                 // calculation.
-                if (projectData.designMethod == DesignMethod.INPUTREC)
+                if (projectData.designMethod == DesignMethod.STANDARD)
                 {
                     grdLoads.IsEnabled = true;
                 }
@@ -288,9 +282,9 @@ namespace PELMEREX
                             {
                                 projectData.existingStructure.upper.transverse.ss = Int32.Parse(cmbOSUTSS.Items.GetItemAt(cmbOSUTSS.SelectedIndex).ToString());
                                 // Transverse bars run across the other direction, so their count
-                                // is taken over the length, except for FLOOR applications where
+                                // is taken over the length, except for a foundation, where
                                 // the thickness is the relevant dimension.
-                                projectData.existingStructure.upper.transverse.n = RebarsNumberEvaluation(projectData.applicationType != ApplicationType.FLOOR ? projectData.existingStructure.dimensions.length : projectData.existingStructure.dimensions.thickness, projectData.existingStructure.upper.transverse.ss, projectData.existingStructure.upper.transverse.sideConcreteCover, projectData.existingStructure.upper.transverse.diameter);
+                                projectData.existingStructure.upper.transverse.n = RebarsNumberEvaluation(projectData.applicationType != ApplicationType.FUNDATION ? projectData.existingStructure.dimensions.length : projectData.existingStructure.dimensions.thickness, projectData.existingStructure.upper.transverse.ss, projectData.existingStructure.upper.transverse.sideConcreteCover, projectData.existingStructure.upper.transverse.diameter);
                             }
                         }
                         break;
@@ -313,8 +307,8 @@ namespace PELMEREX
                             {
                                 projectData.existingStructure.bottom.transverse.ss = Int32.Parse(cmbOSBTSS.Items.GetItemAt(cmbOSBTSS.SelectedIndex).ToString());
                                 // Same dimension choice as the upper transverse layer: length, or
-                                // thickness for FLOOR.
-                                projectData.existingStructure.bottom.transverse.n = RebarsNumberEvaluation(projectData.applicationType != ApplicationType.FLOOR ? projectData.existingStructure.dimensions.length : projectData.existingStructure.dimensions.thickness, projectData.existingStructure.bottom.transverse.ss, projectData.existingStructure.bottom.transverse.sideConcreteCover, projectData.existingStructure.bottom.transverse.diameter);
+                                // thickness for a foundation.
+                                projectData.existingStructure.bottom.transverse.n = RebarsNumberEvaluation(projectData.applicationType != ApplicationType.FUNDATION ? projectData.existingStructure.dimensions.length : projectData.existingStructure.dimensions.thickness, projectData.existingStructure.bottom.transverse.ss, projectData.existingStructure.bottom.transverse.sideConcreteCover, projectData.existingStructure.bottom.transverse.diameter);
                             }
                         }
                         break;
@@ -540,7 +534,7 @@ namespace PELMEREX
         
         private BitmapImage GetAnchorPicture(Family fam)
         {
-            string figure = fam.imgID.ToString();
+            string figure = fam.ImgID.ToString();
             // The picture is loaded from the unpacked resources folder by imgID. A missing file
             // yields null, which leaves the image empty instead of throwing.
             if (File.Exists(Helper.Helper.REBunpackDirectory + "\\" + figure))

@@ -18,11 +18,9 @@ using PELMEREX.Project;
 using PELMEREX.Pdf;
 using PELMEREX.Graphics3D;
 using PELMEREX.Data;
-using PELMEREX.GLExtensions;
 
 using Helper;
 using Settings;
-using Calculations;
 using Newtonsoft.Json;
 
 namespace PELMEREX
@@ -104,22 +102,22 @@ namespace PELMEREX
                 if (drillingAid)
                 {
                     projectData.selectedProduct.dinter = drill.diam_with;
-                    projectData.selectedProduct.a1 = drill.cmin_a_with_dmin;
-                    projectData.selectedProduct.a2 = drill.cmin_a_with_dmaj;
-                    projectData.selectedProduct.b1 = drill.cmin_b_with_dmin;
-                    projectData.selectedProduct.b2 = drill.cmin_b_with_dmaj;
-                    projectData.selectedProduct.c1 = drill.cmin_c_with_dmin;
-                    projectData.selectedProduct.c2 = drill.cmin_c_with_dmaj;
+                    projectData.selectedProduct.a1 = (double)drill.cmin_a_with_dmin;
+                    projectData.selectedProduct.a2 = (double)drill.cmin_a_with_dmaj;
+                    projectData.selectedProduct.b1 = (double)drill.cmin_b_with_dmin;
+                    projectData.selectedProduct.b2 = (double)drill.cmin_b_with_dmaj;
+                    projectData.selectedProduct.c1 = (double)drill.cmin_c_with_dmin;
+                    projectData.selectedProduct.c2 = (double)drill.cmin_c_with_dmaj;
                 }
                 else
                 {
                     projectData.selectedProduct.dinter = drill.diam_without;
-                    projectData.selectedProduct.a1 = drill.cmin_a_without_dmin;
-                    projectData.selectedProduct.a2 = drill.cmin_a_without_dmaj;
-                    projectData.selectedProduct.b1 = drill.cmin_b_without_dmin;
-                    projectData.selectedProduct.b2 = drill.cmin_b_without_dmaj;
-                    projectData.selectedProduct.c1 = drill.cmin_c_without_dmin;
-                    projectData.selectedProduct.c2 = drill.cmin_c_without_dmaj;
+                    projectData.selectedProduct.a1 = (double)drill.cmin_a_without_dmin;
+                    projectData.selectedProduct.a2 = (double)drill.cmin_a_without_dmaj;
+                    projectData.selectedProduct.b1 = (double)drill.cmin_b_without_dmin;
+                    projectData.selectedProduct.b2 = (double)drill.cmin_b_without_dmaj;
+                    projectData.selectedProduct.c1 = (double)drill.cmin_c_without_dmin;
+                    projectData.selectedProduct.c2 = (double)drill.cmin_c_without_dmaj;
                 }
             }
         }
@@ -137,6 +135,7 @@ namespace PELMEREX
             projectData.selectedProduct.lvmax = id.Max_embed_depth;
             projectData.selectedProduct.brushDiameter = id.Brush_diameter;
             projectData.selectedProduct.drillBitDiam = id.Drill_bit_diam;
+            projectData.selectedProduct.instData = famDrill.installation_data.ConvertAll(x => new InstallationData { Rebar_diam = x.Rebar_diam, Drill_bit_diam = x.Drill_bit_diam, Max_embed_depth = x.Max_embed_depth, Brush_diameter = x.Brush_diameter });
         }
         private void PopulateDiametersList(Drilling_method drill)
         {
@@ -297,57 +296,57 @@ namespace PELMEREX
             {
                 case "C12/15":
                     ultRes = fdm.ult_bond_resistances.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.fbd = ultRes.C12_15;
+                    reinforcementData.fbd = (double)ultRes.C12_15;
                     ampFac = fdm.amplification_factors.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.alphalb = ampFac.C12_15;
+                    reinforcementData.alphalb = (double)ampFac.C12_15;
                     break;
                 case "C16/20":
                     ultRes = fdm.ult_bond_resistances.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.fbd = ultRes.C16_20;
+                    reinforcementData.fbd = (double)ultRes.C16_20;
                     ampFac = fdm.amplification_factors.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.alphalb = ampFac.C16_20;
+                    reinforcementData.alphalb = (double)ampFac.C16_20;
                     break;
                 case "C20/25":
                     ultRes = fdm.ult_bond_resistances.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.fbd = ultRes.C20_25;
+                    reinforcementData.fbd = (double)ultRes.C20_25;
                     ampFac = fdm.amplification_factors.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.alphalb = ampFac.C20_25;
+                    reinforcementData.alphalb = (double)ampFac.C20_25;
                     break;
                 case "C25/30":
                     ultRes = fdm.ult_bond_resistances.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.fbd = ultRes.C25_30;
+                    reinforcementData.fbd = (double)ultRes.C25_30;
                     ampFac = fdm.amplification_factors.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.alphalb = ampFac.C25_30;
+                    reinforcementData.alphalb = (double)ampFac.C25_30;
                     break;
                 case "C30/37":
                     ultRes = fdm.ult_bond_resistances.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.fbd = ultRes.C30_37;
+                    reinforcementData.fbd = (double)ultRes.C30_37;
                     ampFac = fdm.amplification_factors.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.alphalb = ampFac.C30_37;
+                    reinforcementData.alphalb = (double)ampFac.C30_37;
                     break;
                 case "C35/45":
                     ultRes = fdm.ult_bond_resistances.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.fbd = ultRes.C35_45;
+                    reinforcementData.fbd = (double)ultRes.C35_45;
                     ampFac = fdm.amplification_factors.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.alphalb = ampFac.C35_45;
+                    reinforcementData.alphalb = (double)ampFac.C35_45;
                     break;
                 case "C40/50":
                     ultRes = fdm.ult_bond_resistances.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.fbd = ultRes.C40_50;
+                    reinforcementData.fbd = (double)ultRes.C40_50;
                     ampFac = fdm.amplification_factors.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.alphalb = ampFac.C40_50;
+                    reinforcementData.alphalb = (double)ampFac.C40_50;
                     break;
                 case "C45/55":
                     ultRes = fdm.ult_bond_resistances.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.fbd = ultRes.C45_55;
+                    reinforcementData.fbd = (double)ultRes.C45_55;
                     ampFac = fdm.amplification_factors.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.alphalb = ampFac.C45_55;
+                    reinforcementData.alphalb = (double)ampFac.C45_55;
                     break;
                 case "C50/60":
                     ultRes = fdm.ult_bond_resistances.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.fbd = ultRes.C50_60;
+                    reinforcementData.fbd = (double)ultRes.C50_60;
                     ampFac = fdm.amplification_factors.Find(x => x.Rebar_diam == diam);
-                    reinforcementData.alphalb = ampFac.C50_60;
+                    reinforcementData.alphalb = (double)ampFac.C50_60;
                     break;
                 default:
                     reinforcementData.fbd = 1.0;
@@ -386,7 +385,7 @@ namespace PELMEREX
             //add rebar types from database
             foreach (RebarType rt in REBdataMDB.rebarTypes)
             {
-                RebarView rView = new RebarView(rt.ID, rt.name, rt.fyk, rt.ftk, rt.euk, true);
+                RebarView rView = new RebarView(rt.ID, rt.Name, (double)rt.Fyk, (double)rt.Ftk, (double)rt.Euk, true);
                 rebarTypeList.Add(rView);
             }
 
@@ -430,12 +429,12 @@ namespace PELMEREX
         #region "Update fields"
         /// <summary>
         /// Writes the project values into the input boxes and then redraws the 3D view. Loads are
-        /// shown only for the LSD design method, and existing-structure reinforcement only when its
+        /// shown only for the STANDARD design method, and existing-structure reinforcement only when its
         /// verification is required.
         /// </summary>
         private void UpdateGUIInputs()
         {
-            if (projectData.designMethod == DesignMethod.LSD)
+            if (projectData.designMethod == DesignMethod.STANDARD)
             {
                 UpdateLoadsInput();
             }
@@ -560,7 +559,7 @@ namespace PELMEREX
             txtOSthickness.Text = projectData.existingStructure.dimensions.thickness.ToString();
 
             // Support width and height are shown only for the Existing application type.
-            if (projectData.applicationType == ApplicationType.Existing)
+            if (projectData.applicationType == ApplicationType.SLAB_TO_SLAB_SUPPORT)
             {
                 txtOSsupportW.Text = projectData.existingStructure.dimensions.supportWidth.ToString();
                 txtOSsupportH.Text = projectData.existingStructure.dimensions.supportHeight.ToString();
@@ -578,7 +577,8 @@ namespace PELMEREX
         #region "Main menu"
         /// <summary>
         /// Starts a new project only after the user confirms; the loading and restart flags are set
-        /// before InitialState so it can tell it is resetting rather than starting up.
+        /// before InitialState so it can tell it is resetting rather than starting up; loading is
+        /// cleared after it, so the next project calculates again.
         /// </summary>
         private void mnuNew_Click(object sender, RoutedEventArgs e)
         {
@@ -588,6 +588,7 @@ namespace PELMEREX
                 loading = true;
                 restart = true;
                 InitialState();
+                loading = false;
             }
             else
             {
@@ -627,6 +628,8 @@ namespace PELMEREX
                 // .pelmerex.
                 if (!ProjectFilePath.EndsWith(".pelmerex")) ProjectFilePath += ".pelmerex";
                 projectData.Load(ProjectFilePath);
+                // The boxes get the file's values first: the handlers fired below read them back.
+                UpdateGUIInputs();
 
                 // Controls are set before the text boxes are filled, because the update methods
                 // read checkbox states such as the installation length options.
@@ -641,8 +644,8 @@ namespace PELMEREX
         }
         private void SetInputElements()
         {
-            // Index 0 stands for LSD and any other design method selects index 1.
-            if (projectData.designMethod == DesignMethod.LSD) cmbDesignMethod.SelectedIndex = 0;
+            // Index 0 stands for STANDARD and any other design method selects index 1.
+            if (projectData.designMethod == DesignMethod.STANDARD) cmbDesignMethod.SelectedIndex = 0;
             else cmbDesignMethod.SelectedIndex = 1;
             SetExistingStructureElements();
             SetNewStructureElements();

@@ -21,6 +21,9 @@ namespace PELMEREX
         {
             this.chkShearReinforcement.IsChecked = projectData.newStructure.shearReinforcement.enabled;
             this.chkEnvelope.IsChecked = projectData.newStructure.envelopeTensile.enabled;
+            // The layer handler writes both layers from their boxes, so the bottom layer's loaded
+            // state is kept before the upper box is set.
+            bool bottomActive = projectData.newStructure.bottom.active;
             this.chkNSUpperLayer.IsChecked = projectData.newStructure.upper.active;
             this.cmbNSULdiameter.SelectedIndex = cmbNSULdiameter.Items.IndexOf(projectData.newStructure.upper.longitudinal.diameter);
             this.cmbNSULSS.SelectedIndex = cmbNSULSS.Items.IndexOf(projectData.newStructure.upper.longitudinal.ss);
@@ -31,7 +34,7 @@ namespace PELMEREX
             // length turns the custom installation length on.
             if (projectData.newStructure.upper.installationLength > 0)
                 this.chkNSUinstallationLength.IsChecked = true;
-            this.chkNSBottomLayer.IsChecked = projectData.newStructure.bottom.active;
+            this.chkNSBottomLayer.IsChecked = bottomActive;
             this.cmbNSBLdiameter.SelectedIndex = cmbNSBLdiameter.Items.IndexOf(projectData.newStructure.bottom.longitudinal.diameter);
             this.cmbNSBLSS.SelectedIndex = cmbNSBLSS.Items.IndexOf(projectData.newStructure.bottom.longitudinal.ss);
             this.cmbNSBBondContion.SelectedIndex = (int)(projectData.newStructure.bottom.bondCondition);
@@ -62,8 +65,12 @@ namespace PELMEREX
         private void SetExistingStructureElements()
         {
             this.cmbConcreteClass.SelectedIndex = this.cmbConcreteClass.Items.IndexOf(projectData.existingStructure.strengthClass);
+            // The verification box's handler switches both layers, so their loaded states are
+            // kept before it runs.
+            bool upperActive = projectData.existingStructure.upper.active;
+            bool bottomActive = projectData.existingStructure.bottom.active;
             this.chkVerification.IsChecked = projectData.existingStructure.verificationRequired;
-            this.chkOSUpperLayer.IsChecked = projectData.existingStructure.upper.active;
+            this.chkOSUpperLayer.IsChecked = upperActive;
             // The enum is cast straight to an index, so the item order must match the enum.
             this.cmbOSUBondContion.SelectedIndex = (int)(projectData.existingStructure.upper.bondCondition);
             // Index 0 of the straight combo means straight and index 1 means not straight. The
@@ -72,7 +79,7 @@ namespace PELMEREX
                 this.cmbOSUStraight.SelectedIndex = 0;
             else
                 this.cmbOSUStraight.SelectedIndex = 1;
-            this.chkOSBottomLayer.IsChecked = projectData.existingStructure.bottom.active;
+            this.chkOSBottomLayer.IsChecked = bottomActive;
             this.cmbOSBBondContion.SelectedIndex = (int)(projectData.existingStructure.bottom.bondCondition);
             if (projectData.existingStructure.bottom.straight)
                 this.cmbOSBStraight.SelectedIndex = 0;
@@ -83,7 +90,7 @@ namespace PELMEREX
             cmbOSULdiameter.SelectedItem = projectData.existingStructure.upper.longitudinal.diameter;
             cmbOSUTdiameter.SelectedItem = projectData.existingStructure.upper.transverse.diameter;
             cmbOSBLdiameter.SelectedItem = projectData.existingStructure.bottom.longitudinal.diameter;
-            cmbOSBLdiameter.SelectedItem = projectData.existingStructure.bottom.transverse.diameter;
+            cmbOSBTdiameter.SelectedItem = projectData.existingStructure.bottom.transverse.diameter;
         }
         #endregion
 
@@ -524,7 +531,7 @@ namespace PELMEREX
             foreach (OutputManager.Message msg in list)
             {
                 // Debug messages are shown only when isDebug is set.
-                if (msg.level == OutputManager.Level.debug && !isDebug)
+                if (msg.level == OutputManager.Level.Debug && !isDebug)
                     continue;
 
                 Paragraph p = new Paragraph();
@@ -569,7 +576,7 @@ namespace PELMEREX
 
                 // Error-level messages go to the warnings box and every other level to the results
                 // box.
-                if (msg.level == OutputManager.Level.error)
+                if (msg.level == OutputManager.Level.Error)
                 {
                     txtWarningErrors.Document.Blocks.Add(p);
                 }
@@ -588,16 +595,16 @@ namespace PELMEREX
         {
             switch (msg.level)
             {
-                case OutputManager.Level.error:
+                case OutputManager.Level.Error:
                     p.Foreground = Brushes.Red;
                     break;
-                case OutputManager.Level.warning:
+                case OutputManager.Level.Warning:
                     p.Foreground = Brushes.Orange;
                     break;
-                case OutputManager.Level.debug:
+                case OutputManager.Level.Debug:
                     p.Foreground = Brushes.Black;
                     break;
-                case OutputManager.Level.info:
+                case OutputManager.Level.Info:
                     p.Foreground = Brushes.Black;
                     break;
                 default:
@@ -609,6 +616,30 @@ namespace PELMEREX
         #region Calculate
 
         /// <summary>
+        /// Calculates the project from an empty message store, shows the messages and redraws the
+        /// view; the results are drawn and the report can be made when the calculation gave a
+        /// verdict. The window calculates on every input change, so an input it cannot calculate
+        /// yet is reported in the warnings box.
+        /// </summary>
+        private void StartCalculation()
+        {
+            OutputManager.OutputManager.Clear();
+            int result = -1;
+            try
+            {
+                result = DoCalc.DoCalculation(projectData);
+            }
+            catch (Exception ex)
+            {
+                OutputManager.OutputManager.AddMessage(OutputManager.Level.Error, ex.Message);
+            }
+            calculationDone = result > -1;
+            UpdateOutputArea();
+            btnPdf.IsEnabled = calculationDone;
+            glControl.Invalidate();
+        }
+
+        /// <summary>
         /// Reads all panels into projectData and then starts the calculation. Loads are read only
         /// for the loads design method, and existing reinforcement only when verification is
         /// required.
@@ -617,7 +648,7 @@ namespace PELMEREX
         {
             UpdateOldStructureData();
             UpdateNewStructureData();
-            if (projectData.designMethod == DesignMethod.Loads)
+            if (projectData.designMethod == DesignMethod.STANDARD)
             {
                 UpdateLoadsData();
             }

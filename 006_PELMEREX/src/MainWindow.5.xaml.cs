@@ -269,7 +269,7 @@ namespace PELMEREX
             }
             // Help files are named "<languageID>-<4-digit id>.pdf" in the unpack directory, for
             // example "1-0012.pdf".
-            string helpFile = Helper.Helper.MUunpackDirectory + "\\" +
+            string helpFile = Helper.Helper.REBunpackDirectory + "\\" +
                               $"{Helper.Helper.selectedLanguage.ID}-{helpfile}" + ".pdf";
 
 			
@@ -510,14 +510,14 @@ namespace PELMEREX
                     if (cmbOSUTinputType.SelectedIndex == 0) //n
                     {
                         projectData.existingStructure.upper.transverse.n = int.Parse(txtOSUTN.Text);
-                        // For a stringer beam, transverse bars run across the thickness. Otherwise
+                        // For a foundation, transverse bars run across the thickness. Otherwise
                         // they run along the length. The same choice is used for the count below,
                         // so both directions stay consistent.
-                        cmbOSUTSS.SelectedIndex = RebarsSpacingIndexEvaluation(projectData.existingStructure.upper.transverse.n, projectData.applicationType == ApplicationType.StringerBeam ? projectData.existingStructure.dimensions.thickness : projectData.existingStructure.dimensions.length, projectData.existingStructure.upper.transverse.sideConcreteCover, projectData.existingStructure.upper.transverse.diameter);
+                        cmbOSUTSS.SelectedIndex = RebarsSpacingIndexEvaluation(projectData.existingStructure.upper.transverse.n, projectData.applicationType == ApplicationType.FUNDATION ? projectData.existingStructure.dimensions.thickness : projectData.existingStructure.dimensions.length, projectData.existingStructure.upper.transverse.sideConcreteCover, projectData.existingStructure.upper.transverse.diameter);
                     }
                     else if (cmbOSUTSS.SelectedIndex >= 0)
                     {
-                        projectData.existingStructure.upper.transverse.n = RebarsNumberEvaluation(projectData.applicationType == ApplicationType.StringerBeam ? projectData.existingStructure.dimensions.thickness : projectData.existingStructure.dimensions.length, projectData.existingStructure.upper.transverse.ss, projectData.existingStructure.upper.transverse.sideConcreteCover, projectData.existingStructure.upper.transverse.diameter);
+                        projectData.existingStructure.upper.transverse.n = RebarsNumberEvaluation(projectData.applicationType == ApplicationType.FUNDATION ? projectData.existingStructure.dimensions.thickness : projectData.existingStructure.dimensions.length, projectData.existingStructure.upper.transverse.ss, projectData.existingStructure.upper.transverse.sideConcreteCover, projectData.existingStructure.upper.transverse.diameter);
 
                     }
                     if (cmbOSUTSS.SelectedIndex < 0)
@@ -570,11 +570,11 @@ namespace PELMEREX
                     {
                         projectData.existingStructure.bottom.transverse.n = int.Parse(txtOSBTn.Text);
                         // Same thickness-or-length choice as the upper transverse layer.
-                        cmbOSBTSS.SelectedIndex = RebarsSpacingIndexEvaluation(projectData.existingStructure.bottom.transverse.n, projectData.applicationType == ApplicationType.StringerBeam ? projectData.existingStructure.dimensions.thickness : projectData.existingStructure.dimensions.length, projectData.existingStructure.bottom.transverse.sideConcreteCover, projectData.existingStructure.bottom.transverse.diameter);
+                        cmbOSBTSS.SelectedIndex = RebarsSpacingIndexEvaluation(projectData.existingStructure.bottom.transverse.n, projectData.applicationType == ApplicationType.FUNDATION ? projectData.existingStructure.dimensions.thickness : projectData.existingStructure.dimensions.length, projectData.existingStructure.bottom.transverse.sideConcreteCover, projectData.existingStructure.bottom.transverse.diameter);
                     }
                     else if (cmbOSBTSS.SelectedIndex >= 0)
                     {
-                        projectData.existingStructure.bottom.transverse.n = RebarsNumberEvaluation(projectData.applicationType == ApplicationType.StringerBeam ? projectData.existingStructure.dimensions.thickness : projectData.existingStructure.dimensions.length, projectData.existingStructure.bottom.transverse.ss, projectData.existingStructure.bottom.transverse.sideConcreteCover, projectData.existingStructure.bottom.transverse.diameter);
+                        projectData.existingStructure.bottom.transverse.n = RebarsNumberEvaluation(projectData.applicationType == ApplicationType.FUNDATION ? projectData.existingStructure.dimensions.thickness : projectData.existingStructure.dimensions.length, projectData.existingStructure.bottom.transverse.ss, projectData.existingStructure.bottom.transverse.sideConcreteCover, projectData.existingStructure.bottom.transverse.diameter);
 
                     }
                     if (cmbOSBTSS.SelectedIndex < 0)
@@ -691,7 +691,7 @@ namespace PELMEREX
 
             // Support dimensions are read only for this application type. For other types the
             // fields keep whatever they held before.
-            if (projectData.applicationType == ApplicationType.StillReading)
+            if (projectData.applicationType == ApplicationType.SLAB_TO_SLAB_SUPPORT)
             {
                 projectData.existingStructure.dimensions.supportWidth = double.Parse(txtOSsupportW.Text);
                 projectData.existingStructure.dimensions.supportHeight = double.Parse(txtOSsupportH.Text);

@@ -167,6 +167,7 @@ namespace PELMEREX
                 // The product database is expected to be in the same unpack directory. A format
                 // error also exits with code 1.
                 REBdataMDB = new Data.Datafile(unpackDirectory + "\\rebdatafile.mdb");
+                REBdataMDB.Load();
             }
             catch (FileFormatException ffe)
             {
@@ -346,6 +347,21 @@ namespace PELMEREX
         }
 
         /// <summary>
+        /// Dims the disabled elements of a grid and of its enabled inner grids.
+        /// </summary>
+        private void SetElementsOpacity(Grid startGrid)
+        {
+            foreach (UIElement element in startGrid.Children)
+            {
+                element.Opacity = element.IsEnabled ? 1.0 : 0.5;
+                if (element is Grid && element.IsEnabled)
+                {
+                    this.SetElementsOpacity((Grid)element);
+                }
+            }
+        }
+
+        /// <summary>
         /// Applicazione alla soletta o alla parete
         /// </summary>
         private void ApplicationTypeInitilization()
@@ -369,6 +385,23 @@ namespace PELMEREX
             cmbApplicationSelection.SelectedIndex = 0;
             // This line subscribes again every time the method runs.
             cmbApplicationSelection.SelectionChanged += new SelectionChangedEventHandler(cmbApplicationSelection_SelectionChanged);
+        }
+
+        /// <summary>
+        /// A chosen application case (entry 0 is the prompt) starts a project of that case and is
+        /// calculated, so the view has results to draw.
+        /// </summary>
+        private void cmbApplicationSelection_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (cmbApplicationSelection.SelectedIndex > 0)
+            {
+                StartApplication(((ApplicationTypeView)cmbApplicationSelection.SelectedItem).name);
+                ElementsAbilitation();
+                if (!loading)
+                {
+                    StartCalculation();
+                }
+            }
         }
 
         private void OutputAreaInit()
@@ -422,7 +455,7 @@ namespace PELMEREX
             mnuPELMEREX.IsEnabled = true;
             // Support width and height apply only to the supported-slab case. In every other case
             // they are emptied as well as disabled.
-            if (projectData.applicationType == Project.ApplicationType.CONCRETE_SUPPORTED_SLABNODE)
+            if (projectData.applicationType == Project.ApplicationType.SLAB_TO_SLAB_SUPPORT)
             {
                 this.txtOSsupportW.IsEnabled = true;
                 this.txtOSsupportH.IsEnabled = true;
@@ -460,23 +493,23 @@ namespace PELMEREX
             // keeps its previous value.
             if(name.Contains(Helper.Helper.getWords("919")))//Piastra sopra appoggio
             {
-                projectData = new Project.Base(Project.ApplicationType.CONCRETE_SUPPORTED_SLABNODE);
+                projectData = new Project.Base(Project.ApplicationType.SLAB_TO_SLAB_SUPPORT);
             }
             else if(name.Contains(Helper.Helper.getWords("917")))//Solo piastra
             {
-                projectData = new Project.Base(Project.ApplicationType.CONCRETE_ROOF_SLAB);
+                projectData = new Project.Base(Project.ApplicationType.SLAB_TO_SLAB);
             }
             else if(name.Contains(Helper.Helper.getWords("920")))//Piastra con parete
             {
-                projectData = new Project.Base(Project.ApplicationType.CONCRETE_SLAB_VERTICAL);
+                projectData = new Project.Base(Project.ApplicationType.SLAB_TO_WALL);
             }
             else if(name.Contains(Helper.Helper.getWords("921")))//Parete con supporto
             {
-                projectData = new Project.Base(Project.ApplicationType.CONCRETE_SUPPORTED_WALLNODE);
+                projectData = new Project.Base(Project.ApplicationType.WALL_EXTENSION);
             }
             else if(name.Contains(Helper.Helper.getWords("918")))//Fondazione
             {
-                projectData = new Project.Base(Project.ApplicationType.CONCRETE_SLAB_ONGROUND);
+                projectData = new Project.Base(Project.ApplicationType.FUNDATION);
             }
             this.grdApplicationSelection.Visibility = System.Windows.Visibility.Hidden;
             this.grpButtonsApplicationCase.Visibility = Visibility.Hidden;
@@ -605,10 +638,52 @@ namespace PELMEREX
             }
         }
 
+        /// <summary>
+        /// Fills again, in the selected language, what the window fills from the translations:
+        /// the choices of the combos, the application cases and the help menu. The project is set
+        /// aside meanwhile, so the selection handlers leave it as it is, and each combo keeps its
+        /// selection.
+        /// </summary>
+        private void TranslateForm()
+        {
+            Project.Base project = projectData;
+            projectData = null;
+            TranslateCombos(new string[] { Helper.Helper.getWords("948"), Helper.Helper.getWords("0105") }, cmbOSULinputType, cmbOSUTinputType, cmbOSBLinputType, cmbOSBTinputType, cmbNSULinputType, cmbNSBLinputType);
+            TranslateCombos(new string[] { Helper.Helper.getWords("924"), Helper.Helper.getWords("925") }, cmbDesignMethod);
+            TranslateCombos(new string[] { Helper.Helper.getWords("942"), Helper.Helper.getWords("943") }, cmbOSUBondContion, cmbOSBBondContion, cmbNSUBondContion, cmbNSBBondContion);
+            TranslateCombos(new string[] { Helper.Helper.getWords("945"), Helper.Helper.getWords("946") }, cmbOSUStraight, cmbOSBStraight);
+            projectData = project;
+
+            // Same keys and order as ApplicationTypeInitilization.
+            string[] appKeys = { "1132", "917", "919", "920", "921", "918" };
+            for (int i = 0; i < cmbApplicationSelection.Items.Count; i++)
+            {
+                ((ApplicationTypeView)cmbApplicationSelection.Items[i]).name = Helper.Helper.getWords(appKeys[i]);
+            }
+            cmbApplicationSelection.Items.Refresh();
+            // Products and drilling methods give their names in the selected language.
+            cmbSelectedProduct.Items.Refresh();
+            cmbNSDrillingMethod.Items.Refresh();
+            foreach (MenuItem item in mnuHelp.Items)
+            {
+                item.Header = Helper.Helper.getWords(item.Tag.ToString());
+            }
+        }
+
+        private void TranslateCombos(string[] words, params ComboBox[] combos)
+        {
+            foreach (ComboBox combo in combos)
+            {
+                int index = combo.SelectedIndex;
+                combo.ItemsSource = words;
+                combo.SelectedIndex = index;
+            }
+        }
+
         private void GetLanguages()
         {
             //First time PELMEREX language setting
-            languages = Language.GetAll(Helper.Helper.REBunpackDirectory);
+            languages = CommonData.Language.GetAll(Helper.Helper.REBunpackDirectory);
             // The saved language is used when it still exists in the data. Otherwise the
             // configured default is used.
             if (languages.Exists(x => x.ID == userSettings.savedLanguage))

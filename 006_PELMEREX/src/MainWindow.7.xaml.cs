@@ -33,12 +33,12 @@ namespace PELMEREX
         {
             for (int i = 0; i < availableLanguages.Count; i++)
             {
-                if (Helper.Helper.selectedLanguage.Equals(availableLanguages[i].ID))
+                if (Helper.Helper.selectedLanguage.ID.Equals(availableLanguages[i].ID))
                 {
                     Helper.Helper.overwriteDefaultLanguage();
                     comboBox_Language.SelectedItem = availableLanguages.Find(x => x.ID == availableLanguages[i].ID);
-                    // CultureInfo throws if the language ID is not a valid culture name.
-                    System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo(Helper.Helper.selectedLanguage);
+                    // CultureInfo throws if the language code is not a valid culture name.
+                    System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo(Helper.Helper.selectedLanguage.Code);
                 }
             }
         }

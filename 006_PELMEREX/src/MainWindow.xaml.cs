@@ -12,8 +12,6 @@ using PELMEREX.Graphics3D;
 using PELMEREX.Pdf;
 using TORNEVAN.Splashscreen;
 using CommonData;
-using CommonData.Langs;
-using CommonData.ProjectRevision;
 using Settings;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
@@ -89,16 +87,7 @@ namespace PELMEREX
 
         private void btnScreenshot_Click(object sender, RoutedEventArgs e)
         {
-            string pathToUserFolders = userSettings.savePath;
-
-            // check if user save folder exists, if not notify the user and make it the user's documents folder
-            if (!Directory.Exists(pathToUserFolders))
-            {
-                System.Windows.Forms.MessageBox.Show(Helper.Helper.getWords("0421") + " " + pathToUserFolders, Helper.Helper.getWords("0420"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
-                // Falls back to the user's documents folder for this screenshot only; the saved
-                // setting is not changed.
-                pathToUserFolders = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-            }
+            string pathToUserFolders = GetUserSaveFolder();
 
             try
             {
@@ -112,6 +101,23 @@ namespace PELMEREX
             {
                 MessageBox.Show(ex.ToString());
             }
+        }
+
+        /// <summary>
+        /// The user's save folder; when it does not exist the user is told, and the user's
+        /// documents folder is used this time only (the saved setting is not changed).
+        /// </summary>
+        private string GetUserSaveFolder()
+        {
+            string pathToUserFolders = userSettings.savePath;
+
+            // check if user save folder exists, if not notify the user and make it the user's documents folder
+            if (!Directory.Exists(pathToUserFolders))
+            {
+                System.Windows.Forms.MessageBox.Show(Helper.Helper.getWords("0421") + " " + pathToUserFolders, Helper.Helper.getWords("0420"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                pathToUserFolders = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            }
+            return pathToUserFolders;
         }
 
         #endregion
@@ -164,6 +170,28 @@ namespace PELMEREX
 
             // Build Pdf for "long" revision
             BuildPdf("long");
+        }
+
+        /// <summary>
+        /// Writes the report of the last calculation into the user's save folder, as the
+        /// screenshot does, named after the current time like the screenshot.
+        /// </summary>
+        private void BuildPdf(string reportType)
+        {
+            string pathToUserFolders = GetUserSaveFolder();
+            Pdf.Pdf report = new Pdf.Pdf(DoCalc.calculate, isDebug);
+            report.pdfInfo.reportType = reportType;
+            report.pdfInfo.fileName = DateTime.Now.ToString("yyyyMMddHHmmss") + ".pdf";
+            report.SetTranslationInPdf();
+            try
+            {
+                PdfWriter.Write(report, Path.Combine(pathToUserFolders, report.pdfInfo.fileName));
+                MessageBox.Show(Helper.Helper.getWords("0393") + " " + pathToUserFolders);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.ToString());
+            }
         }
         
         #endregion
@@ -235,8 +263,9 @@ namespace PELMEREX
         }
 
         /// <summary>
-        /// Switching the custom installation length on or off always resets it to 0. The text box
-        /// is focused and selected so the user can type the new length straight away.
+        /// Switching the custom installation length on or off resets it to 0, except that a length
+        /// being opened from a file is kept when its box is checked. The text box is focused and
+        /// selected so the user can type the new length straight away.
         /// </summary>
         private void chkNSUinstallationLength_Checked(object sender, RoutedEventArgs e)
         {
@@ -248,7 +277,8 @@ namespace PELMEREX
                 if (projectData != null)
                 {
                     projectData.newStructure.upper.installationLengthActive = true;
-                    projectData.newStructure.upper.installationLength = 0;
+                    if (!loading)
+                        projectData.newStructure.upper.installationLength = 0;
                     // Pushes the reset length back into the text box.
                     UpdateGUIInputs();
                 }
@@ -284,7 +314,8 @@ namespace PELMEREX
                 if (projectData != null)
                 {
                     projectData.newStructure.bottom.installationLengthActive = true;
-                    projectData.newStructure.bottom.installationLength = 0;
+                    if (!loading)
+                        projectData.newStructure.bottom.installationLength = 0;
                     UpdateGUIInputs();
                 }
             }

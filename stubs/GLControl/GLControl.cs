@@ -44,8 +44,14 @@ namespace OpenTK
             base.OnHandleDestroyed(e);
         }
 
+        /// <summary>
+        /// The window may ask for the context before the control is shown: its window is made
+        /// then.
+        /// </summary>
         public void MakeCurrent()
         {
+            if (!IsHandleCreated)
+                CreateHandle();
             context.MakeCurrent(windowInfo);
         }
 
