@@ -24,6 +24,7 @@ namespace PELMEREX.Tests
             Assert.NotEmpty(data.logo);
             Assert.NotEmpty(data.splash);
             Assert.NotEmpty(data.intro);
+            Assert.Equal(255, Helper.Helper.GetLogoColor(data.logo).R);
             Assert.Equal(1, data.GetModNumber(unpack));
             List<Language> languages = Language.GetAll(unpack);
             Assert.Equal(1, languages[0].ID);

@@ -585,6 +585,8 @@ namespace PELMEREX
             if (System.Windows.MessageBox.Show(Helper.Helper.getWords("1038"), Helper.Helper.getWords("1128"), MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
                 projectData = null;
+                // The new project has no file yet: Save asks for one.
+                ProjectFilePath = "";
                 loading = true;
                 restart = true;
                 InitialState();

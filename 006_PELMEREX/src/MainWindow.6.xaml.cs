@@ -383,7 +383,8 @@ namespace PELMEREX
             // The placeholder is selected before the handler is attached, so this selection does
             // not start an application.
             cmbApplicationSelection.SelectedIndex = 0;
-            // This line subscribes again every time the method runs.
+            // Unsubscribed first, so that after New the handler still runs once per choice.
+            cmbApplicationSelection.SelectionChanged -= cmbApplicationSelection_SelectionChanged;
             cmbApplicationSelection.SelectionChanged += new SelectionChangedEventHandler(cmbApplicationSelection_SelectionChanged);
         }
 

@@ -143,9 +143,9 @@ namespace PELMEREX
             }
             else
             {
-                // If nothing was picked, this falls back to the existing structure's rebar type
-                // id, not the new structure's, and keeps it only if it is still in the list.
-                int oldID = projectData.existingStructure.rebarType.id;
+                // If nothing was picked, the new structure keeps its rebar type if it is still in
+                // the list.
+                int oldID = projectData.newStructure.rebarType.id;
 
                 if (rebarTypeList.FindIndex(x => (x.id == oldID)) < 0)
                 {
