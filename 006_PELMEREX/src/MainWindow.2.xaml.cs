@@ -457,6 +457,11 @@ namespace PELMEREX
             if (projectData != null)
             {
                 projectData.existingStructure.strengthClass = (string)cmbConcreteClass.SelectedItem;
+                // The new bars' bond values are read from the catalogue for the class.
+                if (cmbNSULdiameter.SelectedItem != null)
+                    PopulateReinforcementData(projectData.newStructure.upper.longitudinal, ((Drilling_method_diam)cmbNSULdiameter.SelectedItem).diameter);
+                if (cmbNSBLdiameter.SelectedItem != null)
+                    PopulateReinforcementData(projectData.newStructure.bottom.longitudinal, ((Drilling_method_diam)cmbNSBLdiameter.SelectedItem).diameter);
                 if (!loading)
                 {
                     StartCalculation();
