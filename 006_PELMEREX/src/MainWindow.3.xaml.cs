@@ -558,7 +558,7 @@ namespace PELMEREX
             txtOSwidth.Text = projectData.existingStructure.dimensions.width.ToString();
             txtOSthickness.Text = projectData.existingStructure.dimensions.thickness.ToString();
 
-            // Support width and height are shown only for the Existing application type.
+            // Support width and height are shown only for the SLAB_TO_SLAB_SUPPORT application type.
             if (projectData.applicationType == ApplicationType.SLAB_TO_SLAB_SUPPORT)
             {
                 txtOSsupportW.Text = projectData.existingStructure.dimensions.supportWidth.ToString();

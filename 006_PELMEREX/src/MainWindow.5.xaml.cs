@@ -337,6 +337,7 @@ namespace PELMEREX
                 {
                     ((TextBox)c).MouseEnter += txt_MouseEnter;
                     ((TextBox)c).MouseLeave += txt_MouseEnter;
+                    ((TextBox)c).LostFocus += txt_LostFocus;
                     ((TextBox)c).VerticalContentAlignment = VerticalAlignment.Center;
                 }
                 else if (c is Grid)
@@ -347,6 +348,18 @@ namespace PELMEREX
                 {
                     TextBoxHandlers((Grid)((GroupBox)c).Content);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Shared handler for the input text boxes: what the user typed reaches projectData and
+        /// the calculation as soon as the box is left.
+        /// </summary>
+        private void txt_LostFocus(object sender, RoutedEventArgs e)
+        {
+            if (projectData != null && !loading)
+            {
+                UpdateProjectData();
             }
         }
 
