@@ -139,6 +139,59 @@ namespace PELMEREX.Tests
         }
 
         [Fact]
+        public void SlabToWallNeverTakesTensionIntoAVerifiedWall()
+        {
+            // A tensile normal force puts tension in every new bar. A wall that is to be verified
+            // cannot take it over (slab to slab would say 1034), so the evaluation stops on 1035.
+            var p = Project(ApplicationType.SLAB_TO_WALL, 0);
+            p.loads.normalForce = 100;
+
+            Assert.Equal(-1, Run(p));
+            Assert.True(NS.upperLayer.longitudinal.rebars[0].tensacp > 0);
+            Assert.Equal("1035", Out.GetAllOfLevel(Level.Error).Single().GetMessage());
+
+            // Without the verification both layers are anchored in the wall.
+            p = Project(ApplicationType.SLAB_TO_WALL, 0);
+            p.loads.normalForce = 100;
+            p.existingStructure.verificationRequired = false;
+
+            Assert.Equal(1, Run(p));
+            Assert.Equal(VerificationType.ANCHORAGE, DoCalc.calculate.evaluationData.verificationTypeUpper);
+            Assert.Equal(VerificationType.ANCHORAGE, DoCalc.calculate.evaluationData.verificationTypeBottom);
+        }
+
+        [Fact]
+        public void FoundationAnchorsAcrossItsLengthAndChecksInstallationAgainstThickness()
+        {
+            // Existing layers active and verified, 100 kN: a foundation never laps, both layers are
+            // anchored, and positive shear loads only the bottom bars (10000 N, beta 20.3 %).
+            // lbd = lbmin = 0.3 * 3 * 434.8 / 2.7 = 144.9 = linst; 144.9 + front cover 30 = 174.9
+            // fits the thickness 250 along the bars. The existing bars lie across the length
+            // 1000: Z = 500 - cover 50 - 10 / 2 = 445.
+            var p = Project(ApplicationType.FUNDATION, 100);
+            p.existingStructure.upper.active = p.existingStructure.bottom.active = true;
+
+            Assert.Equal(1, Run(p));
+            Assert.Equal(VerificationType.ANCHORAGE, DoCalc.calculate.evaluationData.verificationTypeUpper);
+            Assert.Equal(VerificationType.ANCHORAGE, DoCalc.calculate.evaluationData.verificationTypeBottom);
+            Assert.Equal(144.93, NS.bottomLayer.anchorageVerification.linst, 2);
+            Assert.Equal(0, NS.upperLayer.betaValues.betas);
+            Assert.Equal(20.34, NS.bottomLayer.betaValues.betas, 2);
+            Assert.Equal(445, ES.upperLayer.longitudinal.rebars[0].coordinates.Z, 6);
+
+            // A foundation 150 thick does not hold 174.9: 1066 for each layer.
+            p.existingStructure.dimensions.thickness = 150;
+            Assert.Equal(-1, Run(p));
+            Assert.Equal(new[] { "1066", "1066" }, Out.GetAllOfLevel(Level.Error).Select(m => m.GetMessage()));
+
+            // Slab to slab checks the length instead.
+            p = Project(ApplicationType.SLAB_TO_SLAB, 100);
+            p.existingStructure.dimensions.length = 150;
+            Assert.Equal(-1, Run(p));
+            Assert.Equal(new[] { "1066", "1066" }, Out.GetAllOfLevel(Level.Error).Select(m => m.GetMessage()));
+        }
+
+        [Fact]
         public void GeometryErrorGivesMinus1AndDoesNotFailTheNextRun()
         {
             var p = Project(ApplicationType.SLAB_TO_SLAB, 100);

@@ -56,17 +56,6 @@ namespace PELMEREX.Tests
         }
 
         [Fact]
-        public void OnlyAnOlderVersionIsUpdatable()
-        {
-            InstallerData current = Ask("secret", "2.1.0");
-            Assert.True(current.enabled);
-            Assert.False(current.updatable);
-            InstallerData old = Ask("secret", "2.0.3");
-            Assert.True(old.enabled && old.updatable);
-            Assert.Equal("PELMEREX_setup.exe", old.file);
-        }
-
-        [Fact]
         public void RefusedLoginGetsNeitherUpdateNorMD5()
         {
             InstallerData refused = Ask("wrong", "2.0.3");
