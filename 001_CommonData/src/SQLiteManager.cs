@@ -25,12 +25,21 @@ namespace SQLiteManager
         /// </summary>
         public SQLiteManager(string path, string version)
         {
+            connection = Connect(path);
+        }
+
+        /// <summary>
+        /// A connection, not yet open, to the database file; FileNotFoundException when the file
+        /// does not exist.
+        /// </summary>
+        public static SqliteConnection Connect(string path)
+        {
             // SQLite opens the file itself, out of reach of Mono's path mapping, so the separators
             // written as "\" are turned into this system's.
             path = path.Replace('\\', Path.DirectorySeparatorChar);
             if (!File.Exists(path))
                 throw new FileNotFoundException("Database file not found: " + path, path);
-            connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = path }.ToString());
+            return new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = path }.ToString());
         }
 
         /// <summary>

@@ -15,21 +15,13 @@ namespace Helper
         private static readonly Dictionary<int, SqliteConnection> connections = new Dictionary<int, SqliteConnection>();
         private static int lastID = 0;
 
-        static HelperSQLite()
-        {
-            SQLitePCL.Batteries_V2.Init();
-        }
-
         /// <summary>
-        /// Opens the database file as SQLiteManager does ("\" separators mapped, FileNotFoundException
-        /// for a missing file) and returns the number that names the connection.
+        /// Opens the database file through SQLiteManager.Connect (FileNotFoundException for a missing
+        /// file) and returns the number that names the connection.
         /// </summary>
         public static int getConnectionID(string path)
         {
-            path = path.Replace('\\', Path.DirectorySeparatorChar);
-            if (!File.Exists(path))
-                throw new FileNotFoundException("Database file not found: " + path, path);
-            SqliteConnection connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = path }.ToString());
+            SqliteConnection connection = SQLiteManager.SQLiteManager.Connect(path);
             connection.Open();
             connections.Add(++lastID, connection);
             return lastID;
