@@ -949,6 +949,15 @@ namespace PELMEREX
       }
     }
 
+    /// <summary>
+    /// Slab to wall and foundation, whose new bars run into the existing member's thickness: they
+    /// are not lapped with the existing bars, and positive shear loads the bottom layer only.
+    /// </summary>
+    private static bool IsSlabToWallOrFoundation(Input.Base projectData)
+    {
+      return projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION;
+    }
+
     private static void EvaluateShearOnlyTension(Input.Base projectData, Output.Calculate calculate)
     {
       // Shear is transmitted only when both new layers are active. Otherwise both verification
@@ -963,7 +972,7 @@ namespace PELMEREX
       if (((Input.Layer) projectData.existingStructure.upper).active)
       {
         EvaluateTensionTransmission(true, false, rebarsES, rebarsNS);
-        if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
+        if (!IsSlabToWallOrFoundation(projectData) && projectData.existingStructure.verificationRequired)
         {
           calculate.evaluationData.verificationTypeUpper = VerificationType.SPLICE;
         }
@@ -983,7 +992,7 @@ namespace PELMEREX
       if (((Input.Layer) projectData.existingStructure.bottom).active)
       {
         EvaluateTensionTransmission(true, false, rebarsES, rebarsNS);
-        if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
+        if (!IsSlabToWallOrFoundation(projectData) && projectData.existingStructure.verificationRequired)
         {
           calculate.evaluationData.verificationTypeBottom = VerificationType.SPLICE;
         }
@@ -1012,11 +1021,11 @@ namespace PELMEREX
         if (((Input.Layer) projectData.existingStructure.upper).active)
         {
           EvaluateTensionTransmission(false, true, rebarsES, rebarsNS);
-          if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
+          if (!IsSlabToWallOrFoundation(projectData) && projectData.existingStructure.verificationRequired)
           {
             calculate.evaluationData.verificationTypeUpper = VerificationType.SPLICE;
           }
-          else if ((projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
+          else if (IsSlabToWallOrFoundation(projectData) && projectData.existingStructure.verificationRequired)
           {
             tensionWarning = true;
           }
@@ -1027,7 +1036,7 @@ namespace PELMEREX
         }
         else if (rebarsNS[0].tensacp > 0 && projectData.existingStructure.verificationRequired)
         {
-          if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION))
+          if (!IsSlabToWallOrFoundation(projectData))
           {
             var msg = Helper.Helper.getWords("1034");
             OutputManager.OutputManager.AddMessage(Level.Error, msg);
@@ -1051,11 +1060,11 @@ namespace PELMEREX
         if (((Input.Layer) projectData.existingStructure.bottom).active)
         {
           EvaluateTensionTransmission(false, true, rebarsES, rebarsNS);
-          if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
+          if (!IsSlabToWallOrFoundation(projectData) && projectData.existingStructure.verificationRequired)
           {
             calculate.evaluationData.verificationTypeBottom = VerificationType.SPLICE;
           }
-          else if ((projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
+          else if (IsSlabToWallOrFoundation(projectData) && projectData.existingStructure.verificationRequired)
           {
             tensionWarning = true;
           }
@@ -1066,7 +1075,7 @@ namespace PELMEREX
         }
         else if (rebarsNS[0].tensacp > 0 && projectData.existingStructure.verificationRequired)
         {
-          if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION))
+          if (!IsSlabToWallOrFoundation(projectData))
           {
             var msg = Helper.Helper.getWords("1034");
             OutputManager.OutputManager.AddMessage(Level.Error, msg);
@@ -1101,11 +1110,11 @@ namespace PELMEREX
         if (((Input.Layer) projectData.existingStructure.upper).active)
         {
           EvaluateTensionTransmission(true, true, rebarsES, rebarsNS);
-          if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
+          if (!IsSlabToWallOrFoundation(projectData) && projectData.existingStructure.verificationRequired)
           {
             calculate.evaluationData.verificationTypeUpper = VerificationType.SPLICE;
           }
-          else if ((projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
+          else if (IsSlabToWallOrFoundation(projectData) && projectData.existingStructure.verificationRequired)
           {
             tensionWarning = true;
           }
@@ -1116,7 +1125,7 @@ namespace PELMEREX
         }
         else if (rebarsNS[0].tenstot > 0 && projectData.existingStructure.verificationRequired)
         {
-          if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION))
+          if (!IsSlabToWallOrFoundation(projectData))
           {
             var msg = Helper.Helper.getWords("1034");
             OutputManager.OutputManager.AddMessage(Level.Error, msg);
@@ -1138,11 +1147,11 @@ namespace PELMEREX
         if (((Input.Layer) projectData.existingStructure.bottom).active)
         {
           EvaluateTensionTransmission(true, true, rebarsES, rebarsNS);
-          if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
+          if (!IsSlabToWallOrFoundation(projectData) && projectData.existingStructure.verificationRequired)
           {
             calculate.evaluationData.verificationTypeBottom = VerificationType.SPLICE;
           }
-          else if ((projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) && projectData.existingStructure.verificationRequired)
+          else if (IsSlabToWallOrFoundation(projectData) && projectData.existingStructure.verificationRequired)
           {
             tensionWarning = true;
           }
@@ -1153,7 +1162,7 @@ namespace PELMEREX
         }
         else if (rebarsNS[0].tenstot > 0 && projectData.existingStructure.verificationRequired)
         {
-          if (!(projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION))
+          if (!IsSlabToWallOrFoundation(projectData))
           {
             var msg = Helper.Helper.getWords("1034");
             OutputManager.OutputManager.AddMessage(Level.Error, msg);
@@ -1263,7 +1272,7 @@ namespace PELMEREX
         // For positive shear in these application types the upper layer gets no shear force.
         // Otherwise each bar takes 0.5*|V|*1000*cot(theta)/n. For V = 100, theta = 45 and n = 5
         // that is 10000.
-        tensionForceVsd = projectData.loads.shearForce > 0 && (projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) ? 0.0 : 0.5*Math.Abs(projectData.loads.shearForce)*1000*(1.0/Math.Tan(Helper.Helper.DegreeToRadian(projectData.newStructure.shearReinforcement.strutAngle)))/reinforcementData.n;
+        tensionForceVsd = projectData.loads.shearForce > 0 && IsSlabToWallOrFoundation(projectData) ? 0.0 : 0.5*Math.Abs(projectData.loads.shearForce)*1000*(1.0/Math.Tan(Helper.Helper.DegreeToRadian(projectData.newStructure.shearReinforcement.strutAngle)))/reinforcementData.n;
         foreach (var rebar in evaluationData.rebars)
         {
           rebar.tensvsd = tensionForceVsd;
@@ -1279,7 +1288,7 @@ namespace PELMEREX
         reinforcementData = ((Input.Layer)projectData.newStructure.bottom).longitudinal;
         evaluationData = ((NewStructure) calculate.evaluationData.newStructure).bottomLayer.longitudinal;
         // This mirrors the upper layer, but the bottom layer is zeroed for negative shear.
-        tensionForceVsd = projectData.loads.shearForce < 0 && (projectData.applicationType == Input.ApplicationType.SLAB_TO_WALL || projectData.applicationType == Input.ApplicationType.FUNDATION) ? 0.0 : 0.5*Math.Abs(projectData.loads.shearForce)*1000*(1.0/Math.Tan(Helper.Helper.DegreeToRadian(projectData.newStructure.shearReinforcement.strutAngle)))/reinforcementData.n;
+        tensionForceVsd = projectData.loads.shearForce < 0 && IsSlabToWallOrFoundation(projectData) ? 0.0 : 0.5*Math.Abs(projectData.loads.shearForce)*1000*(1.0/Math.Tan(Helper.Helper.DegreeToRadian(projectData.newStructure.shearReinforcement.strutAngle)))/reinforcementData.n;
         foreach (var rebar in evaluationData.rebars)
         {
           rebar.tensvsd = tensionForceVsd;
