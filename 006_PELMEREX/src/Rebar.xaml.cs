@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -20,12 +19,14 @@ namespace PELMEREX
         public RebarView selectedRebar;
 
         private List<RebarView> rebarList = new List<RebarView>();
-        private string filepath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\ECAP\\saved_config\\";
+        // The saved configuration folder, where the window keeps its settings too.
+        private string filepath;
 
         public Rebar(MainWindow pform, List<RebarType> rebarTypes)
         {
             InitializeComponent();
             this.Owner = pform;
+            filepath = pform.settingsPath;
 
             foreach (RebarType rt in rebarTypes)
             {
