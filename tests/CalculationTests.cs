@@ -147,17 +147,21 @@ namespace PELMEREX.Tests
             p.loads.normalForce = 100;
 
             Assert.Equal(-1, Run(p));
-            Assert.True(NS.upperLayer.longitudinal.rebars[0].tensacp > 0);
+            // The section in tension cracks: the ten new bars share the 100 kN alone.
+            Assert.Equal(10000, NS.upperLayer.longitudinal.rebars[0].tensacp, 2);
             Assert.Equal("1035", Out.GetAllOfLevel(Level.Error).Single().GetMessage());
 
             // Without the verification both layers are anchored in the wall.
             p = Project(ApplicationType.SLAB_TO_WALL, 0);
             p.loads.normalForce = 100;
             p.existingStructure.verificationRequired = false;
+            p.existingStructure.bottom.active = true;
 
             Assert.Equal(1, Run(p));
             Assert.Equal(VerificationType.ANCHORAGE, DoCalc.calculate.evaluationData.verificationTypeUpper);
             Assert.Equal(VerificationType.ANCHORAGE, DoCalc.calculate.evaluationData.verificationTypeBottom);
+            // The wall's far-face bars sit at X = 250 + 50 + 10 / 2: their cover is the 50 typed.
+            Assert.Equal(50, ES.bottomLayer.longitudinal.rebars[0].tcces, 6);
         }
 
         [Fact]
@@ -192,6 +196,24 @@ namespace PELMEREX.Tests
         }
 
         [Fact]
+        public void InputsTheCalculationCannotTakeGiveMinus1WithTheirMessage()
+        {
+            // Shear and axial load with the upper new layer off: shear needs both layers (1037).
+            var p = Project(ApplicationType.SLAB_TO_SLAB, 100);
+            p.loads.normalForce = -100;
+            p.newStructure.upper.active = p.newStructure.upper.longitudinal.active = false;
+            p.existingStructure.verificationRequired = false;
+
+            Assert.Equal(-1, Run(p));
+            Assert.Equal(VerificationType.NONE, DoCalc.calculate.evaluationData.verificationTypeUpper);
+            Assert.Equal("1037", Out.GetAllOfLevel(Level.Error).Single().GetMessage());
+
+            // The product lists no embedment depth for d 16: no depth is allowed (1137).
+            Assert.Equal(-1, Run(Project(ApplicationType.SLAB_TO_SLAB, 100, d: 16)));
+            Assert.Equal(new[] { "1137", "1137" }, Out.GetAllOfLevel(Level.Error).Select(m => m.GetMessage()));
+        }
+
+        [Fact]
         public void GeometryErrorGivesMinus1AndDoesNotFailTheNextRun()
         {
             var p = Project(ApplicationType.SLAB_TO_SLAB, 100);
@@ -201,6 +223,17 @@ namespace PELMEREX.Tests
             Assert.Equal("1044", Out.GetAllOfLevel(Level.Error).Single().GetMessage());
 
             Assert.Equal(1, Run(Project(ApplicationType.SLAB_TO_SLAB, 100)));
+
+            // One layer cannot take a moment alone; the next run still cracks the section in
+            // tension (ten bars share 100 kN).
+            p = Project(ApplicationType.SLAB_TO_SLAB, 0);
+            p.loads.moment = 10;
+            p.newStructure.upper.active = p.newStructure.upper.longitudinal.active = false;
+            Run(p);
+            p = Project(ApplicationType.SLAB_TO_SLAB, 0);
+            p.loads.normalForce = 100;
+            Run(p);
+            Assert.Equal(10000, NS.upperLayer.longitudinal.rebars[0].tensacp, 2);
         }
     }
 }

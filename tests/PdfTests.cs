@@ -15,8 +15,9 @@ namespace PELMEREX.Tests
 {
     public class PdfTests
     {
-        // The existing upper layer is active: the new upper bars are lapped with it; the existing
-        // bottom layer is not: the new bottom bars are anchored.
+        // Bending under a compressive force: only the new upper bars are in tension. The existing
+        // upper layer is active: the new upper bars are lapped with it; the existing bottom layer is
+        // not: the new bottom bars are anchored.
         private static Base LappedAndAnchored()
         {
             Base project = new Base(ApplicationType.SLAB_TO_SLAB);
@@ -30,6 +31,7 @@ namespace PELMEREX.Tests
             product.b1 = product.b2 = 0.06;
             product.instData.Add(new InstallationData { Rebar_diam = 10, Drill_bit_diam = 12, Brush_diameter = 14, Max_embed_depth = 1000 });
             project.loads.moment = 5;
+            project.loads.normalForce = -50;
             return project;
         }
 

@@ -125,7 +125,9 @@ namespace PELMEREX
       // Geometry for homogenized section
       geoid = Calc_geometric_characteristicsLA(xd, false, upperActive, bottomActive);
 
-      // Calculation of elastic constants
+      // Calculation of elastic constants. A run starts from its own state, not the previous run's.
+      compressionFlag = false;
+      atLeastOneCompressedVertex = false;
       if (!CalcDefVectorLA(geoid, geoid, defVector))
       {
         compressionFlag = true;
@@ -207,7 +209,6 @@ namespace PELMEREX
             im = poli.numv - 1;
           }
 
-          // eq is never updated inside the loop, so the sign test always uses the initial plane.
           eqNx.Add(eq[0] + (poli.y[i] - yg)*eq[1] + (poli.x[i] - xg)*eq[2]); // first access x-1, search input parameters
 
           // If changing the sign of the parameter, add to the resulting section an item (x, y)
@@ -309,6 +310,8 @@ namespace PELMEREX
             return false;
           }
         }
+        // The next pass cuts the section along the plane just solved.
+        defVector.CopyTo(eq, 0);
         iteration++;
         programStep = Math.Sqrt(Math.Pow(defVector[0], 2) + Math.Pow(defVector[1], 2) + Math.Pow(defVector[2], 2)); //inizio loop
         // The tolerance is taken from the smaller of the two norms and the iteration count, so a
@@ -1103,6 +1106,7 @@ namespace PELMEREX
       Output.Rebar[] rebarsNS=null;
       var tensionWarning = false;
 
+      if (((Input.Layer) projectData.newStructure.upper).active)
       {
         rebarsES = ((ExistingStructure)calculate.evaluationData.existingStructure).upperLayer.longitudinal.rebars;
         rebarsNS = ((NewStructure)calculate.evaluationData.newStructure).upperLayer.longitudinal.rebars;
@@ -1140,6 +1144,7 @@ namespace PELMEREX
           calculate.evaluationData.verificationTypeUpper = VerificationType.ANCHORAGE;
         }
       }
+      if (((Input.Layer) projectData.newStructure.bottom).active)
       {
         rebarsES = ((ExistingStructure) calculate.evaluationData.existingStructure).bottomLayer.longitudinal.rebars;
         rebarsNS = ((NewStructure) calculate.evaluationData.newStructure).bottomLayer.longitudinal.rebars;

@@ -398,19 +398,20 @@ namespace PELMEREX
                 // failure stay in the list.
                 try
                 {
-                    StreamReader sr = new StreamReader(filepath + "rebar.config");
-
-                    while (!sr.EndOfStream)
+                    using (StreamReader sr = new StreamReader(filepath + "rebar.config"))
                     {
-                        string jsonString = sr.ReadLine();
-                        RebarView rebarView = new RebarView();
+                        while (!sr.EndOfStream)
+                        {
+                            string jsonString = sr.ReadLine();
+                            RebarView rebarView = new RebarView();
 
-                        rebarView = JsonConvert.DeserializeObject<RebarView>(jsonString);
+                            rebarView = JsonConvert.DeserializeObject<RebarView>(jsonString);
 
-                        rebarTypeList.Add(rebarView);
+                            rebarTypeList.Add(rebarView);
+                        }
+
+                        sr.Close();
                     }
-
-                    sr.Close();
 
                     return true;
                 }

@@ -108,6 +108,9 @@ namespace PELMEREX
             System.Windows.Forms.SaveFileDialog saveProject = new System.Windows.Forms.SaveFileDialog();
             saveProject.InitialDirectory = userSettings.savePath;
             saveProject.Filter = "PELMEREX " + Helper.Helper.getWords("851") + " (*.pelmerex)|*pelmerex";
+            // A name typed without extension gets ".pelmerex" from the dialog, so the overwrite
+            // checks below see the file that is written.
+            saveProject.DefaultExt = "pelmerex";
             saveProject.Title = Helper.Helper.getWords("747");
             // If the project already has a file, the dialog opens on that file. The built-in
             // overwrite prompt is off so that saving to the same file does not ask.
@@ -140,14 +143,14 @@ namespace PELMEREX
                             System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Warning);
                         if (rslt2 == System.Windows.Forms.DialogResult.Cancel)
                         {
-                            // Cancel here returns the dialog's OK result without writing anything.
-                            return rslt;
+                            // Cancel here writes nothing and returns Cancel.
+                            return System.Windows.Forms.DialogResult.Cancel;
                         }
                     }
                 }
                 ProjectFilePath = saveProject.FileName;
-                // The dialog filter does not force the extension, so ".pelmerex" is added here. For
-                // example, "beam" becomes "beam.pelmerex".
+                // A name typed with another extension gets ".pelmerex" here. For example,
+                // "beam.v2" becomes "beam.v2.pelmerex".
                 if (!ProjectFilePath.EndsWith(".pelmerex"))
                     ProjectFilePath += ".pelmerex";
                 projectData.Save(ProjectFilePath);

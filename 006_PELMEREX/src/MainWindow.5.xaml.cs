@@ -185,9 +185,9 @@ namespace PELMEREX
                 datafile = Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory);
                 datafilename = Array.Find(datafile, file => Path.GetFileName(file).ToLower().StartsWith("rebdatafile-") && file.ToLower().EndsWith(".zip"));
 
-                // datafilename is null here when neither directory holds a matching file, so the
-                // Replace calls throw.
-                datafileversion = Path.GetFileName(datafilename.Replace("rebdatafile-", "Database engine ").Replace(".zip", "").Replace("-", "."));
+                // When neither directory holds a matching file the menu shows no version.
+                if (datafilename != null)
+                    datafileversion = Path.GetFileName(datafilename.Replace("rebdatafile-", "Database engine ").Replace(".zip", "").Replace("-", "."));
             }
 
             MenuItem mnuVersionDatafile = new MenuItem
@@ -487,8 +487,8 @@ namespace PELMEREX
                     projectData.existingStructure.upper.longitudinal.ConcreteCover = double.Parse(txtOSULtocConcCover.Text);
 
                     // Index 0 means the user typed a bar count. The spacing combo is then derived
-                    // from it. Any other input type derives the count from the spacing already
-                    // stored in ss.
+                    // from it. Any other input type derives the count from the spacing stored in
+                    // ss, which the spacing combo's handler writes as soon as it changes.
                     if (cmbOSULinputType.SelectedIndex == 0) //n
                     {
                         projectData.existingStructure.upper.longitudinal.n = int.Parse(txtOSULN.Text);
@@ -496,9 +496,6 @@ namespace PELMEREX
                     }
                     else if (cmbOSULSS.SelectedIndex >= 0)
                     {
-                        // This uses the ss value from the previous update, because ss is only
-                        // refreshed from the combo further down. A combo change therefore reaches
-                        // n one update later.
                         projectData.existingStructure.upper.longitudinal.n = RebarsNumberEvaluation(projectData.existingStructure.dimensions.width, projectData.existingStructure.upper.longitudinal.ss, projectData.existingStructure.upper.longitudinal.sideConcreteCover, projectData.existingStructure.upper.longitudinal.diameter);
 
                     }

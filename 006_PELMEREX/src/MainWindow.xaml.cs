@@ -385,12 +385,8 @@ namespace PELMEREX
                     }
                 }
             }
-            // The project flags are only written when the box is checked; unchecking just disables
-            // the controls here.
-            if (chk.IsChecked == true)
-            {
-                UpdateReinforcementAbilitation(chk);
-            }
+            // The project flags follow the box both ways.
+            UpdateReinforcementAbilitation(chk);
             UpdateAreas();
             SetElementsOpacity(grdInput);
             glControl.Invalidate();

@@ -26,7 +26,8 @@ namespace PELMEREX.Calculate
 
     /// <summary>
     /// Runs the whole check for the upper and bottom layers and keeps the outcome in verdict: 1
-    /// passes, 0 means a utilisation above 100 %, -1 means installation-length validation failed.
+    /// passes, 0 means a utilisation above 100 %, -1 means installation-length validation failed
+    /// or a utilisation check could not be completed.
     /// </summary>
     public class Calculate {
         public MaterialData materialData;
@@ -146,10 +147,10 @@ namespace PELMEREX.Calculate
 
         /// <summary>
         /// Fails when linst is deeper than the maximum embedment the chosen product lists for this
-        /// bar diameter; Find returns null when no entry matches that diameter.
+        /// bar diameter; a diameter the product lists no embedment for fails as well.
         /// </summary>
         private void CheckListLvmax(double linst, double d) {
-            if (linst > projectData.selectedProduct.instData.Find(x => x.Rebar_diam == d).Max_embed_depth) {
+            if (linst > (projectData.selectedProduct.instData.Find(x => x.Rebar_diam == d)?.Max_embed_depth ?? 0)) {
                 OutputManager.OutputManager.AddMessage(Level.Error, Helper.Helper.getWords("1137"));
                 return;
             }
@@ -197,15 +198,17 @@ namespace PELMEREX.Calculate
 
 
         /// <summary>
-        /// Any exception in these steps is swallowed, so later steps are skipped and the verdict
-        /// stays as already set.
+        /// An exception in these steps skips the later steps; it is reported as an error and the
+        /// verdict becomes -1.
         /// </summary>
         private void StartBetaCalculation() {
             try {
                 UtilizationOfSteelCrossSection();
                 AdditionalShearVerification();
                 VerificationOfInstallationLength();
-            }catch (Exception) {
+            }catch (Exception ex) {
+                OutputManager.OutputManager.AddMessage(Level.Error, ex.Message);
+                verdict = -1;
             } 
         }
 

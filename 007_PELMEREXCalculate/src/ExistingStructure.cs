@@ -323,12 +323,12 @@ namespace PELMEREX.Calculate
                     }
                     else
                     {
-                        // Bottom wall bars pass 0 as diameter, so the bar radius is not deducted
-                        // here, unlike the upper layer.
+                        // Bottom wall bars lie beyond X = thickness, so their face is at twice
+                        // the half dimension.
                         rebar.tcces = EvaluateGeneralConcreteCover(
                             rebar.coordinates.X,
-                            thickOrLength,
-                            0,
+                            2 * thickOrLength,
+                            projectData.existingStructure.bottom.longitudinal.diameter,
                             0);
                     }
                 }
