@@ -8,7 +8,7 @@ namespace PELMEREX.Tests
     public class ProjectFileTests
     {
         [Fact]
-        public void SavedProjectOpensWithEveryPartButTheProduct()
+        public void SavedProjectOpensWithEveryPart()
         {
             Base saved = new Base(ApplicationType.WALL_EXTENSION);
             saved.designMethod = DesignMethod.YIELD;
@@ -21,6 +21,7 @@ namespace PELMEREX.Tests
             saved.existingStructure.bottom.longitudinal.diameter = 16;
             saved.existingStructure.bottom.transverse.inputType = InputType.SPACING;
             saved.existingStructure.rebarType = new Project.Rebar(2, "B500B", 500, 540, 5);
+            saved.existingStructure.rebarType.straight = true;
             saved.existingStructure.coverToFrontFace = 45;
             saved.newStructure.dimensions.thickness = 320;
             saved.newStructure.displacement.zDirection = 25;
@@ -35,6 +36,10 @@ namespace PELMEREX.Tests
             saved.projectNote.projectName = "Bridge deck";
             saved.projectNote.projectNoteText = "second line";
             saved.selectedProduct.familyID = 9;
+            saved.selectedProduct.name = "Injection mortar";
+            saved.selectedProduct.a1 = 2.5;
+            saved.selectedProduct.anchorTempLongTerm = 43;
+            saved.selectedProduct.instData.Add(new InstallationData { Rebar_diam = 12, Max_embed_depth = 1000 });
             string file = Path.GetTempFileName();
 
             Assert.True(saved.Save(file));
@@ -48,7 +53,7 @@ namespace PELMEREX.Tests
             Assert.Equal(JsonConvert.SerializeObject(saved.newStructure), JsonConvert.SerializeObject(opened.newStructure));
             Assert.Equal(JsonConvert.SerializeObject(saved.loads), JsonConvert.SerializeObject(opened.loads));
             Assert.Equal(JsonConvert.SerializeObject(saved.projectNote), JsonConvert.SerializeObject(opened.projectNote));
-            Assert.Equal(3, opened.selectedProduct.familyID);
+            Assert.Equal(JsonConvert.SerializeObject(saved.selectedProduct), JsonConvert.SerializeObject(opened.selectedProduct));
         }
 
         [Fact]

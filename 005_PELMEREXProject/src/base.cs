@@ -71,11 +71,8 @@ namespace PELMEREX.Project
         public Base(Base sourceBase)
         {
             // Deep copy: each part is rebuilt through its own copy constructor, so editing the
-            // copy never changes the source, except for the product, whose copy keeps only the
-            // family ID.
+            // copy never changes the source.
             applicationType = sourceBase.applicationType;
-            // The product copy carries only familyID; name, lengths, temperatures and installation
-            // data return to their defaults.
             selectedProduct = new SelectedProduct(sourceBase.selectedProduct);
             existingStructure = new ExistingStructure(sourceBase.existingStructure);
             newStructure = new NewStructure(sourceBase.newStructure);
@@ -130,23 +127,21 @@ namespace PELMEREX.Project
             {
                 StreamReader reader = new StreamReader(filename);
                 string serializedText = reader.ReadToEnd();
+                // The text is read whole, so the reader is closed before parsing, which may throw.
+                reader.Close();
                 // Deserialization goes through the parameterless constructor, so parts missing
                 // from the file keep their default values.
                 Base loadedBase = JsonConvert.DeserializeObject<Base>(serializedText);
 
-                // selectedProduct is not taken from the file here; the instance keeps whatever
-                // product it held before loading.
                 applicationType = loadedBase.applicationType;
                 // Parts are copied from the loaded object rather than assigned, so the loaded
                 // graph is not shared with this instance.
+                selectedProduct = new SelectedProduct(loadedBase.selectedProduct);
                 existingStructure = new ExistingStructure(loadedBase.existingStructure);
                 newStructure = new NewStructure(loadedBase.newStructure);
                 loads = new Loads(loadedBase.loads);
                 designMethod = loadedBase.designMethod;
                 projectNote = new ProjectNote(loadedBase.projectNote);
-                // The reader is closed only on success; when parsing or copying throws, the catch
-                // path returns without closing it.
-                reader.Close();
                 return true;
             }
             catch (Exception ex)

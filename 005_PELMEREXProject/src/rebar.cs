@@ -66,13 +66,12 @@ namespace PELMEREX.Project
         /// <param name="sourceRebar"></param>
         public Rebar(Rebar sourceRebar)
         {
-            // straight is not copied, so every copy, and every project after Load, has straight
-            // false.
             id = sourceRebar.id;
             name = sourceRebar.name;
             fyk = sourceRebar.fyk;
             ftk = sourceRebar.ftk;
             euk = sourceRebar.euk;
+            straight = sourceRebar.straight;
         }
     }
 }

@@ -80,9 +80,28 @@ namespace PELMEREX.Project
         /// <param name="sourceProduct"></param>
         public SelectedProduct(SelectedProduct sourceProduct)
         {
-            // Installation data is not copied; the new product starts with an empty list.
-            instData = new List<InstallationData>();
+            // Each installation data row is copied, so the new product has rows of its own.
+            instData = sourceProduct.instData.ConvertAll(x => new InstallationData { Rebar_diam = x.Rebar_diam, Drill_bit_diam = x.Drill_bit_diam, Max_embed_depth = x.Max_embed_depth, Brush_diameter = x.Brush_diameter });
             familyID = sourceProduct.familyID;
+            length = sourceProduct.length;
+            dinter = sourceProduct.dinter;
+            a1 = sourceProduct.a1;
+            a2 = sourceProduct.a2;
+            b1 = sourceProduct.b1;
+            b2 = sourceProduct.b2;
+            c1 = sourceProduct.c1;
+            c2 = sourceProduct.c2;
+            anchorTempShortTerm = sourceProduct.anchorTempShortTerm;
+            anchorTempLongTerm = sourceProduct.anchorTempLongTerm;
+            name = sourceProduct.name;
+            type = sourceProduct.type;
+            approval = sourceProduct.approval;
+            imgID = sourceProduct.imgID;
+            installationDrawingID = sourceProduct.installationDrawingID;
+            primaryText = sourceProduct.primaryText;
+            brushDiameter = sourceProduct.brushDiameter;
+            drillBitDiam = sourceProduct.drillBitDiam;
+            lvmax = sourceProduct.lvmax;
         }
     }
 
