@@ -31,9 +31,14 @@ namespace PELRETIX.Data
             cmd.Parameters.AddWithValue("@WordID", WordID);
 
 
-            // The connection is not closed if ExecuteNonQuery throws.
-            cmd.ExecuteNonQuery();
-            con.Close();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                con.Close();
+            }
         }
 
         public void Load()
@@ -42,23 +47,27 @@ namespace PELRETIX.Data
             "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + this.Filepath + ";Persist Security Info=False");
             conn.Open();
 
-            string sql = "select * from HelpItems";
+            string sql = "select * from HelpItems where ID=@ID";
             OleDbCommand cmd = new OleDbCommand(sql, conn);
+            cmd.Parameters.AddWithValue("@ID", ID);
 
-            OleDbDataReader rdr = cmd.ExecuteReader();
-
-            // Every row is read and each one overwrites the last, so the object ends with the
-            // final row's values. GetInt16 assumes the columns are short integers, while GetAll
-            // reads WordID with GetInt32.
-            while (rdr.Read())
+            try
             {
-                ID = rdr.GetInt16(rdr.GetOrdinal("ID"));
-                WordID = rdr.GetInt16(rdr.GetOrdinal("WordID"));
-            }
-            rdr.Close();
-            cmd.Dispose();
+                OleDbDataReader rdr = cmd.ExecuteReader();
 
-            conn.Close();
+                // Only the row with this object's ID is read; if several match, the last one wins.
+                while (rdr.Read())
+                {
+                    ID = rdr.GetInt32(rdr.GetOrdinal("ID"));
+                    WordID = rdr.GetInt32(rdr.GetOrdinal("WordID"));
+                }
+                rdr.Close();
+                cmd.Dispose();
+            }
+            finally
+            {
+                conn.Close();
+            }
 
         }
         /// <summary>
@@ -86,7 +95,8 @@ namespace PELRETIX.Data
                 while (rdr.Read())
                 {
                     HelpItems tempItems = new HelpItems();
-                    // Only WordID is filled; ID and Filepath stay default on the returned items.
+                    // Filepath stays default on the returned items.
+                    tempItems.ID = rdr.GetInt32(rdr.GetOrdinal("ID"));
                     tempItems.WordID = rdr.GetInt32(rdr.GetOrdinal("WordID"));
 
                     items.Add(tempItems);
