@@ -48,6 +48,7 @@ namespace PELRETIX.Data
         /// </summary>
         public Assortment(Assortment ass)
         {
+            this.Filepath = ass.Filepath;
             this.AnchorID = ass.AnchorID;
             this.Artnr = ass.Artnr;
             this.Letter = ass.Letter;
@@ -201,14 +202,11 @@ namespace PELRETIX.Data
                     this.Artnr = dr.GetString(dr.GetOrdinal("artnr"));
                     this.Letter = dr.GetString(dr.GetOrdinal("letter"));
                     this.Realname = dr.GetString(dr.GetOrdinal("realname"));
-                    // Unlike tfixmax and tfixmin, tfix goes through plain decimal.Parse with no
-                    // separator swap, so in a ','-decimal culture a stored "2.5" either fails or
-                    // is misread.
-                    this.Tfix = decimal.Parse(dr.GetString(dr.GetOrdinal("tfix")));
-                    // Turns ',' into the culture's separator before parsing; a value that holds
-                    // '.' while the culture uses ',' is not converted.
-                    this.Tfixmax = decimal.Parse(dr.GetString(dr.GetOrdinal("tfixmax")).Replace(",", Datafile.decimalseperator()));//weird replacing of , to . earlier
-                    this.Tfixmin = decimal.Parse(dr.GetString(dr.GetOrdinal("tfixmin")).Replace(",", Datafile.decimalseperator()));
+                    // '.' and ',' both become the culture's separator before parsing, as in
+                    // ConvertToDecimal, so "2.5" and "2,5" both read 2.5 in any culture.
+                    this.Tfix = decimal.Parse(dr.GetString(dr.GetOrdinal("tfix")).Replace(".", ",").Replace(",", Datafile.decimalseperator()));
+                    this.Tfixmax = decimal.Parse(dr.GetString(dr.GetOrdinal("tfixmax")).Replace(".", ",").Replace(",", Datafile.decimalseperator()));//weird replacing of , to . earlier
+                    this.Tfixmin = decimal.Parse(dr.GetString(dr.GetOrdinal("tfixmin")).Replace(".", ",").Replace(",", Datafile.decimalseperator()));
                     this.LanguageID = int.Parse(dr.GetString(dr.GetOrdinal("LanguageID")));
                     this.ParentID = int.Parse(dr.GetString(dr.GetOrdinal("ParentID")));
                     this.ID = int.Parse(dr.GetString(dr.GetOrdinal("ID")));
@@ -274,11 +272,14 @@ namespace PELRETIX.Data
             cmm.Parameters.AddWithValue("@realnamenl", DbType.String).Value = RealnameNL;
             cmm.Parameters.AddWithValue("@artnrpl", DbType.String).Value = ArtNrPL;
             cmm.Parameters.AddWithValue("@realnamepl", DbType.String).Value = RealnamePL;
-            // A duplicate ID or a failing statement throws here, and the connection then stays
-            // open because there is no try/finally.
-            cmm.ExecuteNonQuery();
-
-            MyConnection.Close();
+            try
+            {
+                cmm.ExecuteNonQuery();
+            }
+            finally
+            {
+                MyConnection.Close();
+            }
         }        
     }
 }

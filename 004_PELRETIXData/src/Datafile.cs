@@ -68,8 +68,14 @@ namespace PELRETIX.Data
 
 	    cmd.Parameters.AddWithValue("@DryWetFlood", DryWetFlood);
 
-            cmd.ExecuteNonQuery();
-            con.Close();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                con.Close();
+            }
         }
 
         //Get all Families
@@ -112,54 +118,59 @@ namespace PELRETIX.Data
 
             String query = "select * from datafile";
             OleDbCommand command = new OleDbCommand(query, connection);
-            OleDbDataReader reader = command.ExecuteReader();
-
-            // If several rows exist, the last one wins. An empty table leaves every property
-            // unchanged.
-            while (reader.Read())
+            try
             {
-                ID = reader.GetInt32(reader.GetOrdinal("id"));
-                Name = reader.GetString(reader.GetOrdinal("name"));
-                // The image id columns are read as text and parsed. A NULL or non-numeric value
-                // throws.
-                PrintLogoID = Int32.Parse(reader.GetString(reader.GetOrdinal("printlogoid")));
-                SplashID = Int32.Parse(reader.GetString(reader.GetOrdinal("splashid")));
-                IntroID = Int32.Parse(reader.GetString(reader.GetOrdinal("introid")));
-                LogoID = Int32.Parse(reader.GetString(reader.GetOrdinal("logoid")));
+                OleDbDataReader reader = command.ExecuteReader();
 
-                // Resets to 0 so that an empty or NULL column gives 0 instead of keeping an
-                // earlier value.
-                TempShort = 0;
-                TempService = 0;
-                TempLong = 0;
-                DryWetFlood = 0;
+                // If several rows exist, the last one wins. An empty table leaves every property
+                // unchanged.
+                while (reader.Read())
+                {
+                    ID = reader.GetInt32(reader.GetOrdinal("id"));
+                    Name = reader.GetString(reader.GetOrdinal("name"));
+                    // The image id columns are read as text and parsed. A NULL or non-numeric value
+                    // throws.
+                    PrintLogoID = Int32.Parse(reader.GetString(reader.GetOrdinal("printlogoid")));
+                    SplashID = Int32.Parse(reader.GetString(reader.GetOrdinal("splashid")));
+                    IntroID = Int32.Parse(reader.GetString(reader.GetOrdinal("introid")));
+                    LogoID = Int32.Parse(reader.GetString(reader.GetOrdinal("logoid")));
 
-                // DBNull.ToString() is empty, so this check skips both NULL and empty-string
-                // columns before the strict GetString call.
-                if (!string.IsNullOrEmpty(reader.GetValue(reader.GetOrdinal("TempLong")).ToString()))
-                {
-                    // Double.Parse uses the current culture, so a value like "20.5" stored on a
-                    // dot machine reads differently, or fails, where comma is the separator.
-                    TempLong = Double.Parse(reader.GetString(reader.GetOrdinal("TempLong")));
-                }
-                if (!string.IsNullOrEmpty(reader.GetValue(reader.GetOrdinal("TempService")).ToString()))
-                {
-                    TempService = Double.Parse(reader.GetString(reader.GetOrdinal("TempService")));
-                }
-                if (!string.IsNullOrEmpty(reader.GetValue(reader.GetOrdinal("TempShort")).ToString()))
-                {
-                    TempShort = Double.Parse(reader.GetString(reader.GetOrdinal("TempShort")));
-                }
-                if (!string.IsNullOrEmpty(reader.GetValue(reader.GetOrdinal("DryWetFlood")).ToString()))
-                {
-                    DryWetFlood = Int32.Parse(reader.GetString(reader.GetOrdinal("DryWetFlood")));
-                }
+                    // Resets to 0 so that an empty or NULL column gives 0 instead of keeping an
+                    // earlier value.
+                    TempShort = 0;
+                    TempService = 0;
+                    TempLong = 0;
+                    DryWetFlood = 0;
 
+                    // DBNull.ToString() is empty, so this check skips both NULL and empty-string
+                    // columns before the strict GetString call.
+                    if (!string.IsNullOrEmpty(reader.GetValue(reader.GetOrdinal("TempLong")).ToString()))
+                    {
+                        // '.' and ',' both become the current culture's separator before parsing, so
+                        // "20.5" and "20,5" both read 20.5 whichever separator the machine uses.
+                        TempLong = Double.Parse(reader.GetString(reader.GetOrdinal("TempLong")).Replace(".", ",").Replace(",", decimalseperator()));
+                    }
+                    if (!string.IsNullOrEmpty(reader.GetValue(reader.GetOrdinal("TempService")).ToString()))
+                    {
+                        TempService = Double.Parse(reader.GetString(reader.GetOrdinal("TempService")).Replace(".", ",").Replace(",", decimalseperator()));
+                    }
+                    if (!string.IsNullOrEmpty(reader.GetValue(reader.GetOrdinal("TempShort")).ToString()))
+                    {
+                        TempShort = Double.Parse(reader.GetString(reader.GetOrdinal("TempShort")).Replace(".", ",").Replace(",", decimalseperator()));
+                    }
+                    if (!string.IsNullOrEmpty(reader.GetValue(reader.GetOrdinal("DryWetFlood")).ToString()))
+                    {
+                        DryWetFlood = Int32.Parse(reader.GetString(reader.GetOrdinal("DryWetFlood")));
+                    }
+
+                }
+                reader.Close();
+                command.Dispose();
             }
-            reader.Close();
-            command.Dispose();
-
-            connection.Close();
+            finally
+            {
+                connection.Close();
+            }
 
         }
     }
