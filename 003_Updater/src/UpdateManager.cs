@@ -274,10 +274,14 @@ namespace Updater
             retryNumber++;
             if (retryNumber < retryMax)
                 Update();
-            else Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+            else
             {
-                MessageBox.Show(Helper.Helper.getWords("1171") + ". " + Helper.Helper.getWords("1169") + ": " + retryMax, Helper.Helper.getWords("1162"));
-            }));
+                Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    MessageBox.Show(Helper.Helper.getWords("1171") + ". " + Helper.Helper.getWords("1169") + ": " + retryMax, Helper.Helper.getWords("1162"));
+                }));
+                OnEndUpdating(null);
+            }
         }
     }
 }

@@ -102,6 +102,7 @@ namespace Updater
             {
                 logger.Debug("Error downloading installer: {0}", e.Message);
                 pathFile = null;
+                caller.endProcedure(pathFile);
             }
         }
 
@@ -138,7 +139,8 @@ namespace Updater
             progressForm.Invoke(new CloseProgressBarCallBack(CloseBar));
             if (!progressForm.stopped)
             {
-                caller.endProcedure(pathFile);
+                // A failed download passes no file, so endProcedure reports it and ends the update.
+                caller.endProcedure(e.Error == null ? pathFile : null);
             }
         }
 
