@@ -85,6 +85,8 @@ namespace Helper
 
                 SQLiteManager.SQLiteManager Manager = new SQLiteManager.SQLiteManager(filename, "3");
 
+            try
+            {
                 // A LAUNCHER program with a positive program_ID still reads its icon from
                 // Program_Settings. Only LAUNCHER with an ID of zero or less reads the company
                 // launcher icon.
@@ -109,9 +111,11 @@ namespace Helper
                     }
 
                 } 
-
-
-            Manager.Close();
+            }
+            finally
+            {
+                Manager.Close();
+            }
 
             // Nothing is written when no row was found or the stored icon is empty, and any
             // earlier icon file is left unchanged.
@@ -133,10 +137,15 @@ namespace Helper
                     writeICOstream = new FileStream(unpackDirectory + "launcherIcon.ico", FileMode.Create, FileAccess.ReadWrite);
                 }
 
-                writeICOstream.Write(icon, 0, icon.Length);
-
-                memStream.Dispose();
-                writeICOstream.Dispose();
+                try
+                {
+                    writeICOstream.Write(icon, 0, icon.Length);
+                }
+                finally
+                {
+                    memStream.Dispose();
+                    writeICOstream.Dispose();
+                }
             }
         }
 
