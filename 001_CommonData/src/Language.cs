@@ -42,11 +42,11 @@ namespace CommonData
         public void Load()
         {
             string connectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Filepath + ";Persist Security Info=False";
-            OleDbConnection conn = new OleDbConnection(connectionString);
+            using OleDbConnection conn = new OleDbConnection(connectionString);
             conn.Open();
             String query = "select * from Language";
-            OleDbCommand cmd = new OleDbCommand(query, conn);
-            OleDbDataReader r = cmd.ExecuteReader();
+            using OleDbCommand cmd = new OleDbCommand(query, conn);
+            using OleDbDataReader r = cmd.ExecuteReader();
             while (r.Read())
             {
                 ID = r.GetInt32(r.GetOrdinal("id"));

@@ -45,7 +45,7 @@ namespace CommonData
             // order in the INSERT statement.
             command.Parameters.Add("@ID", OleDbType.Integer, 32);
             command.Parameters.Add("@LanguageId", OleDbType.Integer, 32);
-            command.Parameters.Add("@WordKey", OleDbType.Integer, 32);
+            command.Parameters.Add("@WordKey", OleDbType.VarWChar, 255);
             command.Parameters.Add("@LanguageText", OleDbType.LongVarChar, 3000);
             command.Parameters.Add("@acp", OleDbType.Boolean);
             command.Parameters.Add("@muf", OleDbType.Boolean);
@@ -81,11 +81,12 @@ namespace CommonData
         public void Load()
         {
             string connectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Filepath + ";Persist Security Info=False";
-            OleDbConnection conn = new OleDbConnection(connectionString);
+            using OleDbConnection conn = new OleDbConnection(connectionString);
             conn.Open();
-            String query = "select * from LanguageText where ";
-            OleDbCommand cmd = new OleDbCommand(query, conn);
-            OleDbDataReader r = cmd.ExecuteReader();
+            String query = "select * from LanguageText where id = ?";
+            using OleDbCommand cmd = new OleDbCommand(query, conn);
+            cmd.Parameters.Add("@ID", OleDbType.Integer).Value = this.ID;
+            using OleDbDataReader r = cmd.ExecuteReader();
             while (r.Read())
             {
                 this.ID = r.GetInt32(r.GetOrdinal("id"));
