@@ -156,6 +156,13 @@ namespace PELMEREX.Tests
                 }
                 // The user's orbit comes back after the shot.
                 Assert.Equal(-0.9 + 0.02 * 50, graphics.camera.GetTheta(), 5);
+
+                // A shot that cannot be saved reaches the caller, and the orbit and viewport still come back.
+                Assert.ThrowsAny<Exception>(() => graphics.TakeScreen(640, 480, W, H, true, System.IO.Path.Combine(folder, "missing", "folder"), "view", data, DoCalc.calculate.evaluationData, true));
+                Assert.Equal(-0.9 + 0.02 * 50, graphics.camera.GetTheta(), 5);
+                int[] viewport = new int[4];
+                GL.GetInteger(GetPName.Viewport, viewport);
+                Assert.Equal(W, viewport[2]);
             }
         }
     }

@@ -120,7 +120,7 @@ namespace PELMEREX.Graphics3D
         /// <summary>
         /// Renders into an offscreen buffer of FboWidth x FboHeight when supported, otherwise at
         /// control size. The shot always uses the default view; the user's orbit is saved and
-        /// reapplied afterwards.
+        /// reapplied afterwards, also when the shot fails, and the failure reaches the caller.
         /// </summary>
         public void TakeScreen(int FboWidth, int FboHeight, int ctrlWidth, int ctrlHeight, bool save, string path, string filename, Base projectData, PELMEREX.Calculate.EvaluationData evaluationData, bool calculationDone)
         {
@@ -149,15 +149,14 @@ namespace PELMEREX.Graphics3D
                 this.paint();
 
                 Helper.HelperGL.TakeScreenNew(width, height, save, path, filename);
-
+            }
+            finally
+            {
                 camera.ResetCamera(saveTheta, savePhi, saveRadius);
                 SetupViewport(ctrlWidth, ctrlHeight);
                 // The buffer is deleted only when it was created above.
                 if (status == true)
                     Helper.HelperGL.DeleteFrameBuffer(FboWidth, FboHeight);
-            }
-            catch (Exception)
-            {
             }
         }
         #endregion methods
