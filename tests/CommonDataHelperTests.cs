@@ -114,5 +114,38 @@ namespace PELMEREX.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ConvertDividesByTheDepthAsGLDoes()
+        {
+            // Seen with a 90 degree field of view, (0.5, 0.5) at depth 2 lies a quarter of the way from the centre to the edges.
+            Matrix4 projection = Matrix4.CreatePerspectiveFieldOfView((float)System.Math.PI / 2, 1, 0.1f, 1024);
+            Vector2 p = new Label("8", 1).Convert(new Vector3(0.5f, 0.5f, -2), Matrix4.Identity, projection, 100, 100);
+            Assert.InRange(p.X, 62.49, 62.51);
+            Assert.InRange(p.Y, 62.49, 62.51);
+        }
+
+        [Fact]
+        public void LabelDrawnEveryFrameKeepsItsSizeOnScreen()
+        {
+            using (GameWindow window = new GameWindow(64, 48))
+            {
+                window.MakeCurrent();
+                // The eye is Zfit (15) away on +Z: a label nearer to it is drawn smaller by as much as it looks bigger.
+                Matrix4 view = Matrix4.LookAt(new Vector3(0, 0, 15), Vector3.Zero, Vector3.UnitY);
+                Matrix4 projection = Matrix4.CreatePerspectiveFieldOfView((float)System.Math.PI / 4, 1, 0.1f, 1024);
+                float[] widths = new float[2];
+                for (int i = 0; i < 2; i++)
+                {
+                    Label label = new Label("8", 1);
+                    label.SetLabelParameters(0, 0, 5 * i, 0, 15, 90, 0, 0);
+                    label.DrawLabel(true);
+                    label.DrawLabel(true);
+                    widths[i] = label.Convert(label.btmRightPoint, view, projection, 400, 400).X - label.Convert(label.topLeftPoint, view, projection, 400, 400).X;
+                }
+                Assert.InRange(widths[0], 9, 10);
+                Assert.InRange(widths[1], widths[0] - 0.01, widths[0] + 0.01);
+            }
+        }
     }
 }

@@ -123,8 +123,7 @@ namespace CommonData
 
         /// <summary>
         /// Angle arrives in degrees and is stored in radians, while theta and phi are used as
-        /// given, in radians. Xpos and Zpos here use the raw degree value in Sin and Cos, not the
-        /// converted one.
+        /// given, in radians.
         /// </summary>
         public void SetLabelParameters( float startX, float startY, float startZ, float distance, double zoom, double angle = 0, double theta = 0, double phi = 0)
         {
@@ -138,8 +137,8 @@ namespace CommonData
             this.angle = DegreeToRadian((float)angle);
             // Half-width offset is l_dim * figures, so a 4-cell label spans 0.08 units across at
             // the default l_dim of 0.01.
-            this.Zpos = startZ + distance * Math.Cos((angle)) + l_dim * figures * Math.Sin(theta) - l_height * Math.Sin(phi) * Math.Cos(theta);
-            this.Xpos = startX + distance * Math.Sin((angle)) - l_dim * figures * Math.Cos(theta) - l_height * Math.Sin(phi) * Math.Sin(theta);
+            this.Zpos = startZ + distance * Math.Cos((this.angle)) + l_dim * figures * Math.Sin(theta) - l_height * Math.Sin(phi) * Math.Cos(theta);
+            this.Xpos = startX + distance * Math.Sin((this.angle)) - l_dim * figures * Math.Cos(theta) - l_height * Math.Sin(phi) * Math.Sin(theta);
             this.Ypos = startY + l_height * Math.Cos(phi);
             povX = (float)((zoom) * Math.Sin(theta) * Math.Cos(phi));
             povZ = (float)((zoom) * Math.Cos(theta) * Math.Cos(phi));
@@ -160,19 +159,19 @@ namespace CommonData
             // A new texture is generated on every call.
             setText(label);           
 
-            this.Zpos = (startZ + distance) * Math.Cos((this.angle));
-            this.Xpos = (startX + distance) * Math.Sin((this.angle));
-            this.Ypos = -startY * Math.Cos(this.angle);            
+            this.Zpos = startZ + distance * Math.Cos((this.angle));
+            this.Xpos = startX + distance * Math.Sin((this.angle));
+            this.Ypos = startY;
             povX =  (float)Math.Sin(theta) * Math.Cos(phi);
             povZ =  (float)Math.Cos(theta) * Math.Cos(phi);
             povY =  (float)Math.Sin(phi);
             // myProspective scales the label by its projection onto the view direction over Zfit.
             // At Zfit 15, a projection of 7.5 gives 0.5.
             myProspective = 1 - (Xpos * povX + Zpos * povZ + Ypos * povY) / Zfit;
-            // l_dim and l_height are multiplied in place, so every call compounds the scale onto
-            // the previous result; the caps below bound that growth.
-            l_dim = l_dim * (float)Zfit * (float)myProspective;
-            l_height = l_height * (float)Zfit * (float)myProspective;
+            // The drawn half sizes are scaled from the fields afresh on every call; the caps below
+            // bound them.
+            float l_dim = this.l_dim * (float)Zfit * (float)myProspective;
+            float l_height = this.l_height * (float)Zfit * (float)myProspective;
             if (l_dim > 5.0f)
             {
                 l_dim = 5.0f;
@@ -292,15 +291,15 @@ namespace CommonData
         }
 
         /// <summary>
-        /// Projects a world point to window pixels by dividing by Z after the projection transform.
+        /// Projects a world point to window pixels by dividing by W after the projection transform.
         /// Y grows upward from the bottom edge.
         /// </summary>
         public OpenTK.Vector2 Convert(Vector3 pos, Matrix4 viewMatrix, Matrix4 projectionMatrix, int screenWidth, int screenHeight)
         {
             pos = Vector3.TransformPosition(pos, viewMatrix);
-            pos = Vector3.TransformPosition(pos, projectionMatrix);
-            pos.X = pos.X / pos.Z;
-            pos.Y = pos.Y / pos.Z;
+            Vector4 clip = Vector4.Transform(new Vector4(pos, 1), projectionMatrix);
+            pos.X = clip.X / clip.W;
+            pos.Y = clip.Y / clip.W;
 
             pos.X = (pos.X + 1) * screenWidth / 2;
             pos.Y = (pos.Y + 1) * screenHeight / 2;
