@@ -126,7 +126,7 @@ namespace PELMEREX.Tests
         }
 
         [Fact]
-        public void LabelDrawnEveryFrameKeepsItsSizeOnScreen()
+        public void LabelDrawnEveryFrameKeepsOneTextureAndItsSizeOnScreen()
         {
             using (GameWindow window = new GameWindow(64, 48))
             {
@@ -140,7 +140,10 @@ namespace PELMEREX.Tests
                     Label label = new Label("8", 1);
                     label.SetLabelParameters(0, 0, 5 * i, 0, 15, 90, 0, 0);
                     label.DrawLabel(true);
+                    int first = label.id;
                     label.DrawLabel(true);
+                    // The first frame's texture is gone, or its name was given to the second.
+                    Assert.True(label.id == first || !GL.IsTexture(first));
                     widths[i] = label.Convert(label.btmRightPoint, view, projection, 400, 400).X - label.Convert(label.topLeftPoint, view, projection, 400, 400).X;
                 }
                 Assert.InRange(widths[0], 9, 10);

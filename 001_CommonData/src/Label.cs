@@ -10,7 +10,7 @@ namespace CommonData
 {
     /// <summary>
     /// Text drawn as a textured quad in the GL view; the GL texture is rebuilt on every DrawLabel
-    /// call through setText.
+    /// call through setText, which deletes the previous one.
     /// </summary>
     public class Label
     {
@@ -108,7 +108,9 @@ namespace CommonData
                 labelColor = System.Drawing.Color.Black;
             }
             tmp = CreateBitmapImage(label);
+            GL.DeleteTexture(Texture);
             Texture = (uint)LTexture(tmp);
+            tmp.Dispose();
         }
 
         float DegreeToRadian(float angle)
@@ -156,7 +158,7 @@ namespace CommonData
             GL.DepthMask(false);
             NPOTisSupported = NPOT;
 
-            // A new texture is generated on every call.
+            // A new texture replaces the previous one on every call.
             setText(label);           
 
             this.Zpos = startZ + distance * Math.Cos((this.angle));
@@ -215,12 +217,13 @@ namespace CommonData
         {
             Bitmap _Image = new Bitmap(1, 1);
 
-            Font objFont = new System.Drawing.Font("Arial", 48, FontStyle.Bold, GraphicsUnit.Pixel);
+            using Font objFont = new System.Drawing.Font("Arial", 48, FontStyle.Bold, GraphicsUnit.Pixel);
 
             Graphics objGraphics = Graphics.FromImage(_Image);
 
             intWidth = (int)objGraphics.MeasureString(sImageText, objFont).Width;
             intHeight = (int)objGraphics.MeasureString(sImageText, objFont).Height;
+            objGraphics.Dispose();
 
             if (NPOTisSupported == false)
             {
@@ -238,7 +241,7 @@ namespace CommonData
                 heightRatio = ((float)intHeight) / ((float)powerHeight);
                 // Resizing a 1x1 blank bitmap only allocates the canvas; the text is drawn
                 // afterwards.
-                _Image = new Bitmap(_Image, new Size(powerWidth, powerHeight));
+                using (Bitmap blank = _Image) _Image = new Bitmap(blank, new Size(powerWidth, powerHeight));
             }
             else
             {
@@ -246,9 +249,9 @@ namespace CommonData
                 widthRatio = 1f;
                 heightRatio = 1f;
 
-                _Image = new Bitmap(_Image, new Size(intWidth, intHeight));
+                using (Bitmap blank = _Image) _Image = new Bitmap(blank, new Size(intWidth, intHeight));
             }
-            // A new Graphics object is needed because the earlier one targets the discarded 1x1
+            // A new Graphics object is needed because the earlier one targeted the disposed 1x1
             // bitmap.
             objGraphics = Graphics.FromImage(_Image);
 
@@ -256,8 +259,9 @@ namespace CommonData
             objGraphics.Clear(System.Drawing.Color.FromArgb(0, 255, 255, 255));
             objGraphics.SmoothingMode = SmoothingMode.AntiAlias;
             objGraphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-            objGraphics.DrawString(sImageText, objFont, new SolidBrush(labelColor), 0, 0);
+            using (SolidBrush brush = new SolidBrush(labelColor)) objGraphics.DrawString(sImageText, objFont, brush, 0, 0);
             objGraphics.Flush();
+            objGraphics.Dispose();
 
             return (_Image);
         }
