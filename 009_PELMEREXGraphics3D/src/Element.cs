@@ -87,7 +87,8 @@ namespace PELMEREX.Graphics3D
 
             OpenTK.Graphics.OpenGL.GL.BindTexture(OpenTK.Graphics.OpenGL.TextureTarget.Texture2D, id);
 
-            Bitmap bitmap = new Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("PELMEREX.Graphics3D.Texture." + filename));
+            using System.IO.Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("PELMEREX.Graphics3D.Texture." + filename);
+            using Bitmap bitmap = new Bitmap(stream);
             // Format32bppArgb lies in memory as B,G,R,A bytes, which is why the upload below
             // declares Bgra.
             System.Drawing.Imaging.BitmapData data = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height),
@@ -113,7 +114,8 @@ namespace PELMEREX.Graphics3D
             
             OpenTK.Graphics.OpenGL.GL.BindTexture(OpenTK.Graphics.OpenGL.TextureTarget.Texture2D, id2);
 
-            Bitmap bitmap = new Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("PELMEREX.Graphics3D.Texture." + filename));
+            using System.IO.Stream stream = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("PELMEREX.Graphics3D.Texture." + filename);
+            using Bitmap bitmap = new Bitmap(stream);
             System.Drawing.Imaging.BitmapData data = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height),
                 System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 

@@ -304,7 +304,7 @@ namespace PELMEREX.Graphics3D
             }
             else
             {
-                axis.DrawElement(data.applicationType, -axis.axisLenghtX, axis.axisLenghtX, axis.axisLenghtZ, data.loads.moment, data.loads.normalForce, data.loads.shearForce);
+                axis.DrawElement(data.applicationType, -axis.axisLenghtX, axis.axisLenghtY, axis.axisLenghtZ, data.loads.moment, data.loads.normalForce, data.loads.shearForce);
             }
             if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_WALL)
             {
