@@ -647,6 +647,9 @@ namespace PELMEREX
         }
         private void SetInputElements()
         {
+            // The product combo shows the opened project's product when the catalogue holds it; its
+            // handler refills the drilling methods and diameters the controls below are set from.
+            cmbSelectedProduct.SelectedItem = REBdataMDB.families.Find(x => x.ID == projectData.selectedProduct.familyID) ?? cmbSelectedProduct.SelectedItem;
             // Index 0 stands for STANDARD and any other design method selects index 1.
             if (projectData.designMethod == DesignMethod.STANDARD) cmbDesignMethod.SelectedIndex = 0;
             else cmbDesignMethod.SelectedIndex = 1;
