@@ -323,8 +323,8 @@ namespace PELMEREX.Calculate
                     }
                     else
                     {
-                        // Bottom wall bars lie beyond X = thickness, so their face is at twice
-                        // the half dimension.
+                        // Bottom wall bars are placed from their face at X = thickness, passed
+                        // here as twice the half dimension.
                         rebar.tcces = EvaluateGeneralConcreteCover(
                             rebar.coordinates.X,
                             2 * thickOrLength,
