@@ -1,4 +1,4 @@
-// Stand-in for the update server that 003_Updater talks to (the real server cannot be had).
+// Stand-in for the update server that Updater talks to (the real server cannot be had).
 // It listens on http://127.0.0.1:<port>/ and answers the five requests of Updater.cs:
 //   GET  /              connection probe
 //   POST /update        UpdateData JSON -> {enabled, updatable, file}; an enabled login opens a session (cookie)
