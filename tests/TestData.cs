@@ -5,7 +5,7 @@ using Microsoft.Data.Sqlite;
 namespace PELMEREX.Tests
 {
     /// <summary>
-    /// Builds the program's data folder from the SQL scripts shipped in 006_PELMEREX/data.
+    /// Builds the program's data folder from the SQL scripts shipped in PELMEREX/data.
     /// </summary>
     public static class TestData
     {
