@@ -51,7 +51,6 @@ namespace CommonData
         {
             string path = unpackDirectory + dbName;
             MemoryStream memStream = new MemoryStream();
-            Stream stream;
 
             string query = "SELECT icon FROM Program_Settings WHERE program_ID = " + program_ID;
             SQLiteManager.SQLiteManager sqm = new SQLiteManager.SQLiteManager(path, sqliteVersion);
@@ -61,8 +60,7 @@ namespace CommonData
                 memStream = new MemoryStream(sqm.ReadByte("icon"));
             }
             sqm.Close();
-            stream = memStream;
-            return new Icon(stream);    
+            return new Icon(memStream);    
         }
 
         /// <summary>
