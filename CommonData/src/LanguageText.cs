@@ -57,7 +57,6 @@ namespace CommonData
 
         public void Close()
         {
-            OleDbConnection conn = this.conn;
             conn.Close();
         }
 
