@@ -172,8 +172,8 @@ namespace CommonData
             myProspective = 1 - (Xpos * povX + Zpos * povZ + Ypos * povY) / Zfit;
             // The drawn half sizes are scaled from the fields afresh on every call; the caps below
             // bound them.
-            float l_dim = this.l_dim * (float)Zfit * (float)myProspective;
-            float l_height = this.l_height * (float)Zfit * (float)myProspective;
+            float l_dim = this.l_dim * Zfit * (float)myProspective;
+            float l_height = this.l_height * Zfit * (float)myProspective;
             if (l_dim > 5.0f)
             {
                 l_dim = 5.0f;
