@@ -25,11 +25,11 @@ namespace CommonData
         double figures;
         int powerWidth = 1;
         int powerHeight = 1;
-        Bitmap tmp;
+        Bitmap bitmap;
         uint Texture;
         public System.Drawing.Color labelColor;
         public double distFromCamera;
-        double myProspective = 1.0;
+        double perspective = 1.0;
 
         public OpenTK.Vector3 topLeftPoint;
         public OpenTK.Vector3 btmRightPoint;
@@ -107,10 +107,10 @@ namespace CommonData
             {
                 labelColor = System.Drawing.Color.Black;
             }
-            tmp = CreateBitmapImage(label);
+            bitmap = CreateBitmapImage(label);
             GL.DeleteTexture(Texture);
-            Texture = (uint)LTexture(tmp);
-            tmp.Dispose();
+            Texture = (uint)LTexture(bitmap);
+            bitmap.Dispose();
         }
 
         float DegreeToRadian(float angle)
@@ -167,13 +167,13 @@ namespace CommonData
             povX =  (float)Math.Sin(theta) * Math.Cos(phi);
             povZ =  (float)Math.Cos(theta) * Math.Cos(phi);
             povY =  (float)Math.Sin(phi);
-            // myProspective scales the label by its projection onto the view direction over Zfit.
+            // perspective scales the label by its projection onto the view direction over Zfit.
             // At Zfit 15, a projection of 7.5 gives 0.5.
-            myProspective = 1 - (Xpos * povX + Zpos * povZ + Ypos * povY) / Zfit;
+            perspective = 1 - (Xpos * povX + Zpos * povZ + Ypos * povY) / Zfit;
             // The drawn half sizes are scaled from the fields afresh on every call; the caps below
             // bound them.
-            float l_dim = this.l_dim * Zfit * (float)myProspective;
-            float l_height = this.l_height * Zfit * (float)myProspective;
+            float l_dim = this.l_dim * Zfit * (float)perspective;
+            float l_height = this.l_height * Zfit * (float)perspective;
             if (l_dim > 5.0f)
             {
                 l_dim = 5.0f;
