@@ -230,13 +230,13 @@ namespace Helper
             double Pwidth = System.Windows.SystemParameters.PrimaryScreenWidth;
             double Pheight = System.Windows.SystemParameters.PrimaryScreenHeight;
 
-            double Right = win.Width;
-            double Top = win.Height;
+            double width = win.Width;
+            double height = win.Height;
 
-            win.Left = (Pwidth / 2) - (Right / 2);
+            win.Left = (Pwidth / 2) - (width / 2);
             // The window is raised 200 units above true vertical centre. Width and Height must be
             // set, not NaN, or Left and Top become NaN.
-            win.Top = (Pheight / 2) - (Top / 2) - 200;
+            win.Top = (Pheight / 2) - (height / 2) - 200;
         }
 
         /// <summary>
