@@ -276,24 +276,24 @@ namespace Helper
         /// <returns></returns>
         public static string getWords(string wordkey)
         {
-            LanguageText temp;
+            LanguageText word;
 
             // Matches on both the selected language ID and the key. The first match wins when a
             // key is duplicated.
-            temp = words.FirstOrDefault(x => x.LanguageId == selectedLanguage.ID && x.WordKey == wordkey);
+            word = words.FirstOrDefault(x => x.LanguageId == selectedLanguage.ID && x.WordKey == wordkey);
 
-            if(temp!=null)
+            if(word!=null)
             {
 
                 if (isDebug)
                 {
                     // In debug mode, translated text gets a leading "*" so it stands out from
                     // untranslated keys, which are returned bare.
-                    return "*" + temp.Text;
+                    return "*" + word.Text;
                 }
                 else
                 {
-                    return temp.Text;
+                    return word.Text;
                 }
             }
             else
@@ -346,21 +346,21 @@ namespace Helper
         /// <returns></returns>
         public static string GetTranslated(Object o, string find, string Flag)
         {
-            string temp = "";
+            string translated = "";
 
             PropertyInfo[] properties = o.GetType().GetProperties();
 
-            foreach (PropertyInfo filed in properties)
+            foreach (PropertyInfo property in properties)
             {
                 // The property is found by name as find followed by Flag. If nothing matches, the
                 // result is an empty string. A null property value throws on ToString.
-                if (filed.Name == find + Flag)
+                if (property.Name == find + Flag)
                 {
-                    temp = (filed.GetValue(o, null)).ToString();
+                    translated = (property.GetValue(o, null)).ToString();
                 }
             }
 
-            return temp;
+            return translated;
         }
 
         /// <summary>
