@@ -557,13 +557,11 @@ namespace Helper
             try
             {
                 int[] resistenceFc = new int[2];
-                int[] temp = resistenceFc;
                 // The first character is skipped, then the rest is split on "/". For example
                 // "C30/37" gives 30 and 37.
-                string[] temp1 = strengthClass.Substring(1).Split('/');
-                temp[0] = int.Parse(temp1[0]);
-                temp[1] = int.Parse(temp1[1]);
-                resistenceFc = temp;
+                string[] parts = strengthClass.Substring(1).Split('/');
+                resistenceFc[0] = int.Parse(parts[0]);
+                resistenceFc[1] = int.Parse(parts[1]);
                 return resistenceFc;
             }
             catch (Exception)
