@@ -639,11 +639,11 @@ namespace Helper
                 // The value is parsed invariantly and then re-parsed as an int from its
                 // current-culture text, so any fractional value such as "1.5" fails here and falls
                 // back to 0.
-                result = (int)int.Parse(decimal.Parse(o, System.Globalization.CultureInfo.InvariantCulture).ToString());
+                result = int.Parse(decimal.Parse(o, System.Globalization.CultureInfo.InvariantCulture).ToString());
             }
             catch (Exception)
             {
-                result = (int)int.Parse("0");
+                result = 0;
 
             }
 
@@ -669,14 +669,11 @@ namespace Helper
 
             try
             {
-                double result = double.Parse(o, System.Globalization.CultureInfo.InvariantCulture);
-                return result;
+                return double.Parse(o, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {
-                double result = double.Parse("0");
-
-                return result;
+                return 0;
             }
         }
     }
