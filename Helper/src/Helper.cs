@@ -204,8 +204,7 @@ namespace Helper
                             }
                                 // Returns null when no installed specific culture has this LCID. A
                                 // non-numeric registry value also ends in null through the catch.
-                                var found = installedCultures.FirstOrDefault(x => x.LCID == lcid);
-                            return found;
+                            return installedCultures.FirstOrDefault(x => x.LCID == lcid);
                         }
                     }
                     else
