@@ -380,12 +380,12 @@ namespace Helper
         /// </summary>
         /// <param name="e">keyboard event arguments</param>
         /// <param name="s">string to check</param>
-        /// <param name="maxLenght">maximum length</param>
-        public static void CheckStringLength(System.Windows.Input.KeyEventArgs e, string s, int maxLenght)
+        /// <param name="maxLength">maximum length</param>
+        public static void CheckStringLength(System.Windows.Input.KeyEventArgs e, string s, int maxLength)
         {
-            // The check uses the length before the key is applied, so at most maxLenght characters
+            // The check uses the length before the key is applied, so at most maxLength characters
             // can be typed. Navigation and delete keys are blocked too once the limit is reached.
-            if (s.Length >= maxLenght)
+            if (s.Length >= maxLength)
             {
                 e.Handled = true;
             }
