@@ -21,12 +21,12 @@ namespace Updater
 
         public UpdateData() { }
 
-        public UpdateData(int id, String member, String password, FileVersion[] versions, String[] datafileVersion, String installDir, String appdataDir)
+        public UpdateData(int id, String member, String password, FileVersion[] versions, String[] datafiles, String installDir, String appdataDir)
         {
             this.ID = id;
             this.member = member;
             this.password = password;
-            this.datafiles = datafileVersion;
+            this.datafiles = datafiles;
             this.versions = versions;
             this.callerName = Process.GetCurrentProcess().ProcessName;
             this.installDir = installDir;
