@@ -53,7 +53,7 @@ namespace PELRETIX.Data
 
             // OleDb binds by position, so the order of these Add calls must match the VALUES list.
             // The lower-case names differ from the SQL text but do not matter.
-            cmd.Parameters.AddWithValue("@ID", (object)ID);
+            cmd.Parameters.AddWithValue("@ID", ID);
             cmd.Parameters.AddWithValue("@Name", Name);
             cmd.Parameters.AddWithValue("@printlogoid", PrintLogoID);
             cmd.Parameters.AddWithValue("@splashid", SplashID);

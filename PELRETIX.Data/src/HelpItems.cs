@@ -27,7 +27,7 @@ namespace PELRETIX.Data
                 "VALUES(@ID,@WordID)";
 
             // OleDb matches these by position, so their order must follow the VALUES list.
-            cmd.Parameters.AddWithValue("@ID", (object)ID);
+            cmd.Parameters.AddWithValue("@ID", ID);
             cmd.Parameters.AddWithValue("@WordID", WordID);
 
 
