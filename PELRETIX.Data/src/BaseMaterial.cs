@@ -89,8 +89,6 @@ namespace PELRETIX.Data
                 return 0;
             }
             decimal result = 0;
-            o.Contains(",");
-            o.Contains(".");
 
             // Both marks are first made into ",", then every "," becomes the culture's own
             // separator, so TryParse sees only the mark it expects.
