@@ -201,7 +201,7 @@ namespace PELRETIX.Data
             SBvalues.Append(")VALUES(");
             SBvalues.Append("");
 
-            object oj;
+            object value;
             // Reflection gives the columns and the parameters in the same order within one loop.
             // Jet OLE DB binds "?" placeholders by position, not by name, so the two lists must
             // stay in step. Every public property except Filepath must have a column of the same
@@ -210,12 +210,12 @@ namespace PELRETIX.Data
             {
                 if (pi.Name != "Filepath")
                 {
-                    oj = pi.GetValue(this, null);
+                    value = pi.GetValue(this, null);
                     sql.Append(pi.Name + ",");
                     SBvalues.Append("?,");
                     // A null string is written as an empty string, not as NULL.
-                    if (pi.PropertyType == typeof(System.String)) { command.Parameters.AddWithValue("@" + pi.Name, oj ?? string.Empty); }
-                    else { command.Parameters.AddWithValue("@" + pi.Name, oj); }
+                    if (pi.PropertyType == typeof(System.String)) { command.Parameters.AddWithValue("@" + pi.Name, value ?? string.Empty); }
+                    else { command.Parameters.AddWithValue("@" + pi.Name, value); }
                 }
             }
             // Removes the trailing comma after the last "?" and after the last column name.

@@ -209,7 +209,7 @@ namespace PELRETIX.Data
             SBvalues.Append(")VALUES(");
             SBvalues.Append("");
 
-            object oj;
+            object value;
             // Columns and positional "?" parameters are added in the same reflection order, and
             // Jet binds them by position. Every public property except Filepath needs a column of
             // the same name, ID included.
@@ -217,12 +217,12 @@ namespace PELRETIX.Data
             {
                 if (pi.Name != "Filepath")
                 {
-                    oj = pi.GetValue(this, null);
+                    value = pi.GetValue(this, null);
                     sql.Append(pi.Name + ",");
                     SBvalues.Append("?,");
                     // A null string is written as an empty string, not as NULL.
-                    if (pi.PropertyType == typeof(System.String)) { command.Parameters.AddWithValue("@" + pi.Name, oj ?? string.Empty); }
-                    else { command.Parameters.AddWithValue("@" + pi.Name, oj); }
+                    if (pi.PropertyType == typeof(System.String)) { command.Parameters.AddWithValue("@" + pi.Name, value ?? string.Empty); }
+                    else { command.Parameters.AddWithValue("@" + pi.Name, value); }
                 }
             }
             // Removes the trailing comma after the last "?" and after the last column name.
