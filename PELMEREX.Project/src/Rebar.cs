@@ -46,15 +46,15 @@ namespace PELMEREX.Project
         /// Ctor
         /// </summary>
         /// <param name="ID"></param>
-        /// <param name="n"></param>
+        /// <param name="name"></param>
         /// <param name="fyk"></param>
         /// <param name="ftk"></param>
         /// <param name="euk"></param>
-        public Rebar(int ID, string n, double fyk, double ftk, double euk)
+        public Rebar(int ID, string name, double fyk, double ftk, double euk)
         {
             // The straight flag is not set by this constructor and stays false.
             id = ID;
-            name = n;
+            this.name = name;
             this.fyk = fyk;
             this.ftk = ftk;
             this.euk = euk;
