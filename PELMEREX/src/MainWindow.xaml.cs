@@ -94,7 +94,7 @@ namespace PELMEREX
                 // The file name is the current local time to the second (yyyyMMddHHmmss), for
                 // example 20240131142507, so two screenshots taken within the same second get the
                 // same name.
-                HelperGL.TakeScreen(2200, 1800, (int)glControl.Width, (int)glControl.Height, true, pathToUserFolders, DateTime.Now.ToString("yyyyMMddHHmmss"));
+                HelperGL.TakeScreen(2200, 1800, glControl.Width, glControl.Height, true, pathToUserFolders, DateTime.Now.ToString("yyyyMMddHHmmss"));
                 MessageBox.Show(Helper.Helper.getWords("0393") + " " + pathToUserFolders);
             }
             catch (Exception ex)
@@ -346,12 +346,12 @@ namespace PELMEREX
         {
             CheckBox chk = (CheckBox)sender;
 
-            object parenteVal = chk.Parent;
+            object parent = chk.Parent;
             Grid parGrid = null;
 
-            if (parenteVal is Grid)
+            if (parent is Grid)
             {
-                parGrid = (Grid)parenteVal;
+                parGrid = (Grid)parent;
             }
             if (chk.IsChecked == true)
             {
