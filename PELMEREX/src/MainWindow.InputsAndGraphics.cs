@@ -267,7 +267,7 @@ namespace PELMEREX
                             // SelectedIndex is -1 while the item list is being cleared or
                             // refilled, and GetItemAt(-1) would throw, so the guard skips the
                             // update until a real spacing is selected.
-                            if (cmbOSULSS.SelectedIndex >= 0) //Patch
+                            if (cmbOSULSS.SelectedIndex >= 0)
                             {
                                 projectData.existingStructure.upper.longitudinal.ss = Int32.Parse(cmbOSULSS.Items.GetItemAt(cmbOSULSS.SelectedIndex).ToString());
                                 projectData.existingStructure.upper.longitudinal.n = RebarsNumberEvaluation(projectData.existingStructure.dimensions.width, projectData.existingStructure.upper.longitudinal.ss, projectData.existingStructure.upper.longitudinal.sideConcreteCover, projectData.existingStructure.upper.longitudinal.diameter);
@@ -278,7 +278,7 @@ namespace PELMEREX
                     case "cmbOSUTSS":
                         if (cmbOSUTinputType.SelectedIndex == 1)
                         {
-                            if (cmbOSUTSS.SelectedIndex >= 0)           //Patch
+                            if (cmbOSUTSS.SelectedIndex >= 0)
                             {
                                 projectData.existingStructure.upper.transverse.ss = Int32.Parse(cmbOSUTSS.Items.GetItemAt(cmbOSUTSS.SelectedIndex).ToString());
                                 // Transverse bars run across the other direction, so their count
@@ -292,7 +292,7 @@ namespace PELMEREX
                     case "cmbOSBLSS":
                         if (cmbOSBLinputType.SelectedIndex == 1)
                         {
-                            if (cmbOSBLSS.SelectedIndex >= 0)  //Patch
+                            if (cmbOSBLSS.SelectedIndex >= 0)
                             {
                                 projectData.existingStructure.bottom.longitudinal.ss = Int32.Parse(cmbOSBLSS.Items.GetItemAt(cmbOSBLSS.SelectedIndex).ToString());
                                 projectData.existingStructure.bottom.longitudinal.n = RebarsNumberEvaluation(projectData.existingStructure.dimensions.width, projectData.existingStructure.bottom.longitudinal.ss, projectData.existingStructure.bottom.longitudinal.sideConcreteCover, projectData.existingStructure.bottom.longitudinal.diameter);
@@ -303,7 +303,7 @@ namespace PELMEREX
                     case "cmbOSBTSS":
                         if (cmbOSBTinputType.SelectedIndex == 1)
                         {
-                            if (cmbOSBTSS.SelectedIndex >= 0)  //Patch
+                            if (cmbOSBTSS.SelectedIndex >= 0)
                             {
                                 projectData.existingStructure.bottom.transverse.ss = Int32.Parse(cmbOSBTSS.Items.GetItemAt(cmbOSBTSS.SelectedIndex).ToString());
                                 // Same dimension choice as the upper transverse layer: length, or
@@ -316,7 +316,7 @@ namespace PELMEREX
                     case "cmbNSULSS":
                         if (cmbNSULinputType.SelectedIndex == 1)
                         {
-                            if (cmbNSULSS.SelectedIndex >= 0)  //Patch
+                            if (cmbNSULSS.SelectedIndex >= 0)
                             {
                                 projectData.newStructure.upper.longitudinal.ss = Int32.Parse(cmbNSULSS.Items.GetItemAt(cmbNSULSS.SelectedIndex).ToString());
                                 projectData.newStructure.upper.longitudinal.n = RebarsNumberEvaluation(projectData.newStructure.dimensions.width, projectData.newStructure.upper.longitudinal.ss, projectData.newStructure.upper.longitudinal.sideConcreteCover, projectData.newStructure.upper.longitudinal.diameter);
@@ -327,7 +327,7 @@ namespace PELMEREX
                     case "cmbNSBLSS":
                         if (cmbNSBLinputType.SelectedIndex == 1)
                         {
-                            if (cmbNSBLSS.SelectedIndex >= 0)  //Patch
+                            if (cmbNSBLSS.SelectedIndex >= 0)
                             {
                                 projectData.newStructure.bottom.longitudinal.ss = Int32.Parse(cmbNSBLSS.Items.GetItemAt(cmbNSBLSS.SelectedIndex).ToString());
                                 projectData.newStructure.bottom.longitudinal.n = RebarsNumberEvaluation(projectData.newStructure.dimensions.width, projectData.newStructure.bottom.longitudinal.ss, projectData.newStructure.bottom.longitudinal.sideConcreteCover, projectData.newStructure.bottom.longitudinal.diameter);
