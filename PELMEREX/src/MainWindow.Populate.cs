@@ -130,11 +130,11 @@ namespace PELMEREX
             Family fam = REBdataMDB.families.Find(x => x.ID == famID);
 
             Family_drilling_method famDrill = fam.family_drilling_methods.Find(x => x.Drilling_method_ID == drillID);
-            Installation_data id = famDrill.installation_data.Find(x => x.Fam_Drilling_ID == famDrill.ID);
+            Installation_data inst = famDrill.installation_data.Find(x => x.Fam_Drilling_ID == famDrill.ID);
 
-            projectData.selectedProduct.lvmax = id.Max_embed_depth;
-            projectData.selectedProduct.brushDiameter = id.Brush_diameter;
-            projectData.selectedProduct.drillBitDiam = id.Drill_bit_diam;
+            projectData.selectedProduct.lvmax = inst.Max_embed_depth;
+            projectData.selectedProduct.brushDiameter = inst.Brush_diameter;
+            projectData.selectedProduct.drillBitDiam = inst.Drill_bit_diam;
             projectData.selectedProduct.instData = famDrill.installation_data.ConvertAll(x => new InstallationData { Rebar_diam = x.Rebar_diam, Drill_bit_diam = x.Drill_bit_diam, Max_embed_depth = x.Max_embed_depth, Brush_diameter = x.Brush_diameter });
         }
         private void PopulateDiametersList(Drilling_method drill)
