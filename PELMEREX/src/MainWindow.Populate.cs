@@ -403,9 +403,7 @@ namespace PELMEREX
                         while (!sr.EndOfStream)
                         {
                             string jsonString = sr.ReadLine();
-                            RebarView rebarView = new RebarView();
-
-                            rebarView = JsonConvert.DeserializeObject<RebarView>(jsonString);
+                            RebarView rebarView = JsonConvert.DeserializeObject<RebarView>(jsonString);
 
                             rebarTypeList.Add(rebarView);
                         }
