@@ -259,18 +259,18 @@ namespace PELMEREX
 
         }
 
-        public void OpenHelpfile(string helpfile)
+        public void OpenHelpfile(string helpID)
         {
             // A language ID of 0 means none was selected. The language with ID 1 is used instead,
             // and First throws if that language is missing from the list.
             if (Helper.Helper.selectedLanguage.ID == 0)
             {
-                Helper.Helper.selectedLanguage = (from x in languages where x.ID == 1 select x).First() as CommonData.Language;
+                Helper.Helper.selectedLanguage = (from x in languages where x.ID == 1 select x).First();
             }
             // Help files are named "<languageID>-<4-digit id>.pdf" in the unpack directory, for
             // example "1-0012.pdf".
             string helpFile = Helper.Helper.REBunpackDirectory + "\\" +
-                              $"{Helper.Helper.selectedLanguage.ID}-{helpfile}" + ".pdf";
+                              $"{Helper.Helper.selectedLanguage.ID}-{helpID}" + ".pdf";
 
 			
 			if (File.Exists(helpFile))
