@@ -193,7 +193,7 @@ namespace PELMEREX
             ClearOutputs();
             // This runs before the structure inits. It puts the application chooser back at its
             // placeholder entry.
-            ApplicationTypeInitilization();
+            ApplicationTypeInitialization();
             this.grdInput.IsEnabled = false;
             InitialVisibility();
             OldStructureInit();
@@ -255,10 +255,10 @@ namespace PELMEREX
             this.chkOSULongitudinal.IsChecked = false;
             this.chkOSUTransverse.IsChecked = false;
             // Index 0 of both arrays is the default for the upper and bottom layers.
-            string[] barriers = { Helper.Helper.getWords("942"), Helper.Helper.getWords("943") }; 
-            string[] curved = { Helper.Helper.getWords("945"), Helper.Helper.getWords("946") }; 
-            cmbOSUBondContion.ItemsSource = barriers;
-            cmbOSUStraight.ItemsSource = curved;
+            string[] bondConditions = { Helper.Helper.getWords("942"), Helper.Helper.getWords("943") }; 
+            string[] barShapes = { Helper.Helper.getWords("945"), Helper.Helper.getWords("946") }; 
+            cmbOSUBondContion.ItemsSource = bondConditions;
+            cmbOSUStraight.ItemsSource = barShapes;
             cmbOSUBondContion.SelectedIndex = 0;
             cmbOSUStraight.SelectedIndex = 0;
             
@@ -277,8 +277,8 @@ namespace PELMEREX
             this.chkOSBTransverse.IsChecked = false;
             // The bottom layer reuses the same arrays as the upper layer, so both show identical
             // choices.
-            cmbOSBBondContion.ItemsSource = barriers;
-            cmbOSBStraight.ItemsSource = curved;
+            cmbOSBBondContion.ItemsSource = bondConditions;
+            cmbOSBStraight.ItemsSource = barShapes;
             cmbOSBBondContion.SelectedIndex = 0;
             cmbOSBStraight.SelectedIndex = 0;
 
@@ -310,9 +310,9 @@ namespace PELMEREX
             // grids.
             grdNSUpperLongitudinal.Height = 175;
             grdNSBottomLongitudinal.Height = 175;
-            string[] barriers = { Helper.Helper.getWords("942"), Helper.Helper.getWords("943") }; 
-            this.cmbNSUBondContion.ItemsSource = barriers;
-            this.cmbNSBBondContion.ItemsSource = barriers;
+            string[] bondConditions = { Helper.Helper.getWords("942"), Helper.Helper.getWords("943") }; 
+            this.cmbNSUBondContion.ItemsSource = bondConditions;
+            this.cmbNSBBondContion.ItemsSource = bondConditions;
             this.cmbNSUBondContion.SelectedIndex = 0;
             this.cmbNSBBondContion.SelectedIndex = 0;
             this.chkEnvelope.IsChecked = false;
@@ -364,7 +364,7 @@ namespace PELMEREX
         /// <summary>
         /// Applicazione alla soletta o alla parete
         /// </summary>
-        private void ApplicationTypeInitilization()
+        private void ApplicationTypeInitialization()
         {
             grdApplicationSelection.Visibility = System.Windows.Visibility.Visible;
             List<ApplicationTypeView> appTypes = new List<ApplicationTypeView>();
@@ -655,7 +655,7 @@ namespace PELMEREX
             TranslateCombos(new string[] { Helper.Helper.getWords("945"), Helper.Helper.getWords("946") }, cmbOSUStraight, cmbOSBStraight);
             projectData = project;
 
-            // Same keys and order as ApplicationTypeInitilization.
+            // Same keys and order as ApplicationTypeInitialization.
             string[] appKeys = { "1132", "917", "919", "920", "921", "918" };
             for (int i = 0; i < cmbApplicationSelection.Items.Count; i++)
             {
