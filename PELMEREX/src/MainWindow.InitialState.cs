@@ -590,7 +590,7 @@ namespace PELMEREX
                         item.IsChecked = true;
                     }
                     item.Click += new RoutedEventHandler(mnu_Click);
-                    item.Icon = new System.Windows.Controls.Image() { Source = Helper.Helper.byteToBitmapImage(languages[i].Flag) };
+                    item.Icon = new System.Windows.Controls.Image() { Source = flag };
                     mnuLanguages.Items.Add(item);
                     availableLanguages.Add(new LanguageView(id, name));
                 }
