@@ -644,7 +644,7 @@ namespace PELMEREX
 
         /// <summary>
         /// Reads all panels into projectData and then starts the calculation. Loads are read only
-        /// for the loads design method, and existing reinforcement only when verification is
+        /// for the STANDARD design method, and existing reinforcement only when verification is
         /// required.
         /// </summary>
         private void UpdateProjectData()
