@@ -65,7 +65,7 @@ namespace PELMEREX
         /// <summary>
         /// Costruttore.
         /// </summary>
-		public WinLabel(MainWindow pform, int x, int y, string val, string name, bool e = false)
+		public WinLabel(MainWindow pform, int x, int y, string val, string name, bool edge = false)
 		{
 			InitializeComponent();
 
@@ -74,7 +74,7 @@ namespace PELMEREX
 
 			this.value = val;
             this.labelName = name;
-            edge = e;
+            this.edge = edge;
 		}
 
 		#endregion
