@@ -80,7 +80,7 @@ namespace PELMEREX
 
       if (upperActive)
       {
-        projectReinforceUpper = ((Input.Layer) calculate.projectData.newStructure.upper).longitudinal;
+        projectReinforceUpper = calculate.projectData.newStructure.upper.longitudinal;
         calcReinforceUpper = ((Output.NewStructure) calculate.evaluationData.newStructure).upperLayer.longitudinal;
         // This is the area of one bar, pi*d^2/4. For d = 16 that gives about 201.06, and every bar
         // in the layer is given the same area.
@@ -90,7 +90,7 @@ namespace PELMEREX
 
       if (bottomActive)
       {
-        projectReinforceBottom = ((Input.Layer) calculate.projectData.newStructure.bottom).longitudinal;
+        projectReinforceBottom = calculate.projectData.newStructure.bottom.longitudinal;
         calcReinforceBottom = ((Output.NewStructure) calculate.evaluationData.newStructure).bottomLayer.longitudinal;
         afBottom = Math.PI * Math.Pow(projectReinforceBottom.diameter, 2) / 4;
         calcReinforceBottom.af = afBottom;
@@ -898,8 +898,8 @@ namespace PELMEREX
     private static void EvaluateVertex(Input.Base projectData, Output.Calculate calculate)
     {
       calculate.evaluationData.newStructure.EvaluateVertex(projectData.newStructure.dimensions.width, projectData.newStructure.dimensions.thickness);
-      calculate.evaluationData.existingStructure.EvaluateVertex(((Input.ShortDimensions) projectData.existingStructure.dimensions).width,
-        ((Input.ShortDimensions) projectData.existingStructure.dimensions).thickness);
+      calculate.evaluationData.existingStructure.EvaluateVertex(projectData.existingStructure.dimensions.width,
+        projectData.existingStructure.dimensions.thickness);
     }
 
     private static void EvaluateRebarsCoordinates(Input.Base projectData, Output.Calculate calculate)
@@ -965,14 +965,14 @@ namespace PELMEREX
     {
       // Shear is transmitted only when both new layers are active. Otherwise both verification
       // types stay NONE.
-      if (!((Input.Layer) projectData.newStructure.upper).active
-          || !((Input.Layer) projectData.newStructure.bottom).active) return;
+      if (!projectData.newStructure.upper.active
+          || !projectData.newStructure.bottom.active) return;
 
       // Upper layer
       var rebarsES = ((ExistingStructure) calculate.evaluationData.existingStructure).upperLayer.longitudinal.rebars;
       var rebarsNS = ((NewStructure) calculate.evaluationData.newStructure).upperLayer.longitudinal.rebars;
 
-      if (((Input.Layer) projectData.existingStructure.upper).active)
+      if (projectData.existingStructure.upper.active)
       {
         EvaluateTensionTransmission(true, false, rebarsES, rebarsNS);
         if (!IsSlabToWallOrFoundation(projectData) && projectData.existingStructure.verificationRequired)
@@ -992,7 +992,7 @@ namespace PELMEREX
       rebarsES = ((ExistingStructure) calculate.evaluationData.existingStructure).bottomLayer.longitudinal.rebars;
       rebarsNS = ((NewStructure) calculate.evaluationData.newStructure).bottomLayer.longitudinal.rebars;
 
-      if (((Input.Layer) projectData.existingStructure.bottom).active)
+      if (projectData.existingStructure.bottom.active)
       {
         EvaluateTensionTransmission(true, false, rebarsES, rebarsNS);
         if (!IsSlabToWallOrFoundation(projectData) && projectData.existingStructure.verificationRequired)
@@ -1016,12 +1016,12 @@ namespace PELMEREX
       Output.Rebar[] rebarsNS;
       var tensionWarning = false;
 
-      if (((Input.Layer) projectData.newStructure.upper).active)
+      if (projectData.newStructure.upper.active)
       {
         rebarsES = ((ExistingStructure) calculate.evaluationData.existingStructure).upperLayer.longitudinal.rebars;
         rebarsNS = ((NewStructure) calculate.evaluationData.newStructure).upperLayer.longitudinal.rebars;
 
-        if (((Input.Layer) projectData.existingStructure.upper).active)
+        if (projectData.existingStructure.upper.active)
         {
           EvaluateTensionTransmission(false, true, rebarsES, rebarsNS);
           if (!IsSlabToWallOrFoundation(projectData) && projectData.existingStructure.verificationRequired)
@@ -1055,12 +1055,12 @@ namespace PELMEREX
         }
       }
 
-      if (((Input.Layer) projectData.newStructure.bottom).active)
+      if (projectData.newStructure.bottom.active)
       {
         rebarsES = ((ExistingStructure) calculate.evaluationData.existingStructure).bottomLayer.longitudinal.rebars;
         rebarsNS = ((NewStructure) calculate.evaluationData.newStructure).bottomLayer.longitudinal.rebars;
 
-        if (((Input.Layer) projectData.existingStructure.bottom).active)
+        if (projectData.existingStructure.bottom.active)
         {
           EvaluateTensionTransmission(false, true, rebarsES, rebarsNS);
           if (!IsSlabToWallOrFoundation(projectData) && projectData.existingStructure.verificationRequired)
@@ -1106,12 +1106,12 @@ namespace PELMEREX
       Output.Rebar[] rebarsNS=null;
       var tensionWarning = false;
 
-      if (((Input.Layer) projectData.newStructure.upper).active)
+      if (projectData.newStructure.upper.active)
       {
         rebarsES = ((ExistingStructure)calculate.evaluationData.existingStructure).upperLayer.longitudinal.rebars;
         rebarsNS = ((NewStructure)calculate.evaluationData.newStructure).upperLayer.longitudinal.rebars;
 
-        if (((Input.Layer) projectData.existingStructure.upper).active)
+        if (projectData.existingStructure.upper.active)
         {
           EvaluateTensionTransmission(true, true, rebarsES, rebarsNS);
           if (!IsSlabToWallOrFoundation(projectData) && projectData.existingStructure.verificationRequired)
@@ -1144,12 +1144,12 @@ namespace PELMEREX
           calculate.evaluationData.verificationTypeUpper = VerificationType.ANCHORAGE;
         }
       }
-      if (((Input.Layer) projectData.newStructure.bottom).active)
+      if (projectData.newStructure.bottom.active)
       {
         rebarsES = ((ExistingStructure) calculate.evaluationData.existingStructure).bottomLayer.longitudinal.rebars;
         rebarsNS = ((NewStructure) calculate.evaluationData.newStructure).bottomLayer.longitudinal.rebars;
 
-        if (((Input.Layer) projectData.existingStructure.bottom).active)
+        if (projectData.existingStructure.bottom.active)
         {
           EvaluateTensionTransmission(true, true, rebarsES, rebarsNS);
           if (!IsSlabToWallOrFoundation(projectData) && projectData.existingStructure.verificationRequired)
@@ -1191,9 +1191,9 @@ namespace PELMEREX
 
     private static void EvaluateSpecialCaseTension(Input.Base projectData, Output.Calculate calculate)
     {
-      calculate.evaluationData.verificationTypeUpper = ((Input.Layer) projectData.newStructure.upper).active ? VerificationType.ANCHORAGE : VerificationType.NONE;
+      calculate.evaluationData.verificationTypeUpper = projectData.newStructure.upper.active ? VerificationType.ANCHORAGE : VerificationType.NONE;
 
-      calculate.evaluationData.verificationTypeBottom = ((Input.Layer) projectData.newStructure.bottom).active ? VerificationType.ANCHORAGE : VerificationType.NONE;
+      calculate.evaluationData.verificationTypeBottom = projectData.newStructure.bottom.active ? VerificationType.ANCHORAGE : VerificationType.NONE;
     }
 
     private static void EvaluateTensionTransmission(bool vsd, bool msdOrNsd, Output.Rebar[] rebarsES, Output.Rebar[] rebarsNS)
@@ -1240,10 +1240,10 @@ namespace PELMEREX
     {
       try
       {
-        var upperRebarsCalcInfoActive = ((Input.Layer) calculate.projectData.newStructure.upper).active &&
-                                        ((Input.Layer) calculate.projectData.newStructure.upper).longitudinal.active;
-        var bottomRebarsCalcInfoActive = ((Input.Layer) calculate.projectData.newStructure.bottom).active &&
-                                         ((Input.Layer) calculate.projectData.newStructure.bottom).longitudinal.active;
+        var upperRebarsCalcInfoActive = calculate.projectData.newStructure.upper.active &&
+                                        calculate.projectData.newStructure.upper.longitudinal.active;
+        var bottomRebarsCalcInfoActive = calculate.projectData.newStructure.bottom.active &&
+                                         calculate.projectData.newStructure.bottom.longitudinal.active;
 
         // The stress solve is skipped when N and M are both zero, and tensacp keeps its previous
         // value.
@@ -1270,9 +1270,9 @@ namespace PELMEREX
 
       bool errorFromPreviousImplementation = false;
 
-      if (((Input.Layer)projectData.newStructure.upper).active && ((Input.Layer)projectData.newStructure.upper).longitudinal.active)
+      if (projectData.newStructure.upper.active && projectData.newStructure.upper.longitudinal.active)
       {
-        reinforcementData = ((Input.Layer)projectData.newStructure.upper).longitudinal;
+        reinforcementData = projectData.newStructure.upper.longitudinal;
         evaluationData = ((NewStructure) calculate.evaluationData.newStructure).upperLayer.longitudinal;
         // For positive shear in these application types the upper layer gets no shear force.
         // Otherwise each bar takes 0.5*|V|*1000*cot(theta)/n. For V = 100, theta = 45 and n = 5
@@ -1288,9 +1288,9 @@ namespace PELMEREX
         errorFromPreviousImplementation = true;
       }
 
-      if (((Input.Layer)projectData.newStructure.bottom).active && ((Input.Layer)projectData.newStructure.bottom).longitudinal.active)
+      if (projectData.newStructure.bottom.active && projectData.newStructure.bottom.longitudinal.active)
       {
-        reinforcementData = ((Input.Layer)projectData.newStructure.bottom).longitudinal;
+        reinforcementData = projectData.newStructure.bottom.longitudinal;
         evaluationData = ((NewStructure) calculate.evaluationData.newStructure).bottomLayer.longitudinal;
         // This mirrors the upper layer, but the bottom layer is zeroed for negative shear.
         tensionForceVsd = projectData.loads.shearForce < 0 && IsSlabToWallOrFoundation(projectData) ? 0.0 : 0.5*Math.Abs(projectData.loads.shearForce)*1000*(1.0/Math.Tan(Helper.Helper.DegreeToRadian(projectData.newStructure.shearReinforcement.strutAngle)))/reinforcementData.n;
@@ -1313,19 +1313,19 @@ namespace PELMEREX
 
     private static void EvaluateTotalTension(Input.Base projectData, Output.Calculate calculate)
     {
-      if (((Input.Layer)projectData.newStructure.upper).active && ((Input.Layer)projectData.newStructure.upper).longitudinal.active)
+      if (projectData.newStructure.upper.active && projectData.newStructure.upper.longitudinal.active)
       {
         foreach (var rebar in ((NewStructure) calculate.evaluationData.newStructure).upperLayer.longitudinal.rebars)
         {
-          rebar.tenstot = EvaluateTenstot(projectData.designMethod, ((Input.Layer)projectData.newStructure.upper).longitudinal, rebar, projectData.newStructure.rebarType.fyk);
+          rebar.tenstot = EvaluateTenstot(projectData.designMethod, projectData.newStructure.upper.longitudinal, rebar, projectData.newStructure.rebarType.fyk);
         }
       }
 
-      if (((Input.Layer)projectData.newStructure.bottom).active && ((Input.Layer)projectData.newStructure.bottom).longitudinal.active)
+      if (projectData.newStructure.bottom.active && projectData.newStructure.bottom.longitudinal.active)
       {
         foreach (var rebar in ((NewStructure) calculate.evaluationData.newStructure).bottomLayer.longitudinal.rebars)
         {
-          rebar.tenstot = EvaluateTenstot(projectData.designMethod, ((Input.Layer)projectData.newStructure.bottom).longitudinal, rebar, projectData.newStructure.rebarType.fyk);
+          rebar.tenstot = EvaluateTenstot(projectData.designMethod, projectData.newStructure.bottom.longitudinal, rebar, projectData.newStructure.rebarType.fyk);
         }
       }
     }
