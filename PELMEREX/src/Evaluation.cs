@@ -253,20 +253,20 @@ namespace PELMEREX
           if (compressionFlag && (xf.numv == 0 || !atLeastOneCompressedVertex))
           {
             // Eliminate compression problems
-            var max = eqNx.IndexOf(eqNx.Max()); // Found high tension point in compression segment.
+            var maxIndex = eqNx.IndexOf(eqNx.Max()); // Found high tension point in compression segment.
 
             double values1;
-            if (max == 0)
+            if (maxIndex == 0)
             {
               // Index 0 has no previous entry, so the last entry is used instead. This wraps
               // around the polygon.
-              values1 = eqNx[eqNx.Count - 1] - eqNx[max];
+              values1 = eqNx[eqNx.Count - 1] - eqNx[maxIndex];
             }
             else
             {
-              values1 = eqNx[(max - 1)%eqNx.Count] - eqNx[max];
+              values1 = eqNx[(maxIndex - 1)%eqNx.Count] - eqNx[maxIndex];
             }
-            var values2 = eqNx[(max + 1)%eqNx.Count] - eqNx[max]; // Gets results for neighbours of high tension point
+            var values2 = eqNx[(maxIndex + 1)%eqNx.Count] - eqNx[maxIndex]; // Gets results for neighbours of high tension point
 
             double aux;
             double max3;
@@ -292,10 +292,10 @@ namespace PELMEREX
             if (aux == 0)
             {
               //valore1 e valore 2 =0
-              aux = Math.Abs(eqNx[max]);
+              aux = Math.Abs(eqNx[maxIndex]);
             }
             aux = aux/1000;
-            defVector[0] += aux + Math.Abs(eqNx[max]);
+            defVector[0] += aux + Math.Abs(eqNx[maxIndex]);
             endPreviousProgramStep = Math.Sqrt(Math.Pow(defVector[0], 2) + Math.Pow(defVector[1], 2) + Math.Pow(defVector[2], 2)) + 1000;
             continue;
           }
@@ -532,8 +532,8 @@ namespace PELMEREX
       int j;
       double xl;
       double yl;
-      double prgm;
-      double poprgL;
+      double yi;
+      double xi;
 
       var feTeo = new GeometrySection();
       //2
@@ -560,16 +560,16 @@ namespace PELMEREX
         xl = (inputPoligon.x[j] - inputPoligon.x[i]);
         // Lati del trapezio (Y)
         yl = (inputPoligon.y[j] - inputPoligon.y[i]);
-        prgm = inputPoligon.y[i];
-        poprgL = inputPoligon.x[i];
+        yi = inputPoligon.y[i];
+        xi = inputPoligon.x[i];
         // Truncate things because of floating point trouble
 
         xl = TruncateToSignificantDigits(xl, significantDigits);
         yl = TruncateToSignificantDigits(yl, significantDigits);
         // Aree trapezio
-        feTeo.area = feTeo.area + inputPoligon.omog*xl*(prgm + yl/2);
-        feTeo.scx = feTeo.scx + inputPoligon.omog*xl/2*(prgm*prgm + yl*yl/3 + yl*prgm);
-        feTeo.scy = feTeo.scy - inputPoligon.omog*yl/2*(poprgL*poprgL + xl*xl/3 + xl*poprgL);
+        feTeo.area = feTeo.area + inputPoligon.omog*xl*(yi + yl/2);
+        feTeo.scx = feTeo.scx + inputPoligon.omog*xl/2*(yi*yi + yl*yl/3 + yl*yi);
+        feTeo.scy = feTeo.scy - inputPoligon.omog*yl/2*(xi*xi + xl*xl/3 + xl*xi);
 
         feTeo.area = TruncateToSignificantDigits(feTeo.area, significantDigits);
         feTeo.scx = TruncateToSignificantDigits(feTeo.scx, significantDigits);
@@ -639,8 +639,8 @@ namespace PELMEREX
       int j;
       double xl; // xl := xp
       double yl; // yl
-      double prgm; //y
-      double poprgL; //x
+      double yi;
+      double xi;
       // xp := xl
       var sez = new GeometrySection();
 
@@ -704,18 +704,18 @@ namespace PELMEREX
           xl = (inputPoligon.x[j] - inputPoligon.x[i]);
           yl = (inputPoligon.y[j] - inputPoligon.y[i]);
 
-          prgm = inputPoligon.y[i] - yg;
-          poprgL = inputPoligon.x[i] - xg;
+          yi = inputPoligon.y[i] - yg;
+          xi = inputPoligon.x[i] - xg;
 
-          sez.area = sez.area + inputPoligon.omog*xl*(prgm + yl/2);
-          sez.scx = sez.scx + inputPoligon.omog*xl/2*(prgm*prgm + yl*yl/3 + yl*prgm);
-          sez.scy = sez.scy - inputPoligon.omog*yl/2*(poprgL*poprgL + xl*xl/3 + xl*poprgL);
+          sez.area = sez.area + inputPoligon.omog*xl*(yi + yl/2);
+          sez.scx = sez.scx + inputPoligon.omog*xl/2*(yi*yi + yl*yl/3 + yl*yi);
+          sez.scy = sez.scy - inputPoligon.omog*yl/2*(xi*xi + xl*xl/3 + xl*xi);
 
           // These are the second moments and the product of inertia of each edge trapezoid in
           // closed form, about the current reference point.
-          sez.ix = sez.ix + inputPoligon.omog*xl/3*(Math.Pow(prgm, 3) + prgm*yl*yl + 3*prgm*prgm*yl/2 + Math.Pow(yl, 3)/4);
-          sez.iy = sez.iy - inputPoligon.omog*yl/3*(Math.Pow(poprgL, 3) + poprgL*xl*xl + 3*poprgL*poprgL*xl/2 + Math.Pow(xl, 3)/4);
-          sez.ixy = sez.ixy + inputPoligon.omog*xl*(poprgL/2*(prgm*prgm + yl*yl/3 + yl*prgm) + xl/2*(prgm*prgm/2 + yl*yl/4 + 2*yl*prgm/3));
+          sez.ix = sez.ix + inputPoligon.omog*xl/3*(Math.Pow(yi, 3) + yi*yl*yl + 3*yi*yi*yl/2 + Math.Pow(yl, 3)/4);
+          sez.iy = sez.iy - inputPoligon.omog*yl/3*(Math.Pow(xi, 3) + xi*xl*xl + 3*xi*xi*xl/2 + Math.Pow(xl, 3)/4);
+          sez.ixy = sez.ixy + inputPoligon.omog*xl*(xi/2*(yi*yi + yl*yl/3 + yl*yi) + xl/2*(yi*yi/2 + yl*yl/4 + 2*yl*yi/3));
         }
 
         // Obtained central core quants are added
@@ -833,8 +833,8 @@ namespace PELMEREX
       var separazioneDecimali = d*10*digits;
       // Math.Truncate rounds toward zero, so negative values move up and positive values move
       // down.
-      var buffering = Math.Truncate(separazioneDecimali);
-      return buffering/(10*digits);
+      var truncated = Math.Truncate(separazioneDecimali);
+      return truncated/(10*digits);
     }
 
     private static bool CompareCloseNumbers(double num1, double num2, double maxVariance)
@@ -842,7 +842,7 @@ namespace PELMEREX
       // maxVariance is a percentage, so the 0.1f passed by callers is a 0.1% band.
       maxVariance /= 100;
 
-      double segno;
+      double segmaggiore;
       double minore;
       double maggiore;
 
@@ -859,15 +859,15 @@ namespace PELMEREX
 
       // The band is taken around the larger value. With 100 and 99.95 and 0.1%, the band is 99.9
       // to 100.1, so the two values count as close.
-      segno = maggiore + maggiore*maxVariance;
+      segmaggiore = maggiore + maggiore*maxVariance;
 
       var segminore = maggiore - maggiore*maxVariance;
 
-      // When maggiore is negative, segminore is larger than segno and no value can fall in the
+      // When maggiore is negative, segminore is larger than segmaggiore and no value can fall in the
       // band, so the result is false even for equal numbers. This case does not arise here,
       // because callers pass ixy squared and ix*iy, which are not negative for the inertia sums
       // built here.
-      if (segminore <= minore && segno >= minore)
+      if (segminore <= minore && segmaggiore >= minore)
       {
         return true;
       }
@@ -876,8 +876,8 @@ namespace PELMEREX
 
     private static void EvaluateConcreteData(Input.Base projectData, Output.Calculate calculate)
     {
-      var evaluationData = (ExistingStructure) calculate.evaluationData.existingStructure;
-      evaluationData.EvaluateConcreteData(projectData.existingStructure);
+      var existingStructure = (ExistingStructure) calculate.evaluationData.existingStructure;
+      existingStructure.EvaluateConcreteData(projectData.existingStructure);
     }
 
     private static void EvaluateCoordinates(Input.Base projectData, Output.Calculate calculate)
@@ -1265,7 +1265,7 @@ namespace PELMEREX
     private static void EvaluateVsd(Input.Base projectData, Output.Calculate calculate)
     {
       Input.ReinforcementData reinforcementData;
-      Output.Reinforcement evaluationData;
+      Output.Reinforcement reinforcement;
       double tensionForceVsd;
 
       bool errorFromPreviousImplementation = false;
@@ -1273,12 +1273,12 @@ namespace PELMEREX
       if (projectData.newStructure.upper.active && projectData.newStructure.upper.longitudinal.active)
       {
         reinforcementData = projectData.newStructure.upper.longitudinal;
-        evaluationData = ((NewStructure) calculate.evaluationData.newStructure).upperLayer.longitudinal;
+        reinforcement = ((NewStructure) calculate.evaluationData.newStructure).upperLayer.longitudinal;
         // For positive shear in these application types the upper layer gets no shear force.
         // Otherwise each bar takes 0.5*|V|*1000*cot(theta)/n. For V = 100, theta = 45 and n = 5
         // that is 10000.
         tensionForceVsd = projectData.loads.shearForce > 0 && IsSlabToWallOrFoundation(projectData) ? 0.0 : 0.5*Math.Abs(projectData.loads.shearForce)*1000*(1.0/Math.Tan(Helper.Helper.DegreeToRadian(projectData.newStructure.shearReinforcement.strutAngle)))/reinforcementData.n;
-        foreach (var rebar in evaluationData.rebars)
+        foreach (var rebar in reinforcement.rebars)
         {
           rebar.tensvsd = tensionForceVsd;
         }
@@ -1291,10 +1291,10 @@ namespace PELMEREX
       if (projectData.newStructure.bottom.active && projectData.newStructure.bottom.longitudinal.active)
       {
         reinforcementData = projectData.newStructure.bottom.longitudinal;
-        evaluationData = ((NewStructure) calculate.evaluationData.newStructure).bottomLayer.longitudinal;
+        reinforcement = ((NewStructure) calculate.evaluationData.newStructure).bottomLayer.longitudinal;
         // This mirrors the upper layer, but the bottom layer is zeroed for negative shear.
         tensionForceVsd = projectData.loads.shearForce < 0 && IsSlabToWallOrFoundation(projectData) ? 0.0 : 0.5*Math.Abs(projectData.loads.shearForce)*1000*(1.0/Math.Tan(Helper.Helper.DegreeToRadian(projectData.newStructure.shearReinforcement.strutAngle)))/reinforcementData.n;
-        foreach (var rebar in evaluationData.rebars)
+        foreach (var rebar in reinforcement.rebars)
         {
           rebar.tensvsd = tensionForceVsd;
         }
