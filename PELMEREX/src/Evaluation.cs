@@ -66,7 +66,6 @@ namespace PELMEREX
     private static bool ACPVerifySLE(Output.Calculate calculate, bool upperActive, bool bottomActive)//From legacy code EV_Nodi_VerificaACP_ACS_F06
     {
       int i;
-      double maxDifference;
       var programStep = 1.0;
       var conditionOut = 0.001;
 
@@ -790,7 +789,6 @@ namespace PELMEREX
     private static void SectionsTensions(double[] def, Output.Calculate calculate, bool upperActive, bool bottomActive)
     {
       double val;
-      var c19 = Math.Abs(poli.omog);
 
       int numSuper = upperActive ? projectReinforceUpper.n : 0;
       int numInf = bottomActive ? projectReinforceBottom.n : 0;
