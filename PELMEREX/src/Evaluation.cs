@@ -51,7 +51,7 @@ namespace PELMEREX
     private static PELMEREX.Calculate.Reinforcement calcReinforceBottom;
 
     /// <summary>
-    /// Neither q nor r is assigned or read in the code shown.
+    /// Neither q nor r is assigned or read.
     /// </summary>
     private static Func<Output.Rebar, double> q;
     private static Func<Output.Rebar, double> r;
@@ -104,7 +104,7 @@ namespace PELMEREX
       // Only uniaxial bending is given as input, so the second moment is always zero here.
       msd2d = 0;
 
-      // Note that the external loads are with sign opposite to the calcReinforceBottom/evaluationData.newStructure sign 
+      // Note that the external loads are with sign opposite to the sign of the project loads
       sollec = new ExternalSolicitation(nsdd, msd1d, msd2d);
 
       var defVector = new[]
