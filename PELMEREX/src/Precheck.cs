@@ -151,7 +151,7 @@ namespace PELMEREX
             OutputManager.OutputManager.AddMessage(Level.Info, "Geometry precheck finished");
 
             // Passes only if no error message has been logged at all.
-            return OutputManager.OutputManager.GetAllOfLevel(Level.Error).Count == 0; ;
+            return OutputManager.OutputManager.GetAllOfLevel(Level.Error).Count == 0;
         }
 
         private static void SpacingPrecheck(Base projectData)
