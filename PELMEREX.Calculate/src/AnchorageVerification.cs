@@ -40,9 +40,9 @@ namespace PELMEREX.Calculate {
             linst = lbd + w / 2; 
         }
 
-        public void InstallationLengthLinstAnchorageEnvelope(double cf, double w, double b, double z, double structangle) {
+        public void InstallationLengthLinstAnchorageEnvelope(double cf, double w, double b, double z, double strutAngle) {
             // z / tan(strut angle), the angle given in degrees like the project's strutAngle.
-            double i = z * (1 / Math.Tan(Helper.Helper.DegreeToRadian(structangle)));
+            double i = z * (1 / Math.Tan(Helper.Helper.DegreeToRadian(strutAngle)));
             linst = Math.Max(b + lbmin, lbd + Math.Max(Math.Max(cf, w/2), i));
         }
 
@@ -57,10 +57,10 @@ namespace PELMEREX.Calculate {
                 lbmin = alphalb * Math.Max(max1, 100);
             }
 
-            double buff = alpha2 * alpha3 * alpha5;
+            double alpha235 = alpha2 * alpha3 * alpha5;
             // The product α2·α3·α5 is floored at 0.7 before scaling lbrqd.
-            if (buff < 0.7) { buff = 0.7; }
-            lbd = alpha1 * buff * alpha4 * lbrqd;
+            if (alpha235 < 0.7) { alpha235 = 0.7; }
+            lbd = alpha1 * alpha235 * alpha4 * lbrqd;
 
             if (lbd < lbmin) {
                 lbd = lbmin;
