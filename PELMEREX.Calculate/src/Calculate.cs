@@ -258,13 +258,13 @@ namespace PELMEREX.Calculate
             // Multiplying by 1000 gives N when shearForce is in kN, matching mm² · N/mm² on the
             // resistance side.
             double shearForce = projectData.loads.shearForce*1000;
-            int horiz_n = projectData.newStructure.upper.longitudinal.n;
-            int vert_n = projectData.newStructure.bottom.longitudinal.n;
-            double horiz_d = projectData.newStructure.upper.longitudinal.diameter;
-            double vert_d = projectData.newStructure.bottom.longitudinal.diameter;
+            int upper_n = projectData.newStructure.upper.longitudinal.n;
+            int bottom_n = projectData.newStructure.bottom.longitudinal.n;
+            double upper_d = projectData.newStructure.upper.longitudinal.diameter;
+            double bottom_d = projectData.newStructure.bottom.longitudinal.diameter;
             double fyk = projectData.newStructure.rebarType.fyk;
             // Area of all upper and bottom bars, n·π·d²/4 each; e.g. 4 bars of 12 gives 452.4.
-            double astot = horiz_n * Math.PI * (Math.Pow(horiz_d, 2)/4) + vert_n * Math.PI * (Math.Pow(vert_d, 2) / 4);
+            double astot = upper_n * Math.PI * (Math.Pow(upper_d, 2)/4) + bottom_n * Math.PI * (Math.Pow(bottom_d, 2) / 4);
             // Example: astot 452.4 and fyk 500 give vrd = 0.25 · 452.4 · 500 / 1.15 ≈ 49 174.
             double vrd = 0.25 * astot * fyk / 1.15;
             double betavs = (Math.Abs(shearForce) / vrd) * 100;
@@ -282,7 +282,7 @@ namespace PELMEREX.Calculate
             NewStructure ns = (NewStructure)evaluationData.newStructure;
             double calculatedLinst;
             double projectDataLinst = projectData.newStructure.upper.installationLengthActive ? projectData.newStructure.upper.installationLength : 0;
-            double buff;
+            double betalinst;
             if (!evaluationData.verificationTypeUpper.Equals(VerificationType.NONE)) {
                 if(projectDataLinst != 0){
                     if (evaluationData.verificationTypeUpper.Equals(VerificationType.SPLICE)) {
@@ -293,10 +293,10 @@ namespace PELMEREX.Calculate
                     }
                     // Example: computed 300 against entered 250 gives 120 %, so the verdict
                     // becomes 0.
-                    buff = (calculatedLinst / projectDataLinst) * 100;
+                    betalinst = (calculatedLinst / projectDataLinst) * 100;
                     // betaValues exists only if CalculateBetas ran for this layer before.
-                    ns.upperLayer.betaValues.betalinst = buff;
-                    if (buff > 100) {
+                    ns.upperLayer.betaValues.betalinst = betalinst;
+                    if (betalinst > 100) {
                         verdict = 0;
                     }
                 }
@@ -311,9 +311,9 @@ namespace PELMEREX.Calculate
                     else {
                         calculatedLinst = ns.bottomLayer.anchorageVerification.linst;
                     }
-                    buff = (calculatedLinst / projectDataLinst) * 100;
-                    ns.bottomLayer.betaValues.betalinst = buff;
-                    if (buff > 100) {
+                    betalinst = (calculatedLinst / projectDataLinst) * 100;
+                    ns.bottomLayer.betaValues.betalinst = betalinst;
+                    if (betalinst > 100) {
                         verdict = 0;
                     }
                 }
