@@ -119,7 +119,6 @@ namespace PELMEREX.Calculate
         /// </summary>
         private bool StartLinstValidation() {
             NewStructure ns = (NewStructure)evaluationData.newStructure;
-            ExistingStructure es = (ExistingStructure)evaluationData.existingStructure;
             StartLinstValidation(evaluationData.verificationTypeUpper, ns.upperLayer, projectData.newStructure.upper, Helper.Helper.getWords("937"));
             StartLinstValidation(evaluationData.verificationTypeBottom, ns.bottomLayer, projectData.newStructure.bottom, Helper.Helper.getWords("938"));
             return OutputManager.OutputManager.GetAllOfLevel(Level.Error, false).Count == 0;
@@ -406,8 +405,7 @@ namespace PELMEREX.Calculate
         }
 
         public double SetAlpha4() {
-            double alpha4 = 1.0;
-            return alpha4;
+            return 1.0;
         }
 
         /// <summary>
