@@ -142,14 +142,14 @@ namespace PELMEREX.Calculate
 
         private void EvaluateTransversalCoordinates(
             PELMEREX.Project.ReinforcementData reinforce,
-            ESLayer absLayer,
+            ESLayer layer,
             double t, double tcc, double d, double ey, double ez,
             double l)
         {
             // Transverse bars are spread along X and shifted by l/2, so they start at the member
             // end rather than its centre.
             EvaluateGeneralCoordinates(
-                reinforce, absLayer.transverse.rebars, t, tcc, d, ey, ez, l, false);
+                reinforce, layer.transverse.rebars, t, tcc, d, ey, ez, l, false);
         }
 
         private void EvaluateSW(
