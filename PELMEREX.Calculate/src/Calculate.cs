@@ -185,7 +185,7 @@ namespace PELMEREX.Calculate
             double l;
             if (projectData.applicationType.Equals(ApplicationType.SLAB_TO_WALL) ||
                         projectData.applicationType.Equals(ApplicationType.FUNDATION)) {
-                l = ((ShortDimensions)projectData.existingStructure.dimensions).thickness;
+                l = projectData.existingStructure.dimensions.thickness;
             } else {
                 l = projectData.existingStructure.dimensions.length;
             }

@@ -61,10 +61,10 @@ namespace PELMEREX.Calculate
             double t =
                 projectData.applicationType.Equals(ApplicationType.FUNDATION) ?
                 projectData.existingStructure.dimensions.length :
-                ((ShortDimensions)projectData.existingStructure.dimensions).thickness;
+                projectData.existingStructure.dimensions.thickness;
             double l =
                 projectData.applicationType.Equals(ApplicationType.FUNDATION) ?
-                ((ShortDimensions)projectData.existingStructure.dimensions).thickness :
+                projectData.existingStructure.dimensions.thickness :
                 projectData.existingStructure.dimensions.length;
 
             double ey =
@@ -165,7 +165,7 @@ namespace PELMEREX.Calculate
                 projectData.newStructure.displacement.zDirection;
 
             double t =
-                ((ShortDimensions)projectData.existingStructure.dimensions).thickness;
+                projectData.existingStructure.dimensions.thickness;
 
             if (
                 projectData.existingStructure.upper.active &&
@@ -277,7 +277,7 @@ namespace PELMEREX.Calculate
             double thickOrLength =
                 projectData.applicationType.Equals(ApplicationType.FUNDATION) ?
                 projectData.existingStructure.dimensions.length :
-                ((ShortDimensions)projectData.existingStructure.dimensions).thickness;
+                projectData.existingStructure.dimensions.thickness;
 
             //Copriferro delle strutture di applicazione
             //all'estremo superiore
@@ -347,7 +347,7 @@ namespace PELMEREX.Calculate
                 {
                     rebar.scces = EvaluateGeneralConcreteCover(
                         rebar.coordinates.Y,
-                        ((ShortDimensions)projectData.existingStructure.dimensions).width,
+                        projectData.existingStructure.dimensions.width,
                         projectData.existingStructure.upper.longitudinal.diameter,
                         0);
                 }
@@ -360,7 +360,7 @@ namespace PELMEREX.Calculate
                 {
                     rebar.scces = EvaluateGeneralConcreteCover(
                         rebar.coordinates.Y,
-                        ((ShortDimensions)projectData.existingStructure.dimensions).width,
+                        projectData.existingStructure.dimensions.width,
                         projectData.existingStructure.bottom.longitudinal.diameter,
                         0);
                 }

@@ -73,7 +73,7 @@ namespace PELMEREX.Calculate
                     projectData.applicationType.Equals(ApplicationType.SLAB_TO_SLAB) ||
                     projectData.applicationType.Equals(ApplicationType.SLAB_TO_SLAB_SUPPORT) ||
                     projectData.applicationType.Equals(ApplicationType.WALL_EXTENSION) ?
-                    ((ShortDimensions)projectData.existingStructure.dimensions).thickness :
+                    projectData.existingStructure.dimensions.thickness :
                     projectData.existingStructure.dimensions.length;
 
             //Copriferro della soletta
@@ -118,7 +118,7 @@ namespace PELMEREX.Calculate
                 {
                     rebar.scces = EvaluateGeneralConcreteCover(
                         rebar.coordinates.Y,
-                        ((ShortDimensions)projectData.existingStructure.dimensions).width,
+                        projectData.existingStructure.dimensions.width,
                         projectData.newStructure.upper.longitudinal.diameter,
                         projectData.newStructure.displacement.yDirection);
                 }
@@ -131,7 +131,7 @@ namespace PELMEREX.Calculate
                 {
                     rebar.scces = EvaluateGeneralConcreteCover(
                         rebar.coordinates.Y,
-                        ((ShortDimensions)projectData.existingStructure.dimensions).width,
+                        projectData.existingStructure.dimensions.width,
                         projectData.newStructure.bottom.longitudinal.diameter,
                         projectData.newStructure.displacement.yDirection);
                 }
