@@ -22,7 +22,7 @@ namespace PELMEREX.Data
         /// </summary>
         internal static List<HelpItems> GetAll(int connection)
         {
-            var families = new List<HelpItems>();
+            var helpItems = new List<HelpItems>();
 
             string getinfo =
                 "SELECT * FROM helpfiles";
@@ -37,10 +37,10 @@ namespace PELMEREX.Data
                 help.ID = row.GetInt("ID", true);
                 help.WordID = row.GetInt("wordID", true);
           
-                families.Add(help);
+                helpItems.Add(help);
 
             }
-            return families;    
+            return helpItems;    
         }
 
     }
