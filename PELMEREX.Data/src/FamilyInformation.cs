@@ -43,7 +43,7 @@ namespace PELMEREX.Data
         /// </summary>
         internal static List<FamilyInformation> GetAll(int connection, int familyID)
         {
-            var families = new List<FamilyInformation>();
+            var infos = new List<FamilyInformation>();
 
             // The leading space before WHERE keeps the concatenated strings apart.
             string getinfo =
@@ -70,10 +70,10 @@ namespace PELMEREX.Data
                 fam.PdfApprovalID = row.GetInt("PdfApprovalID", true);
 
 
-                families.Add(fam);
+                infos.Add(fam);
 
             }
-            return families;
+            return infos;
         }
     }
 }
