@@ -21,7 +21,7 @@ namespace PELMEREX.Data
         //list with all rebartypes
         public List<RebarType> rebarTypes;
         
-        //the path to this .PELMEREX file
+        //the path to this catalogue file
         public string filepath = "";
 
         //constructor
@@ -37,7 +37,7 @@ namespace PELMEREX.Data
         /// </summary>
         public void Load()
         {
-            //the sql quiere to set every from
+            //the sql query to read the Datafile row
             string sql = "SELECT * FROM Datafile";
 
             //load the file
