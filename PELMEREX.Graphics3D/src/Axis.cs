@@ -105,11 +105,11 @@ namespace PELMEREX.Graphics3D
                 axisOriginZ = new Vector3(startX, startY, startZ + axisLenghtZ);
 
             #region draw cynlinder for axis
-            generalGeom.DrawCylinder(axisOriginX, axisThick, axisLenghtX, nSample, "x", (int)alpha, (int)r, (int)g, (int)b,0,0);
+            generalGeom.DrawCylinder(axisOriginX, axisThick, axisLenghtX, nSample, "x", alpha, r, g, b,0,0);
 
-            generalGeom.DrawCylinder(axisOriginY, axisThick, -axisLenghtY, nSample, "y", (int)alpha, (int)r, (int)g, (int)b, 0, 0);
+            generalGeom.DrawCylinder(axisOriginY, axisThick, -axisLenghtY, nSample, "y", alpha, r, g, b, 0, 0);
 
-            generalGeom.DrawCylinder(axisOriginZ, axisThick, axisLenghtZ, nSample, "z", (int)alpha, (int)r, (int)g, (int)b, 0, 0);
+            generalGeom.DrawCylinder(axisOriginZ, axisThick, axisLenghtZ, nSample, "z", alpha, r, g, b, 0, 0);
             #endregion
 
 

@@ -58,7 +58,7 @@ namespace PELMEREX.Graphics3D
         #region methods
         public void clear()
         {
-            OpenTK.Graphics.OpenGL.GL.Clear((OpenTK.Graphics.OpenGL.ClearBufferMask)(OpenTK.Graphics.OpenGL.ClearBufferMask.ColorBufferBit | OpenTK.Graphics.OpenGL.ClearBufferMask.DepthBufferBit));
+            OpenTK.Graphics.OpenGL.GL.Clear(OpenTK.Graphics.OpenGL.ClearBufferMask.ColorBufferBit | OpenTK.Graphics.OpenGL.ClearBufferMask.DepthBufferBit);
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace PELMEREX.Graphics3D
             if (float.IsNaN(width) || float.IsNaN(height))
                 return;
 
-            float aspect = (float)width / (float)height;
+            float aspect = width / height;
             int w = (int)width;
             int h = (int)height;
 

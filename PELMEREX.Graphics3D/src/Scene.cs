@@ -1201,8 +1201,8 @@ namespace PELMEREX.Graphics3D
                 {
                     upperLeft = pickingLabels[i].Convert(pickingLabels[i].topLeftPoint, viewMatrix, projectionMatrix, screenWidth, screenHeight);
                     lowerRight = pickingLabels[i].Convert(pickingLabels[i].btmRightPoint, viewMatrix, projectionMatrix, screenWidth, screenHeight);
-                    float xOff = (float)Math.Abs((upperLeft.X - screenWidth) / 64);
-                    float yOff = (float)(upperLeft.Y - lowerRight.Y) / 4;
+                    float xOff = Math.Abs((upperLeft.X - screenWidth) / 64);
+                    float yOff = (upperLeft.Y - lowerRight.Y) / 4;
                     upperLeft.Y += yOff;
                     lowerRight.Y += yOff;
                     if (upperLeft.X < screenWidth / 2f && lowerRight.X < screenWidth / 2f)
