@@ -623,18 +623,18 @@ namespace PELMEREX.Graphics3D
             PELMEREX.Calculate.NewStructure nsData = (PELMEREX.Calculate.NewStructure)evalData;
             float rebarFinalCoordinate = 0.0f;
             float rebarBottomCoordinate = 0.0f;
-            bool vertical = true;
+            bool horizontal = true;
             if (data.applicationType == PELMEREX.Project.ApplicationType.WALL_EXTENSION || data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
             {
-                vertical = false;
+                horizontal = false;
             }
             if (data.newStructure.upper.installationLengthActive)
             {
-                rebarFinalCoordinate = (vertical ? newStructure.depth : newStructure.height) + (float)data.newStructure.upper.installationLength / inputedScaledBy;
+                rebarFinalCoordinate = (horizontal ? newStructure.depth : newStructure.height) + (float)data.newStructure.upper.installationLength / inputedScaledBy;
             }
             else
             {
-                if (vertical)
+                if (horizontal)
                 {
                     if(verTypeUpper == PELMEREX.Calculate.VerificationType.SPLICE)
                     {
@@ -667,11 +667,11 @@ namespace PELMEREX.Graphics3D
             }
             if(data.newStructure.bottom.installationLengthActive)
             {
-                rebarBottomCoordinate = (vertical ? newStructure.depth : newStructure.height) + (float)data.newStructure.bottom.installationLength / inputedScaledBy;
+                rebarBottomCoordinate = (horizontal ? newStructure.depth : newStructure.height) + (float)data.newStructure.bottom.installationLength / inputedScaledBy;
             }
             else
             {
-                if (vertical)
+                if (horizontal)
                 {
 					if(verTypeBottom == PELMEREX.Calculate.VerificationType.SPLICE)
                     {
@@ -706,14 +706,14 @@ namespace PELMEREX.Graphics3D
             {
                 foreach (PELMEREX.Calculate.Rebar rebar in nsData.upperLayer.longitudinal.rebars)
                 {
-                    newStructure.DrawRebar(GetX(data, evalData, rebar, false, true), GetY(data, evalData, rebar, false, true, true), getZ(data, evalData, rebar, false, true, true), (float)data.newStructure.upper.longitudinal.diameter / inputedScaledBy, "longitudinal", rebarFinalCoordinate, false, vertical);
+                    newStructure.DrawRebar(GetX(data, evalData, rebar, false, true), GetY(data, evalData, rebar, false, true, true), getZ(data, evalData, rebar, false, true, true), (float)data.newStructure.upper.longitudinal.diameter / inputedScaledBy, "longitudinal", rebarFinalCoordinate, false, horizontal);
                 }
             }
             if (data.newStructure.bottom.active && data.newStructure.bottom.longitudinal.active)
             {
                 foreach (PELMEREX.Calculate.Rebar rebar in nsData.bottomLayer.longitudinal.rebars)
                 {
-                    newStructure.DrawRebar(GetX(data, evalData, rebar, false, true), GetY(data, evalData, rebar, false, true, false), getZ(data, evalData, rebar, false, true, false), (float)data.newStructure.bottom.longitudinal.diameter / inputedScaledBy, "longitudinal", rebarBottomCoordinate, false, vertical);
+                    newStructure.DrawRebar(GetX(data, evalData, rebar, false, true), GetY(data, evalData, rebar, false, true, false), getZ(data, evalData, rebar, false, true, false), (float)data.newStructure.bottom.longitudinal.diameter / inputedScaledBy, "longitudinal", rebarBottomCoordinate, false, horizontal);
                 }
             }
         }
@@ -726,11 +726,11 @@ namespace PELMEREX.Graphics3D
         void DrawESrebars(PELMEREX.Project.Base data, PELMEREX.Calculate.Structure evalData)
         {
             PELMEREX.Calculate.ExistingStructure esData = (PELMEREX.Calculate.ExistingStructure)evalData;
-            bool vertical = true;
+            bool horizontal = true;
             float coordinate = existingStructure.depth;
             if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_WALL || data.applicationType == PELMEREX.Project.ApplicationType.WALL_EXTENSION || data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
             {
-                vertical = false;
+                horizontal = false;
             }
             if (data.existingStructure.upper.active)
             {
@@ -738,11 +738,11 @@ namespace PELMEREX.Graphics3D
                 {
                     foreach (PELMEREX.Calculate.Rebar rebar in esData.upperLayer.longitudinal.rebars)
                     {
-                        if (!vertical)
+                        if (!horizontal)
                         {
                             coordinate = existingStructure.height;
                         }
-                        existingStructure.DrawRebar(GetX(data, evalData, rebar, true, true), GetY(data, evalData, rebar, true, true, true), getZ(data, evalData, rebar, true, true, true), (float)data.existingStructure.upper.longitudinal.diameter / inputedScaledBy, "longitudinal", coordinate, true, vertical);
+                        existingStructure.DrawRebar(GetX(data, evalData, rebar, true, true), GetY(data, evalData, rebar, true, true, true), getZ(data, evalData, rebar, true, true, true), (float)data.existingStructure.upper.longitudinal.diameter / inputedScaledBy, "longitudinal", coordinate, true, horizontal);
                     }
                 }
                 if (data.existingStructure.upper.transverse.active)
@@ -750,7 +750,7 @@ namespace PELMEREX.Graphics3D
                     coordinate = existingStructure.width;
                     foreach (PELMEREX.Calculate.Rebar rebar in esData.upperLayer.transverse.rebars)
                     {
-                        existingStructure.DrawRebar(GetX(data, evalData, rebar, true, false), GetY(data, evalData, rebar, true, false, true), getZ(data, evalData, rebar, true, false, true), (float)data.existingStructure.upper.transverse.diameter / inputedScaledBy, "transverse", coordinate, true, vertical);
+                        existingStructure.DrawRebar(GetX(data, evalData, rebar, true, false), GetY(data, evalData, rebar, true, false, true), getZ(data, evalData, rebar, true, false, true), (float)data.existingStructure.upper.transverse.diameter / inputedScaledBy, "transverse", coordinate, true, horizontal);
                     }
                 }
             }
@@ -758,7 +758,7 @@ namespace PELMEREX.Graphics3D
             {
                 if (data.existingStructure.bottom.longitudinal.active)
                 {
-                    if (!vertical)
+                    if (!horizontal)
                     {
                         coordinate = existingStructure.height;
                     }
@@ -768,7 +768,7 @@ namespace PELMEREX.Graphics3D
                     }
                     foreach (PELMEREX.Calculate.Rebar rebar in esData.bottomLayer.longitudinal.rebars)
                     {
-                        existingStructure.DrawRebar(GetX(data, evalData, rebar, true, true), GetY(data, evalData, rebar, true, true, false), getZ(data, evalData, rebar, true, true, false), (float)data.existingStructure.bottom.longitudinal.diameter / inputedScaledBy, "longitudinal", coordinate, true, vertical);
+                        existingStructure.DrawRebar(GetX(data, evalData, rebar, true, true), GetY(data, evalData, rebar, true, true, false), getZ(data, evalData, rebar, true, true, false), (float)data.existingStructure.bottom.longitudinal.diameter / inputedScaledBy, "longitudinal", coordinate, true, horizontal);
                     }
                 }
                 if (data.existingStructure.bottom.transverse.active)
@@ -776,7 +776,7 @@ namespace PELMEREX.Graphics3D
                     coordinate = existingStructure.width;
                     foreach (PELMEREX.Calculate.Rebar rebar in esData.bottomLayer.transverse.rebars)
                     {
-                        existingStructure.DrawRebar(GetX(data, evalData, rebar, true, false), GetY(data, evalData, rebar, true, false, false), getZ(data, evalData, rebar, true, false, false), (float)data.existingStructure.bottom.transverse.diameter / inputedScaledBy, "transverse", coordinate, true, vertical);
+                        existingStructure.DrawRebar(GetX(data, evalData, rebar, true, false), GetY(data, evalData, rebar, true, false, false), getZ(data, evalData, rebar, true, false, false), (float)data.existingStructure.bottom.transverse.diameter / inputedScaledBy, "transverse", coordinate, true, horizontal);
                     }
                 }
             }
