@@ -528,7 +528,7 @@ namespace PELMEREX.Graphics3D
         /// <param name="es">If set to <c>true</c> the rebar is for an existing structure.</param>
         /// <param name="longitudinal">If set to <c>true</c> the rebar is longitudinal.</param>
         /// <param name="upper">If set to <c>true</c> the rebar is in the upper layer.</param>
-        float getZ(PELMEREX.Project.Base data, PELMEREX.Calculate.Structure evalData, PELMEREX.Calculate.Rebar rebar, bool es, bool longitudinal, bool upper)
+        float GetZ(PELMEREX.Project.Base data, PELMEREX.Calculate.Structure evalData, PELMEREX.Calculate.Rebar rebar, bool es, bool longitudinal, bool upper)
         {
             float z = 0;
             switch (data.applicationType)
@@ -706,14 +706,14 @@ namespace PELMEREX.Graphics3D
             {
                 foreach (PELMEREX.Calculate.Rebar rebar in nsData.upperLayer.longitudinal.rebars)
                 {
-                    newStructure.DrawRebar(GetX(data, evalData, rebar, false, true), GetY(data, evalData, rebar, false, true, true), getZ(data, evalData, rebar, false, true, true), (float)data.newStructure.upper.longitudinal.diameter / inputedScaledBy, "longitudinal", rebarFinalCoordinate, false, horizontal);
+                    newStructure.DrawRebar(GetX(data, evalData, rebar, false, true), GetY(data, evalData, rebar, false, true, true), GetZ(data, evalData, rebar, false, true, true), (float)data.newStructure.upper.longitudinal.diameter / inputedScaledBy, "longitudinal", rebarFinalCoordinate, false, horizontal);
                 }
             }
             if (data.newStructure.bottom.active && data.newStructure.bottom.longitudinal.active)
             {
                 foreach (PELMEREX.Calculate.Rebar rebar in nsData.bottomLayer.longitudinal.rebars)
                 {
-                    newStructure.DrawRebar(GetX(data, evalData, rebar, false, true), GetY(data, evalData, rebar, false, true, false), getZ(data, evalData, rebar, false, true, false), (float)data.newStructure.bottom.longitudinal.diameter / inputedScaledBy, "longitudinal", rebarBottomCoordinate, false, horizontal);
+                    newStructure.DrawRebar(GetX(data, evalData, rebar, false, true), GetY(data, evalData, rebar, false, true, false), GetZ(data, evalData, rebar, false, true, false), (float)data.newStructure.bottom.longitudinal.diameter / inputedScaledBy, "longitudinal", rebarBottomCoordinate, false, horizontal);
                 }
             }
         }
@@ -742,7 +742,7 @@ namespace PELMEREX.Graphics3D
                         {
                             coordinate = existingStructure.height;
                         }
-                        existingStructure.DrawRebar(GetX(data, evalData, rebar, true, true), GetY(data, evalData, rebar, true, true, true), getZ(data, evalData, rebar, true, true, true), (float)data.existingStructure.upper.longitudinal.diameter / inputedScaledBy, "longitudinal", coordinate, true, horizontal);
+                        existingStructure.DrawRebar(GetX(data, evalData, rebar, true, true), GetY(data, evalData, rebar, true, true, true), GetZ(data, evalData, rebar, true, true, true), (float)data.existingStructure.upper.longitudinal.diameter / inputedScaledBy, "longitudinal", coordinate, true, horizontal);
                     }
                 }
                 if (data.existingStructure.upper.transverse.active)
@@ -750,7 +750,7 @@ namespace PELMEREX.Graphics3D
                     coordinate = existingStructure.width;
                     foreach (PELMEREX.Calculate.Rebar rebar in esData.upperLayer.transverse.rebars)
                     {
-                        existingStructure.DrawRebar(GetX(data, evalData, rebar, true, false), GetY(data, evalData, rebar, true, false, true), getZ(data, evalData, rebar, true, false, true), (float)data.existingStructure.upper.transverse.diameter / inputedScaledBy, "transverse", coordinate, true, horizontal);
+                        existingStructure.DrawRebar(GetX(data, evalData, rebar, true, false), GetY(data, evalData, rebar, true, false, true), GetZ(data, evalData, rebar, true, false, true), (float)data.existingStructure.upper.transverse.diameter / inputedScaledBy, "transverse", coordinate, true, horizontal);
                     }
                 }
             }
@@ -768,7 +768,7 @@ namespace PELMEREX.Graphics3D
                     }
                     foreach (PELMEREX.Calculate.Rebar rebar in esData.bottomLayer.longitudinal.rebars)
                     {
-                        existingStructure.DrawRebar(GetX(data, evalData, rebar, true, true), GetY(data, evalData, rebar, true, true, false), getZ(data, evalData, rebar, true, true, false), (float)data.existingStructure.bottom.longitudinal.diameter / inputedScaledBy, "longitudinal", coordinate, true, horizontal);
+                        existingStructure.DrawRebar(GetX(data, evalData, rebar, true, true), GetY(data, evalData, rebar, true, true, false), GetZ(data, evalData, rebar, true, true, false), (float)data.existingStructure.bottom.longitudinal.diameter / inputedScaledBy, "longitudinal", coordinate, true, horizontal);
                     }
                 }
                 if (data.existingStructure.bottom.transverse.active)
@@ -776,7 +776,7 @@ namespace PELMEREX.Graphics3D
                     coordinate = existingStructure.width;
                     foreach (PELMEREX.Calculate.Rebar rebar in esData.bottomLayer.transverse.rebars)
                     {
-                        existingStructure.DrawRebar(GetX(data, evalData, rebar, true, false), GetY(data, evalData, rebar, true, false, false), getZ(data, evalData, rebar, true, false, false), (float)data.existingStructure.bottom.transverse.diameter / inputedScaledBy, "transverse", coordinate, true, horizontal);
+                        existingStructure.DrawRebar(GetX(data, evalData, rebar, true, false), GetY(data, evalData, rebar, true, false, false), GetZ(data, evalData, rebar, true, false, false), (float)data.existingStructure.bottom.transverse.diameter / inputedScaledBy, "transverse", coordinate, true, horizontal);
                     }
                 }
             }
