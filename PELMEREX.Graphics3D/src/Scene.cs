@@ -621,7 +621,7 @@ namespace PELMEREX.Graphics3D
         void DrawNSrebars(PELMEREX.Project.Base data, PELMEREX.Calculate.Structure evalData, PELMEREX.Calculate.VerificationType verTypeUpper, PELMEREX.Calculate.VerificationType verTypeBottom)
         {
             PELMEREX.Calculate.NewStructure nsData = (PELMEREX.Calculate.NewStructure)evalData;
-            float rebarFinalCoordinate = 0.0f;
+            float rebarUpperCoordinate = 0.0f;
             float rebarBottomCoordinate = 0.0f;
             bool horizontal = true;
             if (data.applicationType == PELMEREX.Project.ApplicationType.WALL_EXTENSION || data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
@@ -630,7 +630,7 @@ namespace PELMEREX.Graphics3D
             }
             if (data.newStructure.upper.installationLengthActive)
             {
-                rebarFinalCoordinate = (horizontal ? newStructure.depth : newStructure.height) + (float)data.newStructure.upper.installationLength / inputedScaledBy;
+                rebarUpperCoordinate = (horizontal ? newStructure.depth : newStructure.height) + (float)data.newStructure.upper.installationLength / inputedScaledBy;
             }
             else
             {
@@ -638,30 +638,30 @@ namespace PELMEREX.Graphics3D
                 {
                     if(verTypeUpper == PELMEREX.Calculate.VerificationType.SPLICE)
                     {
-                        rebarFinalCoordinate = newStructure.depth + (float)nsData.upperLayer.spliceVerification.linst / inputedScaledBy;
+                        rebarUpperCoordinate = newStructure.depth + (float)nsData.upperLayer.spliceVerification.linst / inputedScaledBy;
                     }
                     else if(verTypeUpper == PELMEREX.Calculate.VerificationType.ANCHORAGE)
                     {
-                        rebarFinalCoordinate = newStructure.depth + (float)nsData.upperLayer.anchorageVerification.linst / inputedScaledBy;
+                        rebarUpperCoordinate = newStructure.depth + (float)nsData.upperLayer.anchorageVerification.linst / inputedScaledBy;
                     }
                     else
                     {
-                        rebarFinalCoordinate = newStructure.depth;
+                        rebarUpperCoordinate = newStructure.depth;
                     }
                 }
                 else
                 {
                     if(verTypeUpper == PELMEREX.Calculate.VerificationType.SPLICE)
                     {
-                        rebarFinalCoordinate = newStructure.height + (float)nsData.upperLayer.spliceVerification.linst / inputedScaledBy;
+                        rebarUpperCoordinate = newStructure.height + (float)nsData.upperLayer.spliceVerification.linst / inputedScaledBy;
                     }
                     else if(verTypeUpper == PELMEREX.Calculate.VerificationType.ANCHORAGE)
                     {
-                        rebarFinalCoordinate = newStructure.height + (float)nsData.upperLayer.anchorageVerification.linst / inputedScaledBy;
+                        rebarUpperCoordinate = newStructure.height + (float)nsData.upperLayer.anchorageVerification.linst / inputedScaledBy;
                     }
                     else
                     {
-                        rebarFinalCoordinate = newStructure.height;
+                        rebarUpperCoordinate = newStructure.height;
                     }
                 }
             }
@@ -706,7 +706,7 @@ namespace PELMEREX.Graphics3D
             {
                 foreach (PELMEREX.Calculate.Rebar rebar in nsData.upperLayer.longitudinal.rebars)
                 {
-                    newStructure.DrawRebar(GetX(data, evalData, rebar, false, true), GetY(data, evalData, rebar, false, true, true), GetZ(data, evalData, rebar, false, true, true), (float)data.newStructure.upper.longitudinal.diameter / inputedScaledBy, "longitudinal", rebarFinalCoordinate, false, horizontal);
+                    newStructure.DrawRebar(GetX(data, evalData, rebar, false, true), GetY(data, evalData, rebar, false, true, true), GetZ(data, evalData, rebar, false, true, true), (float)data.newStructure.upper.longitudinal.diameter / inputedScaledBy, "longitudinal", rebarUpperCoordinate, false, horizontal);
                 }
             }
             if (data.newStructure.bottom.active && data.newStructure.bottom.longitudinal.active)
