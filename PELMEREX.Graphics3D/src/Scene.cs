@@ -1019,18 +1019,18 @@ namespace PELMEREX.Graphics3D
 
             if (applicationType != PELMEREX.Project.ApplicationType.FUNDATION && applicationType != PELMEREX.Project.ApplicationType.WALL_EXTENSION)
             {
-                float offsetMomentY = 3;
+                float offsetShearY = 3;
                 if (applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT)
                 {
-                    offsetMomentY = 6;
+                    offsetShearY = 6;
                 }
                 else if (applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_WALL)
                 {
-                    offsetMomentY = 0.0f;
+                    offsetShearY = 0.0f;
                 }
                 
                 lblNormalForce.SetLabelParameters(1.0f, 0f, axis.axisLenghtZ + labelDistance + 2.0f, 0f, camera.GetRadius(), 90.0f, camera.GetTheta(), camera.GetPhi());
-                lblShear.SetLabelParameters(1.0f, -axis.axisLenghtY - labelDistance - offsetMomentY, 0f, 0f, camera.GetRadius(), 90.0f, camera.GetTheta(), camera.GetPhi());
+                lblShear.SetLabelParameters(1.0f, -axis.axisLenghtY - labelDistance - offsetShearY, 0f, 0f, camera.GetRadius(), 90.0f, camera.GetTheta(), camera.GetPhi());
                 lblMoment.SetLabelParameters(-axis.axisLenghtX - labelDistance, 0, 0f, 0f, camera.GetRadius(), 90.0f, camera.GetTheta(), camera.GetPhi());
             }
             else
