@@ -883,10 +883,10 @@ namespace PELMEREX.Graphics3D
             float esLabelX, esLabelY, esLabelZ, esLabel2X, esLabel2Y, esLabel2Z, esLabel3X, esLabel3Y, esLabel3Z;
             esLabelX = esLabelY = esLabelZ = esLabel2X = esLabel2Y = esLabel2Z = esLabel3X = esLabel3Y = esLabel3Z = 0;
 
-            PELMEREX.Project.Dimensions etDimensions = data.existingStructure.dimensions;
-            lblESwidth = new CommonData.Label((decimal)((PELMEREX.Project.ShortDimensions)etDimensions).width, "ESwidth");
-            lblESlength = new CommonData.Label((decimal)etDimensions.length, "ESlength");
-            lblESdepth = new CommonData.Label((decimal)((PELMEREX.Project.ShortDimensions)etDimensions).thickness, "ESdepth");
+            PELMEREX.Project.Dimensions esDimensions = data.existingStructure.dimensions;
+            lblESwidth = new CommonData.Label((decimal)((PELMEREX.Project.ShortDimensions)esDimensions).width, "ESwidth");
+            lblESlength = new CommonData.Label((decimal)esDimensions.length, "ESlength");
+            lblESdepth = new CommonData.Label((decimal)((PELMEREX.Project.ShortDimensions)esDimensions).thickness, "ESdepth");
 
             if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
             {
