@@ -1113,9 +1113,9 @@ namespace PELMEREX.Graphics3D
         {
             maxSize = double.MinValue;
 
-            maxSize = Math.Max(maxSize, ((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).width / 100.0);
-            maxSize = Math.Max(maxSize, data.existingStructure.dimensions.length / 100.0);
-            maxSize = Math.Max(maxSize, ((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).thickness / 100.0);
+            maxSize = Math.Max(maxSize, ((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).width / inputedScaledBy);
+            maxSize = Math.Max(maxSize, data.existingStructure.dimensions.length / inputedScaledBy);
+            maxSize = Math.Max(maxSize, ((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).thickness / inputedScaledBy);
 
             if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
             {
@@ -1130,8 +1130,8 @@ namespace PELMEREX.Graphics3D
                 existingStructure.depth = (float)((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).thickness / inputedScaledBy;
             }
 
-            maxSize = Math.Max(maxSize, data.newStructure.dimensions.width / 100.0);
-            maxSize = Math.Max(maxSize, data.newStructure.dimensions.thickness / 100.0);
+            maxSize = Math.Max(maxSize, data.newStructure.dimensions.width / inputedScaledBy);
+            maxSize = Math.Max(maxSize, data.newStructure.dimensions.thickness / inputedScaledBy);
             
             if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_WALL)
             {
@@ -1163,8 +1163,8 @@ namespace PELMEREX.Graphics3D
 
             if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT)
             {
-                maxSize = Math.Max(maxSize, data.existingStructure.dimensions.supportHeight / 100.0);
-                maxSize = Math.Max(maxSize, data.existingStructure.dimensions.supportWidth / 100.0);
+                maxSize = Math.Max(maxSize, data.existingStructure.dimensions.supportHeight / inputedScaledBy);
+                maxSize = Math.Max(maxSize, data.existingStructure.dimensions.supportWidth / inputedScaledBy);
                 support.height = 5.0f;
                 support.depth = (float)data.existingStructure.dimensions.supportHeight / inputedScaledBy;
                 support.width = (float)data.existingStructure.dimensions.supportWidth / inputedScaledBy;
