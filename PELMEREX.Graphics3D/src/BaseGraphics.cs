@@ -124,10 +124,10 @@ namespace PELMEREX.Graphics3D
         /// </summary>
         public void TakeScreen(int FboWidth, int FboHeight, int ctrlWidth, int ctrlHeight, bool save, string path, string filename, Base projectData, PELMEREX.Calculate.EvaluationData evaluationData, bool calculationDone)
         {
-            bool status = Helper.HelperGL.isFBOsupported();
+            bool fboSupported = Helper.HelperGL.isFBOsupported();
 
-            int width = status ? FboWidth : ctrlWidth;
-            int height = status ? FboHeight : ctrlHeight;
+            int width = fboSupported ? FboWidth : ctrlWidth;
+            int height = fboSupported ? FboHeight : ctrlHeight;
 
             // Saved before the default-view reset below overwrites them.
             double saveTheta = camera.GetTheta();
@@ -136,7 +136,7 @@ namespace PELMEREX.Graphics3D
 
             try
             {
-                if (status == true)
+                if (fboSupported == true)
                     Helper.HelperGL.CreateFrameBuffer(FboWidth, FboHeight);
 
                 camera.ResetCamera(-0.9f, 0.3, 25);
@@ -155,7 +155,7 @@ namespace PELMEREX.Graphics3D
                 camera.ResetCamera(saveTheta, savePhi, saveRadius);
                 SetupViewport(ctrlWidth, ctrlHeight);
                 // The buffer is deleted only when it was created above.
-                if (status == true)
+                if (fboSupported == true)
                     Helper.HelperGL.DeleteFrameBuffer(FboWidth, FboHeight);
             }
         }
