@@ -152,10 +152,10 @@ namespace PELMEREX.Graphics3D
             #region define fachuned color
             // Arrowheads are drawn darker: each channel minus 80, floored at 0. The defaults
             // 158/233/158 give 78/153/78.
-            int div = 80;
-            int forceRperc = forceR - div;
-            int forceGperc = forceG - div;
-            int forceBperc = forceB - div;
+            int darken = 80;
+            int forceRperc = forceR - darken;
+            int forceGperc = forceG - darken;
+            int forceBperc = forceB - darken;
             if (forceRperc < 0)
                 forceRperc = 0;
             if (forceGperc < 0)
