@@ -104,7 +104,7 @@ namespace PELMEREX.Graphics3D
             else
                 axisOriginZ = new Vector3(startX, startY, startZ + axisLenghtZ);
 
-            #region draw cynlinder for axis
+            #region draw cylinder for axis
             generalGeom.DrawCylinder(axisOriginX, axisThick, axisLenghtX, nSample, "x", alpha, r, g, b,0,0);
 
             generalGeom.DrawCylinder(axisOriginY, axisThick, -axisLenghtY, nSample, "y", alpha, r, g, b, 0, 0);
@@ -113,7 +113,7 @@ namespace PELMEREX.Graphics3D
             #endregion
 
 
-            #region draw pyramis for axis
+            #region draw pyramids for axis
             generalGeom.DrawPyramid(axisOriginX, arrowThick, arrowHeight, nSample, "x+", alpha, r, g, b);
             generalGeom.DrawPyramid(new Vector3(startX, startY + axisLenghtY, startZ), arrowThick, arrowHeight, nSample, "y+", alpha, r, g, b);
             if (inverted == true)
@@ -149,7 +149,7 @@ namespace PELMEREX.Graphics3D
             momentOrigin = new Vector3(startMoment, 0, 0);
             #endregion
 
-            #region define fachuned color
+            #region define darkened color
             // Arrowheads are drawn darker: each channel minus 80, floored at 0. The defaults
             // 158/233/158 give 78/153/78.
             int darken = 80;

@@ -6,7 +6,7 @@ using OpenTK;
 namespace PELMEREX.Graphics3D
 {
     /// <summary>
-    /// Applciation scene.
+    /// Application scene.
     /// </summary>
     public class Scene
     {
@@ -109,7 +109,7 @@ namespace PELMEREX.Graphics3D
         }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="Graphics3d.Scene"/> class.
+        /// Initializes a new instance of the <see cref="Scene"/> class.
         /// </summary>
         public Scene()
         {

@@ -10,7 +10,7 @@ namespace PELMEREX.Graphics3D
     /// </summary>
     class Structure : Element
     {
-        #region default imensions
+        #region default dimensions
         internal float height { get; set; }
         internal float width { get; set; }
         internal float depth { get; set; } 
