@@ -15,15 +15,15 @@ namespace PELMEREX.Pdf {
         /// calculation. The report reads these fields, so the calculation must be complete before
         /// this constructor runs. The label texts stay unset until SetTranslationInPdf is called.
         /// </summary>
-        public Pdf(PELMEREX.Calculate.Calculate calcData, bool debug) {
+        public Pdf(PELMEREX.Calculate.Calculate calculate, bool debug) {
             this.pdfInfo = new PdfInfo(debug);
-            this.projectNote = calcData.projectData.projectNote;
-            this.projectData = new PdfProjectData(calcData.projectData);
-            this.calcData = calcData.evaluationData;
+            this.projectNote = calculate.projectData.projectNote;
+            this.projectData = new PdfProjectData(calculate.projectData);
+            this.calcData = calculate.evaluationData;
             this.pdfWords = new PdfWords();
             // The verdict is copied as a plain int when the object is built. A later recalculation
             // on the same Calculate object does not change it here.
-            this.verdict = calcData.verdict;
+            this.verdict = calculate.verdict;
         }
 
         /// <summary>
