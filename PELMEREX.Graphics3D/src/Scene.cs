@@ -398,7 +398,7 @@ namespace PELMEREX.Graphics3D
                     }
                     else
                     {
-                        x = (float)(rebar.coordinates.Y + ((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).width / 2.0) / inputedScaledBy;
+                        x = (float)(rebar.coordinates.Y + data.existingStructure.dimensions.width / 2.0) / inputedScaledBy;
                     }
                 break;
                 case PELMEREX.Project.ApplicationType.SLAB_TO_WALL:
@@ -437,7 +437,7 @@ namespace PELMEREX.Graphics3D
                         }
                         else
                         {
-                            x = (float)(rebar.coordinates.Y + ((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).width / 2.0 - data.newStructure.displacement.yDirection) / inputedScaledBy;
+                            x = (float)(rebar.coordinates.Y + data.existingStructure.dimensions.width / 2.0 - data.newStructure.displacement.yDirection) / inputedScaledBy;
                         }
                     }
                     else
@@ -884,9 +884,9 @@ namespace PELMEREX.Graphics3D
             esLabelX = esLabelY = esLabelZ = esLabel2X = esLabel2Y = esLabel2Z = esLabel3X = esLabel3Y = esLabel3Z = 0;
 
             PELMEREX.Project.Dimensions esDimensions = data.existingStructure.dimensions;
-            lblESwidth = new CommonData.Label((decimal)((PELMEREX.Project.ShortDimensions)esDimensions).width, "ESwidth");
+            lblESwidth = new CommonData.Label((decimal)esDimensions.width, "ESwidth");
             lblESlength = new CommonData.Label((decimal)esDimensions.length, "ESlength");
-            lblESdepth = new CommonData.Label((decimal)((PELMEREX.Project.ShortDimensions)esDimensions).thickness, "ESdepth");
+            lblESdepth = new CommonData.Label((decimal)esDimensions.thickness, "ESdepth");
 
             if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
             {
@@ -1113,21 +1113,21 @@ namespace PELMEREX.Graphics3D
         {
             maxSize = double.MinValue;
 
-            maxSize = Math.Max(maxSize, ((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).width / inputedScaledBy);
+            maxSize = Math.Max(maxSize, data.existingStructure.dimensions.width / inputedScaledBy);
             maxSize = Math.Max(maxSize, data.existingStructure.dimensions.length / inputedScaledBy);
-            maxSize = Math.Max(maxSize, ((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).thickness / inputedScaledBy);
+            maxSize = Math.Max(maxSize, data.existingStructure.dimensions.thickness / inputedScaledBy);
 
             if (data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB || data.applicationType == PELMEREX.Project.ApplicationType.SLAB_TO_SLAB_SUPPORT || data.applicationType == PELMEREX.Project.ApplicationType.FUNDATION)
             {
-                existingStructure.width = (float)((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).width / inputedScaledBy;
-                existingStructure.height = (float)((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).thickness / inputedScaledBy;
+                existingStructure.width = (float)data.existingStructure.dimensions.width / inputedScaledBy;
+                existingStructure.height = (float)data.existingStructure.dimensions.thickness / inputedScaledBy;
                 existingStructure.depth = (float)data.existingStructure.dimensions.length / inputedScaledBy;
             }
             else
             {
-                existingStructure.width = (float)((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).width / inputedScaledBy;
+                existingStructure.width = (float)data.existingStructure.dimensions.width / inputedScaledBy;
                 existingStructure.height = (float)data.existingStructure.dimensions.length / inputedScaledBy;
-                existingStructure.depth = (float)((PELMEREX.Project.ShortDimensions)data.existingStructure.dimensions).thickness / inputedScaledBy;
+                existingStructure.depth = (float)data.existingStructure.dimensions.thickness / inputedScaledBy;
             }
 
             maxSize = Math.Max(maxSize, data.newStructure.dimensions.width / inputedScaledBy);
