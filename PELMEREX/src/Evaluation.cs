@@ -63,10 +63,10 @@ namespace PELMEREX
     /// <param name="upperActive">Whether the upper layer is active</param>
     /// <param name="bottomActive">Whether the bottom layer is active</param>
     /// <returns>False if the calculation could not be completed</returns>
-    private static bool ACPVerifySLE(Output.Calculate calculate, bool upperActive, bool bottomActive)//From legacy code EV_Nodi_VerificaACP_ACS_F06
+    private static bool ACPVerifySLE(Output.Calculate calculate, bool upperActive, bool bottomActive)
     {
       int i;
-      var programStep = 1.0;
+      var norm = 1.0;
       var conditionOut = 0.001;
 
 
@@ -167,7 +167,7 @@ namespace PELMEREX
       // Position of the center barre metalliche
       AnchorsCentroid(upperActive, bottomActive);
 
-      var endPreviousProgramStep = 0.0; //norma
+      var previousNorm = 0.0;
 
       // If compression input parameters do not fulfill conditions, ignore input forces by increasing parameter a by 1000 (every step). End condition to loop
       var iteration = 0;
@@ -183,7 +183,7 @@ namespace PELMEREX
         }
         var eqNx = new List<double>();
         // Calculation if compression
-        endPreviousProgramStep = programStep;
+        previousNorm = norm;
         if (poli.traz)
         {
           xf = poli;
@@ -295,7 +295,7 @@ namespace PELMEREX
             }
             aux = aux/1000;
             defVector[0] += aux + Math.Abs(eqNx[maxIndex]);
-            endPreviousProgramStep = Math.Sqrt(Math.Pow(defVector[0], 2) + Math.Pow(defVector[1], 2) + Math.Pow(defVector[2], 2)) + 1000;
+            previousNorm = Math.Sqrt(Math.Pow(defVector[0], 2) + Math.Pow(defVector[1], 2) + Math.Pow(defVector[2], 2)) + 1000;
             continue;
           }
 
@@ -312,11 +312,11 @@ namespace PELMEREX
         // The next pass cuts the section along the plane just solved.
         defVector.CopyTo(eq, 0);
         iteration++;
-        programStep = Math.Sqrt(Math.Pow(defVector[0], 2) + Math.Pow(defVector[1], 2) + Math.Pow(defVector[2], 2)); //inizio loop
+        norm = Math.Sqrt(Math.Pow(defVector[0], 2) + Math.Pow(defVector[1], 2) + Math.Pow(defVector[2], 2)); //inizio loop
         // The tolerance is taken from the smaller of the two norms and the iteration count, so a
         // larger norm gets a proportionally looser absolute stop.
-        conditionOut = GetExitCondition(endPreviousProgramStep, programStep, iteration);
-      } while (Math.Abs(programStep - endPreviousProgramStep) > conditionOut); //DO CYCLE while not PSNorma < ext
+        conditionOut = GetExitCondition(previousNorm, norm, iteration);
+      } while (Math.Abs(norm - previousNorm) > conditionOut); //DO CYCLE while not PSNorma < ext
 
       // Locating section anchors to the material axis
       SectionsTensions(defVector, calculate, upperActive, bottomActive);
@@ -405,8 +405,6 @@ namespace PELMEREX
       // c4 equals A*Ix - Sx^2, which is A times the inertia about the centroid. It is zero for a
       // section with no spread in y, and the general branch then divides by it.
       var c4 = geo.ix*geo.area - Math.Pow(geo.scx, 2);
-      // Unused calculation kept from the legacy code
-      var c1 = Math.Pow(geoA.scx, 2);
 
       // These cases are chosen by the bars-only section geoA. When geoA has no spread along one
       // axis, the matching curvature is forced to 0 and the 1D relation is solved on geo instead.
@@ -782,7 +780,7 @@ namespace PELMEREX
 
     private static GeometrySection Calc_geometric_characteristicsLA(PolygonSection fakePoli, bool forzato, bool upperActive, bool bottomActive)
     {
-      // A consequence of the legacy EV_Nodi_VerificaACP_ACS_F06. fakepoly always had numv equal to 0
+      // fakePoli always has numv equal to 0, so the ordinary calculation serves and forzato is not read.
       return Calc_geometric_characteristics(fakePoli, true, upperActive, bottomActive);
     }
 
@@ -1266,7 +1264,7 @@ namespace PELMEREX
       Output.Reinforcement reinforcement;
       double tensionForceVsd;
 
-      bool errorFromPreviousImplementation = false;
+      bool shearOnInactiveLayer = false;
 
       if (projectData.newStructure.upper.active && projectData.newStructure.upper.longitudinal.active)
       {
@@ -1283,7 +1281,7 @@ namespace PELMEREX
       }
       else if (projectData.loads.shearForce != 0)
       {
-        errorFromPreviousImplementation = true;
+        shearOnInactiveLayer = true;
       }
 
       if (projectData.newStructure.bottom.active && projectData.newStructure.bottom.longitudinal.active)
@@ -1299,10 +1297,10 @@ namespace PELMEREX
       }
       else if (projectData.loads.shearForce != 0)
       {
-        errorFromPreviousImplementation = true;
+        shearOnInactiveLayer = true;
       }
 
-      if (errorFromPreviousImplementation)
+      if (shearOnInactiveLayer)
       {
         var msg = Helper.Helper.getWords("1037");
         OutputManager.OutputManager.AddMessage(Level.Error, msg);
