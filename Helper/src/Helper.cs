@@ -77,11 +77,10 @@ namespace Helper
         {
             byte[] icon = new byte[0];
             program = program.ToUpper();
-            string filename = "";
 
                 // unpackDirectory is joined by plain concatenation, so it must already end with a
                 // separator.
-                filename = unpackDirectory + "launcherdb.sqlite";
+                string filename = unpackDirectory + "launcherdb.sqlite";
 
                 SQLiteManager.SQLiteManager Manager = new SQLiteManager.SQLiteManager(filename, "3");
 
@@ -121,8 +120,6 @@ namespace Helper
             // earlier icon file is left unchanged.
             if (icon.Length > 0)
             {
-                MemoryStream memStream = new MemoryStream(icon);
-
                 FileStream writeICOstream;
 
                 // The output file name follows the program name, not the table that was queried. A
@@ -143,7 +140,6 @@ namespace Helper
                 }
                 finally
                 {
-                    memStream.Dispose();
                     writeICOstream.Dispose();
                 }
             }
@@ -189,11 +185,11 @@ namespace Helper
             try
             {
                 System.Globalization.CultureInfo[] installedCultures = CultureInfo.GetCultures(CultureTypes.SpecificCultures | CultureTypes.InstalledWin32Cultures);
-                using (Microsoft.Win32.RegistryKey clave = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\" + suiteName))
+                using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\" + suiteName))
                 {
-                    if (clave != null)
+                    if (key != null)
                     {
-                        object value = clave.GetValue("Installer Language");
+                        object value = key.GetValue("Installer Language");
                         if (value != null)
                         {
                             int lcid = int.Parse(value.ToString());
@@ -245,23 +241,23 @@ namespace Helper
         /// <returns></returns>
         public static BitmapImage bitmapToBitmapImage(Bitmap btm)
         {
-            BitmapImage logoIM;
+            BitmapImage image;
             using (MemoryStream stream = new MemoryStream())
             {
                 // Saving as JPEG drops transparency, so transparent areas do not carry over into
                 // the BitmapImage.
                 btm.Save(stream, ImageFormat.Jpeg);
                 stream.Position = 0;
-                logoIM = new BitmapImage();
-                logoIM.BeginInit();
-                logoIM.StreamSource = stream;
+                image = new BitmapImage();
+                image.BeginInit();
+                image.StreamSource = stream;
                 // OnLoad is set before EndInit so the pixels are read while the stream is still
                 // open.
-                logoIM.CacheOption = BitmapCacheOption.OnLoad;
-                logoIM.EndInit();
+                image.CacheOption = BitmapCacheOption.OnLoad;
+                image.EndInit();
             }
 
-            return logoIM;
+            return image;
         }
 
         public static CommonData.Language selectedLanguage = new CommonData.Language();
