@@ -754,7 +754,7 @@ namespace PELMEREX
                 }
                 else
                 {
-                    projectData.newStructure.shearReinforcement.strutAngle = Double.Parse(this.txtNSinclinationOfCompression.Text);
+                    projectData.newStructure.shearReinforcement.strutAngle = strutAngle;
                 }
             }
             #endregion

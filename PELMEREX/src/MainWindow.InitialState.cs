@@ -28,9 +28,9 @@ namespace PELMEREX
         /// </summary>
         private void CombosInit()
         {
-            // Index 0 is the spacing entry and index 1 the bar-count entry. The SelectedIndex = 0
+            // Index 0 is the bar-count entry and index 1 the spacing entry. The SelectedIndex = 0
             // lines below depend on this order.
-            string[] inputType = { Helper.Helper.getWords("948"), Helper.Helper.getWords("0105") }; //{ "spaziatura", "n° barre" };
+            string[] inputType = { Helper.Helper.getWords("948"), Helper.Helper.getWords("0105") }; //{ "n° barre", "spaziatura" };
             // These are bar diameters offered for every old-structure layer. The default index 3
             // chosen below selects 10 from this list.
             double[] diameters = { 5, 6, 8, 10, 12, 13, 14, 16, 18, 20, 22, 24, 25, 26, 28, 30, 32, 34, 36, 40 };
@@ -81,12 +81,12 @@ namespace PELMEREX
             #region Select items for computer speed reason:
             // Defaults are set after ItemsSource is assigned, because an index only selects
             // something once the combo has items.
-            cmbOSULinputType.SelectedIndex = 0;//spaziatura
-            cmbOSBLinputType.SelectedIndex = 0;//spaziatura
-            cmbOSUTinputType.SelectedIndex = 0;//spaziatura
-            cmbOSBTinputType.SelectedIndex = 0;//spaziatura
-            cmbNSULinputType.SelectedIndex = 0;//spaziatura
-            cmbNSBLinputType.SelectedIndex = 0;//spaziatura
+            cmbOSULinputType.SelectedIndex = 0;//n° barre
+            cmbOSBLinputType.SelectedIndex = 0;//n° barre
+            cmbOSUTinputType.SelectedIndex = 0;//n° barre
+            cmbOSBTinputType.SelectedIndex = 0;//n° barre
+            cmbNSULinputType.SelectedIndex = 0;//n° barre
+            cmbNSBLinputType.SelectedIndex = 0;//n° barre
 
             // Index 3 of the diameters array is 10.
             cmbOSULdiameter.SelectedIndex = 3;//10
@@ -226,7 +226,7 @@ namespace PELMEREX
 
         private void OldStructureInit()
         {
-            // Index 2, C25/30, is the default that StartApplication selects.
+            // Index 2, C20/25, is the default that StartApplication selects.
             string[] concreteClass = new string[] { "C12/15", "C16/20", "C20/25", "C25/30", "C30/37", "C35/45", "C40/50", "C45/55", "C50/60" };
             cmbConcreteClass.ItemsSource = concreteClass;
             chkOSUpperLayer.IsEnabled = false;
@@ -407,8 +407,7 @@ namespace PELMEREX
 
         private void OutputAreaInit()
         {
-            ImageBrush pdf = new ImageBrush(Helper.Helper.bitmapToBitmapImage(Properties.Resources.pdf));
-            btnPdf.Background = pdf;
+            btnPdf.Background = new ImageBrush(Helper.Helper.bitmapToBitmapImage(Properties.Resources.pdf));
             btnPdf.IsEnabled = false;
         }
 
@@ -525,7 +524,7 @@ namespace PELMEREX
             CombosInit();
             cmbConcreteClass.SelectedIndex = 0;
             // Selecting 0 and then 2 forces a SelectionChanged event even when index 2 was already
-            // selected. C25/30 ends up as the class.
+            // selected. C20/25 ends up as the class.
             cmbConcreteClass.SelectedIndex = 2;
             // Going through -1 forces the change event, so product-dependent inputs reload even if
             // index 0 was already selected.

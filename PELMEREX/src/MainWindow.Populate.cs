@@ -44,7 +44,6 @@ namespace PELMEREX
 
             if (e.Button == System.Windows.Forms.MouseButtons.Left)
             {
-                int maxSpeed = 2;
                 // A move event with no change in position is ignored, so the stored start point
                 // stays as it is.
                 if (e.X == graphics._mouseStartX && e.Y == graphics._mouseStartY) return;
@@ -56,15 +55,14 @@ namespace PELMEREX
                 // capped at 8; for example a 5 pixel jump gives speed 5 and a 20 pixel jump gives
                 // 8. Vertical rotation always uses speed 2.
                 int speedX = Math.Abs(e.X - graphics._mouseStartX);
-                maxSpeed = speedX;
-                if (maxSpeed > 8) maxSpeed = 8;
+                if (speedX > 8) speedX = 8;
                 if (e.X > graphics._mouseStartX)
                 {
-                    graphics.camera.MoveCamera(3, maxSpeed);
+                    graphics.camera.MoveCamera(3, speedX);
                 }
                 if (e.X < graphics._mouseStartX)
                 {
-                    graphics.camera.MoveCamera(4, maxSpeed);
+                    graphics.camera.MoveCamera(4, speedX);
                 }
                 if (e.Y < graphics._mouseStartY)
                 {
@@ -281,13 +279,12 @@ namespace PELMEREX
             Drilling_method drill = (Drilling_method)cmbNSDrillingMethod.SelectedItem;
             Family_drilling_method fdm = fam.family_drilling_methods.Find(x => x.Drilling_method_ID == drill.ID);
 
-            Ult_bond_resistance ultRes = new Ult_bond_resistance();
-            Amplification_factor ampFac = new Amplification_factor();
-            Installation_data inst = new Installation_data();
+            Ult_bond_resistance ultRes;
+            Amplification_factor ampFac;
 
             // The installation data row for this diameter must exist, or the next line will fail
             // on a null row.
-            inst = fdm.installation_data.Find(x => x.Rebar_diam == diam);
+            Installation_data inst = fdm.installation_data.Find(x => x.Rebar_diam == diam);
             projectData.selectedProduct.length = inst.Max_embed_depth;
 
             // Each case reads the same rows for the diameter and differs only in which strength

@@ -168,8 +168,8 @@ namespace PELMEREX
 
             //--data file--
             //find datafile in PELMEREX GUI directory
-            string[] datafile = Directory.GetFiles(Directory.GetParent(Directory.GetParent(unpackDirectory).ToString()).ToString());
-            datafilename = Array.Find(datafile, file => Path.GetFileName(file).ToLower().StartsWith("rebdatafile-") && file.ToLower().EndsWith(".zip"));
+            string[] files = Directory.GetFiles(Directory.GetParent(Directory.GetParent(unpackDirectory).ToString()).ToString());
+            datafilename = Array.Find(files, file => Path.GetFileName(file).ToLower().StartsWith("rebdatafile-") && file.ToLower().EndsWith(".zip"));
 
             //if datafile not in GUI search in engine directory
             if (datafilename != null)
@@ -182,8 +182,8 @@ namespace PELMEREX
             }
             else
             {
-                datafile = Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory);
-                datafilename = Array.Find(datafile, file => Path.GetFileName(file).ToLower().StartsWith("rebdatafile-") && file.ToLower().EndsWith(".zip"));
+                files = Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory);
+                datafilename = Array.Find(files, file => Path.GetFileName(file).ToLower().StartsWith("rebdatafile-") && file.ToLower().EndsWith(".zip"));
 
                 // When neither directory holds a matching file the menu shows no version.
                 if (datafilename != null)
@@ -252,9 +252,7 @@ namespace PELMEREX
             // Tag holds the help item's WordID, set as an int in BuildHelpMenu. It is padded to
             // four digits to form the help file name, so 12 becomes "0012".
             int helpID = (int)menuItem.Tag;
-            string helpIDstring = helpID.ToString("D4");
-
-            OpenHelpfile(helpIDstring);
+            OpenHelpfile(helpID.ToString("D4"));
 
 
         }
