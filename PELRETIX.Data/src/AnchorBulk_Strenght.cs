@@ -82,7 +82,7 @@ public decimal F0Rk{get;set;}
         public static decimal ConvertToDecimal(string o)
         {
             // Null or empty input yields 0 rather than an exception.
-            if (String.IsNullOrEmpty(o)) { return (decimal)0; }
+            if (String.IsNullOrEmpty(o)) { return 0; }
 
             decimal d = 0;
             // Both separators are first unified to a comma, then swapped for the local one, so
@@ -98,7 +98,7 @@ public decimal F0Rk{get;set;}
             {
                 // Unparseable text also yields 0, so a caller cannot tell bad input from a real
                 // zero.
-                return (decimal)0;
+                return 0;
             }
         }
 

@@ -88,10 +88,6 @@ namespace PELRETIX.Data
             else
             {
                 decimal converted;
-                // Neither flag is read afterwards; the parse below does not depend on them.
-                bool containsComma = o.Contains(",");//no need for this....However for some databases containing decimal values seperated with a '.' there was a weird problem which should be solved now.
-                bool containsPointComma = o.Contains(".");
-                
                 // Every '.' becomes ',' first, then every ',' becomes the culture's separator, so
                 // a value with thousands grouping such as "1,234.5" turns into three separated
                 // parts and fails the parse, giving 0.
@@ -102,7 +98,7 @@ namespace PELRETIX.Data
                     return converted;
                 }
                 else
-                    return Convert.ToDecimal(0);
+                    return 0;
             }
         }
 
@@ -125,16 +121,15 @@ namespace PELRETIX.Data
         /// </summary>
         public static List<Assortment> GetAll(string Filepath)
         {            
-            // This list stays empty and the result of Language.GetAll is discarded; the call only
-            // runs for whatever side effects it has.
-            List<CommonData.Language> languages = new List<CommonData.Language>(); 
+            // The result of Language.GetAll is discarded; the call only runs for whatever side
+            // effects it has.
             CommonData.Language.GetAll(Helper.Helper.MUunpackDirectory);
             List<Assortment> assortmentData = new List<Assortment>();
             string query = "select * from Assortment where languageid='1'";
             // The file path is placed straight into the connection string, so a path holding ';'
             // changes the connection options.
-            string conn = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Filepath + ";Persist Security Info=False";
-            OleDbConnection objConn = new OleDbConnection(conn);          
+            string connectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + Filepath + ";Persist Security Info=False";
+            OleDbConnection objConn = new OleDbConnection(connectionString);          
             OleDbCommand command = new OleDbCommand(query, objConn);
             objConn.Open();
             try
@@ -205,7 +200,7 @@ namespace PELRETIX.Data
                     // '.' and ',' both become the culture's separator before parsing, as in
                     // ConvertToDecimal, so "2.5" and "2,5" both read 2.5 in any culture.
                     this.Tfix = decimal.Parse(dr.GetString(dr.GetOrdinal("tfix")).Replace(".", ",").Replace(",", Datafile.decimalseperator()));
-                    this.Tfixmax = decimal.Parse(dr.GetString(dr.GetOrdinal("tfixmax")).Replace(".", ",").Replace(",", Datafile.decimalseperator()));//weird replacing of , to . earlier
+                    this.Tfixmax = decimal.Parse(dr.GetString(dr.GetOrdinal("tfixmax")).Replace(".", ",").Replace(",", Datafile.decimalseperator()));
                     this.Tfixmin = decimal.Parse(dr.GetString(dr.GetOrdinal("tfixmin")).Replace(".", ",").Replace(",", Datafile.decimalseperator()));
                     this.LanguageID = int.Parse(dr.GetString(dr.GetOrdinal("LanguageID")));
                     this.ParentID = int.Parse(dr.GetString(dr.GetOrdinal("ParentID")));

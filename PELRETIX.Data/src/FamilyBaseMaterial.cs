@@ -56,7 +56,7 @@ public int FamilyID{get;set;}
         /// <returns></returns>
         public static decimal ConvertToDecimal(string o)
         {
-            if (String.IsNullOrEmpty(o)) { return (decimal)0; }
+            if (String.IsNullOrEmpty(o)) { return 0; }
 
             decimal d = 0;
             // Same unify-then-localize parsing as AnchorBulk_Strenght.ConvertToDecimal; none of
@@ -69,7 +69,7 @@ public int FamilyID{get;set;}
             }
             else
             {
-                return (decimal)0;
+                return 0;
             }
         }
 
