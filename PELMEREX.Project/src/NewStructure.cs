@@ -12,7 +12,7 @@ namespace PELMEREX.Project
         public ShortDimensions dimensions { get; set; }
 
         /// <summary>
-        /// displacement of laminate strip in each direction
+        /// displacement of the new structure in each direction
         /// </summary>
         public Displacement displacement { get; set; }
 
