@@ -32,7 +32,7 @@ namespace PELMEREX.Data
         /// </summary>
         internal static List<Amplification_factor> GetAll(int connection, int Fam_Drilling_ID)
         {
-            var infos = new List<Amplification_factor>();
+            var factors = new List<Amplification_factor>();
 
             // The ID is an int concatenated into the SQL, so the text stays a plain number.
             string getinfo =
@@ -59,11 +59,11 @@ namespace PELMEREX.Data
                 ampl.C45_55 = row.GetDecimal("C45_55", false);
                 ampl.C50_60 = row.GetDecimal("C50_60", false);
 
-                infos.Add(ampl);
+                factors.Add(ampl);
 
             }
 
-            return infos;
+            return factors;
         }
     }
 }
