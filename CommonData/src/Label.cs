@@ -109,7 +109,7 @@ namespace CommonData
             }
             bitmap = CreateBitmapImage(label);
             GL.DeleteTexture(Texture);
-            Texture = (uint)LTexture(bitmap);
+            Texture = (uint)LoadTexture(bitmap);
             bitmap.Dispose();
         }
 
@@ -133,7 +133,6 @@ namespace CommonData
             this.startY = startY;
             this.startZ = startZ;
             this.distance = distance;
-            this.angle = angle;
             this.theta = theta;
             this.phi = phi;
             this.angle = DegreeToRadian((float)angle);
@@ -269,7 +268,7 @@ namespace CommonData
         /// Uploads the bitmap as RGBA. LockBits as 32bppArgb yields BGRA byte order, which matches
         /// PixelFormat.Bgra.
         /// </summary>
-        int LTexture(System.Drawing.Bitmap bmp)
+        int LoadTexture(System.Drawing.Bitmap bmp)
         {
             this.id = GL.GenTexture();
             GL.BindTexture(TextureTarget.Texture2D, id);
