@@ -153,15 +153,15 @@ namespace PELMEREX.Graphics3D
             // Arrowheads are drawn darker: each channel minus 80, floored at 0. The defaults
             // 158/233/158 give 78/153/78.
             int darken = 80;
-            int forceRperc = forceR - darken;
-            int forceGperc = forceG - darken;
-            int forceBperc = forceB - darken;
-            if (forceRperc < 0)
-                forceRperc = 0;
-            if (forceGperc < 0)
-                forceGperc = 0;
-            if (forceBperc < 0)
-                forceBperc = 0;
+            int darkForceR = forceR - darken;
+            int darkForceG = forceG - darken;
+            int darkForceB = forceB - darken;
+            if (darkForceR < 0)
+                darkForceR = 0;
+            if (darkForceG < 0)
+                darkForceG = 0;
+            if (darkForceB < 0)
+                darkForceB = 0;
             #endregion
 
             #region draw cylinder for forces axis
@@ -173,26 +173,26 @@ namespace PELMEREX.Graphics3D
             // Zero counts as positive. A negative value moves the head to the far end of the shaft
             // and points it along -z.
             if (normValue >= 0)
-                generalGeom.DrawPyramid(normalForceOrigin, arrowThick, arrowHeight, nSample, "z+", alpha, forceRperc, forceGperc, forceBperc);
+                generalGeom.DrawPyramid(normalForceOrigin, arrowThick, arrowHeight, nSample, "z+", alpha, darkForceR, darkForceG, darkForceB);
             else
-                generalGeom.DrawPyramid(new Vector3(normalForceOrigin.X, normalForceOrigin.Y, normalForceOrigin.Z - normalForceLength), arrowThick, arrowHeight, nSample, "z-", alpha, forceRperc, forceGperc, forceBperc);
+                generalGeom.DrawPyramid(new Vector3(normalForceOrigin.X, normalForceOrigin.Y, normalForceOrigin.Z - normalForceLength), arrowThick, arrowHeight, nSample, "z-", alpha, darkForceR, darkForceG, darkForceB);
 
 
             if (type == ApplicationType.WALL_EXTENSION || type == ApplicationType.FUNDATION)
             {
                 if (shearValue >= 0)
-                    generalGeom.DrawPyramid(shearOrigin, arrowThick, arrowHeight, nSample, "y+", alpha, forceRperc, forceGperc, forceBperc);
+                    generalGeom.DrawPyramid(shearOrigin, arrowThick, arrowHeight, nSample, "y+", alpha, darkForceR, darkForceG, darkForceB);
                 else
-                    generalGeom.DrawPyramid(new Vector3(shearOrigin.X, (shearOrigin.Y - shearForceLength), shearOrigin.Z), arrowThick, arrowHeight, nSample, "y-", alpha, forceRperc, forceGperc, forceBperc);
+                    generalGeom.DrawPyramid(new Vector3(shearOrigin.X, (shearOrigin.Y - shearForceLength), shearOrigin.Z), arrowThick, arrowHeight, nSample, "y-", alpha, darkForceR, darkForceG, darkForceB);
             }
             else
             {
                 // In these types the sign mapping is reversed: non-negative shear points down
                 // (y-).
                 if (shearValue >= 0)
-                    generalGeom.DrawPyramid(new Vector3(shearOrigin.X, (shearOrigin.Y - shearForceLength), shearOrigin.Z), arrowThick, arrowHeight, nSample, "y-", alpha, forceRperc, forceGperc, forceBperc);
+                    generalGeom.DrawPyramid(new Vector3(shearOrigin.X, (shearOrigin.Y - shearForceLength), shearOrigin.Z), arrowThick, arrowHeight, nSample, "y-", alpha, darkForceR, darkForceG, darkForceB);
                 else
-                    generalGeom.DrawPyramid(shearOrigin, arrowThick, arrowHeight, nSample, "y+", alpha, forceRperc, forceGperc, forceBperc);
+                    generalGeom.DrawPyramid(shearOrigin, arrowThick, arrowHeight, nSample, "y+", alpha, darkForceR, darkForceG, darkForceB);
             }
             #endregion
 

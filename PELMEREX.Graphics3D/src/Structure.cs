@@ -87,7 +87,7 @@ namespace PELMEREX.Graphics3D
             TopFace3dPoints.Add(p1);
             BottomFace3dPoints.Add(p2);
             p1.X = p2.X = startX + (width / 2);
-            p1.Z = p2.Z = startZ + depth + offsetZ; ;
+            p1.Z = p2.Z = startZ + depth + offsetZ;
             TopFace3dPoints.Add(p1);
             BottomFace3dPoints.Add(p2);
 
