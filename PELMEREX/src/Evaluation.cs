@@ -110,10 +110,10 @@ namespace PELMEREX
       var defVector = new[]
       {
         0.0, 0.0, 0.0
-      }; // Current deformation vector of calculation cycle. Formerly known as 'DEF'
+      }; // Current deformation vector of calculation cycle.
 
-      var geoid = new GeometrySection(); //ideal
-      var xd = new PolygonSection(); // F06 says should be 0
+      GeometrySection geoid; //ideal
+      var xd = new PolygonSection();
 
       xd.numv = default(int);
 
@@ -135,8 +135,8 @@ namespace PELMEREX
       // Calculation of elastic constants for given poligon
       CalculateOmogarm(calculate.projectData.existingStructure.strengthClass);
 
-      var sezTeo = new GeometrySection();
-      var sezR = new GeometrySection();
+      GeometrySection sezTeo;
+      GeometrySection sezR;
 
       var xf = new PolygonSection();
 
@@ -267,34 +267,34 @@ namespace PELMEREX
             }
             var values2 = eqNx[(maxIndex + 1)%eqNx.Count] - eqNx[maxIndex]; // Gets results for neighbours of high tension point
 
-            double aux;
-            double max3;
+            double step;
+            double largerGap;
             if (Math.Abs(values1) < Math.Abs(values2)) // Selects max of absolute values of intermediate results
             {
-              aux = Math.Abs(values1);
-              max3 = Math.Abs(values2);
+              step = Math.Abs(values1);
+              largerGap = Math.Abs(values2);
             }
             else
             {
-              aux = Math.Abs(values2);
-              max3 = Math.Abs(values1);
+              step = Math.Abs(values2);
+              largerGap = Math.Abs(values1);
             }
 
             // If the nearer neighbour is equal, the farther one is used. If both are equal, the
             // value itself is used, so the step is never zero unless the peak is zero too.
-            if (aux == 0)
+            if (step == 0)
             {
               //valore1 e valore2
-              aux = max3;
+              step = largerGap;
             }
 
-            if (aux == 0)
+            if (step == 0)
             {
               //valore1 e valore 2 =0
-              aux = Math.Abs(eqNx[maxIndex]);
+              step = Math.Abs(eqNx[maxIndex]);
             }
-            aux = aux/1000;
-            defVector[0] += aux + Math.Abs(eqNx[maxIndex]);
+            step = step/1000;
+            defVector[0] += step + Math.Abs(eqNx[maxIndex]);
             previousNorm = Math.Sqrt(Math.Pow(defVector[0], 2) + Math.Pow(defVector[1], 2) + Math.Pow(defVector[2], 2)) + 1000;
             continue;
           }
@@ -312,11 +312,11 @@ namespace PELMEREX
         // The next pass cuts the section along the plane just solved.
         defVector.CopyTo(eq, 0);
         iteration++;
-        norm = Math.Sqrt(Math.Pow(defVector[0], 2) + Math.Pow(defVector[1], 2) + Math.Pow(defVector[2], 2)); //inizio loop
+        norm = Math.Sqrt(Math.Pow(defVector[0], 2) + Math.Pow(defVector[1], 2) + Math.Pow(defVector[2], 2));
         // The tolerance is taken from the smaller of the two norms and the iteration count, so a
         // larger norm gets a proportionally looser absolute stop.
         conditionOut = GetExitCondition(previousNorm, norm, iteration);
-      } while (Math.Abs(norm - previousNorm) > conditionOut); //DO CYCLE while not PSNorma < ext
+      } while (Math.Abs(norm - previousNorm) > conditionOut);
 
       // Locating section anchors to the material axis
       SectionsTensions(defVector, calculate, upperActive, bottomActive);
@@ -447,7 +447,6 @@ namespace PELMEREX
 
     private static bool CalcDefVectorLA(GeometrySection geo, GeometrySection geoA, double[] def)
     {
-      var c4 = Math.Pow(geo.scx, 2);
       var c1 = geoA.ix*geoA.area - Math.Pow(geoA.scx, 2);
 
       // Same case split as CalcDefVector, but the whole solve uses the bars-only section and the
@@ -533,14 +532,12 @@ namespace PELMEREX
       double xi;
 
       var feTeo = new GeometrySection();
-      //2
       feTeo.area = 0;
       feTeo.scx = 0;
       feTeo.scy = 0;
       feTeo.ix = 0;
       feTeo.iy = 0;
       feTeo.ixy = 0;
-      //1
       for (i = 0; i <= inputPoligon.numv - 1; i++)
       {
         // Posizionamento sul vertice successivo
@@ -634,11 +631,10 @@ namespace PELMEREX
     {
       int i;
       int j;
-      double xl; // xl := xp
-      double yl; // yl
+      double xl;
+      double yl;
       double yi;
       double xi;
-      // xp := xl
       var sez = new GeometrySection();
 
       sez.area = 0;

@@ -322,9 +322,9 @@ namespace PELMEREX
             // The smaller of side and face cover must reach the bar diameter, but never less than
             // 10.
             var minConcreteCover = Math.Min(reinforcementData.sideConcreteCover, reinforcementData.ConcreteCover);
-            var minDiameter = Math.Max(reinforcementData.diameter, 10);
+            var requiredCover = Math.Max(reinforcementData.diameter, 10);
 
-            if (minConcreteCover < minDiameter)
+            if (minConcreteCover < requiredCover)
             {
                 string message = (isExisting ? Helper.Helper.getWords("927") : Helper.Helper.getWords("928"))
                 + " - "
