@@ -127,8 +127,8 @@ namespace PELMEREX.Calculate
         /// <summary>
         /// An installation length the user entered replaces the computed one for all three checks.
         /// </summary>
-        private void StartLinstValidation(VerificationType verificationType, NSLayer layer, NewLayer projectLayer, string layerStringError) {
-            if (verificationType.Equals(VerificationType.NONE)) {
+        private void StartLinstValidation(VerificationType layerType, NSLayer layer, NewLayer projectLayer, string layerStringError) {
+            if (layerType.Equals(VerificationType.NONE)) {
                 return;
             }
             double linst = 0;
@@ -137,7 +137,7 @@ namespace PELMEREX.Calculate
             } else {
                 // The computed value is read from whichever verification ran for this layer, so
                 // that object must exist.
-                linst = verificationType.Equals(VerificationType.SPLICE) ? layer.spliceVerification.linst : layer.anchorageVerification.linst;
+                linst = layerType.Equals(VerificationType.SPLICE) ? layer.spliceVerification.linst : layer.anchorageVerification.linst;
             }
             CheckMinimumConcreteCover(linst, layer, projectLayer, layerStringError);
             CheckInstallationLength(linst);
@@ -607,9 +607,9 @@ namespace PELMEREX.Calculate
         private void CalculateInstallationLengthLinstSplice(NSLayer nsLayer, ESLayer esLayer, double d1, double d2) {
             double d = Math.Min(d1, d2);
             double final = Math.Max(nsLayer.spliceVerification.l0, esLayer.spliceVerification.l0);
-            double supHeight = projectData.applicationType.Equals(ApplicationType.SLAB_TO_SLAB_SUPPORT) ? projectData.existingStructure.dimensions.supportHeight/2 : 0;
+            double halfSupportHeight = projectData.applicationType.Equals(ApplicationType.SLAB_TO_SLAB_SUPPORT) ? projectData.existingStructure.dimensions.supportHeight/2 : 0;
             double l0e = Math.Max(nsLayer.spliceVerification.mindist - 4 * d, 0);
-            double linst = final + l0e + Math.Max(projectData.existingStructure.coverToFrontFace, supHeight);
+            double linst = final + l0e + Math.Max(projectData.existingStructure.coverToFrontFace, halfSupportHeight);
             nsLayer.spliceVerification.l0final = esLayer.spliceVerification.l0final = final;
             nsLayer.spliceVerification.l0e = esLayer.spliceVerification.l0e = l0e;
             nsLayer.spliceVerification.linst = esLayer.spliceVerification.linst = linst;
